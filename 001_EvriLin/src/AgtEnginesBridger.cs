@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Xml;
 using System.Windows.Forms;
-using EvriLin.CommonClasses;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
 
@@ -727,7 +726,7 @@ namespace EvriLin
                 m_studyEng = ObjStudyEng as AgtStudyEngLib.AgtStudyEng;
 
                 //Clear up 
-                if (VoyEngLauncher != null)
+                if (VoyEngLauncher != null && System.Runtime.InteropServices.Marshal.IsComObject(VoyEngLauncher))
                 {
                     // Only the launcher is released here. The three engine references stay in
                     // fields for the bridger's lifetime.

@@ -66,10 +66,10 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
     #region Variables
 
     private int m_recordIndex;
-    private IAgtDataSourceManager m_pDataSourceMgr;
-    private IAgtDataViewerObject  m_pdataViewerObject;
+    private ITallalorDataSourceManager m_pDataSourceMgr;
+    private ITallalorDataViewerObject  m_pdataViewerObject;
     private DataView              m_dataViewAdduct;
-    private IAgtFilterClause      m_pfilterClause;
+    private ITallalorFilterClause      m_pfilterClause;
 
     #endregion
 
@@ -92,8 +92,8 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
       try
       {
         this.m_recordIndex        = -1;
-        this.m_pfilterClause      = new AgtFilterClause();
-        this.m_pDataSourceMgr     = new AgtDataSourceManager();
+        this.m_pfilterClause      = new TallalorFilterClause();
+        this.m_pDataSourceMgr     = new TallalorDataSourceManager();
         this.m_pfilterClause.ClearFilter();
         // The filter is cleared before the view is fetched, so the view holds every adduct in the
         // datastore and every lookup below searches the whole list.

@@ -58,10 +58,10 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
         public const string ATTR_PRODROW_AAN_TERM = "AANTerm";
 
         //Member variables
-        private IAgtDataSourceManager m_pDataSourceMgr;
-        private IAgtDataViewerObject m_pdataViewerObject;
-        private IAgtDataViewerObject m_pdataViewerObjectSummaryView;
-        private IAgtFilterClause m_pfilterClause;
+        private ITallalorDataSourceManager m_pDataSourceMgr;
+        private ITallalorDataViewerObject m_pdataViewerObject;
+        private ITallalorDataViewerObject m_pdataViewerObjectSummaryView;
+        private ITallalorFilterClause m_pfilterClause;
         IOptVoyagerAdapter m_voyagerAdaptor;
         private DataView m_dataViewCompounds;
         private DataView m_dataViewSummaryView;
@@ -168,13 +168,13 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
         #endregion
 
         #region CompoundInfo
-        public CompoundInfo(ref IOptVoyagerAdapter pVoyagerAdaptor, ref IAgtDataSourceManager pDataSourceMgr)
+        public CompoundInfo(ref IOptVoyagerAdapter pVoyagerAdaptor, ref ITallalorDataSourceManager pDataSourceMgr)
         {
             try
             {
                 m_voyagerAdaptor = pVoyagerAdaptor;
                 m_viewIndexesForCompName = new Dictionary<string, ArrayList>();
-                m_pfilterClause = new Agilent.MassSpectrometry.Optimator.DataSourceManager.AgtFilterClause();
+                m_pfilterClause = new Agilent.MassSpectrometry.Optimator.DataSourceManager.TallalorFilterClause();
                 m_pDataSourceMgr = pDataSourceMgr;
                 // The filter asks for a CompoundID equal to an empty quoted string, which would
                 // normally select no compounds. This lets the view be created with the right
@@ -207,8 +207,8 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 m_pfilterClause.ClearFilter();
                 // A separate data source manager is created here. The shared m_pDataSourceMgr and
                 // its loaded view are left untouched.
-                IAgtDataSourceManager datamanager = new AgtDataSourceManager();
-                IAgtDataViewerObject compView = datamanager.GetCompoundsView(m_pfilterClause);
+                ITallalorDataSourceManager datamanager = new TallalorDataSourceManager();
+                ITallalorDataViewerObject compView = datamanager.GetCompoundsView(m_pfilterClause);
                 DataView dvCpds = compView.GetDataView();
                 string compName = "";
 
@@ -249,7 +249,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
             }
         }
 
-        public bool LoadCompounds(IAgtFilterClause filter)
+        public bool LoadCompounds(ITallalorFilterClause filter)
         {
             bool bLoaded;
             try
@@ -291,7 +291,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
             return m_dataViewCompounds;
         }
 
-        public DataView RefreshSummaryView(IAgtFilterClause filter)
+        public DataView RefreshSummaryView(ITallalorFilterClause filter)
         {
             m_pdataViewerObjectSummaryView = m_pDataSourceMgr.GetCompoundsSummaryResultsView(filter);
             m_dataViewSummaryView = m_pdataViewerObjectSummaryView.GetDataView();
@@ -385,8 +385,8 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     // '5''-AMP' in the filter text.
                     m_pfilterClause.AddFilter(ATTR_CMPROW_COMPOUND_NAME, Agilent.MassSpectrometry.Optimator.DataSourceManager.OperatorType.Equal, "'" + compName.Replace("'", "''") + "'", Agilent.MassSpectrometry.Optimator.DataSourceManager.ClauseCombinationOperator.AND);
 
-                    IAgtDataSourceManager datamanager = new AgtDataSourceManager();
-                    IAgtDataViewerObject compView = datamanager.GetCompoundsView(m_pfilterClause);
+                    ITallalorDataSourceManager datamanager = new TallalorDataSourceManager();
+                    ITallalorDataViewerObject compView = datamanager.GetCompoundsView(m_pfilterClause);
                     DataView dataView = compView.GetDataView();
                     // When the compound is found only in storage, just the name, formula, nominal
                     // mass and group are copied. The vial number and ID are left as they were.

@@ -41,8 +41,8 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 
         #region Private members
 
-        private IAgtDataSourceManager m_pDataSourceMgr;
-        private IAgtDataViewerObject m_pdataViewerObject;
+        private ITallalorDataSourceManager m_pDataSourceMgr;
+        private ITallalorDataViewerObject m_pdataViewerObject;
         private DataView m_dataViewExclusion = null;
         /// <summary>
         /// Cursor for GetFirstRecord and GetNextRecord: -1 before the first call or when the view
@@ -50,7 +50,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
         /// </summary>
         private int m_recordIndex = -1;
 
-        private IAgtFilterClause m_pfilterClause;
+        private ITallalorFilterClause m_pfilterClause;
 
         #endregion Private members
 
@@ -60,10 +60,10 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
         {
             try
             {
-                m_pfilterClause = new AgtFilterClause();
+                m_pfilterClause = new TallalorFilterClause();
 
                 // Get data source manager
-                m_pDataSourceMgr = new AgtDataSourceManager();
+                m_pDataSourceMgr = new TallalorDataSourceManager();
                 // The filter is cleared so that the view holds the exclusions of every type.
                 m_pfilterClause.ClearFilter();
                 m_pdataViewerObject = m_pDataSourceMgr.GetExclusionView(m_pfilterClause);

@@ -4,7 +4,6 @@ using System.Text.RegularExpressions;
 using System.Drawing;
 using System.Windows.Forms;
 using Agilent.MassSpectrometry.Optimator.Shared;
-using Agilent.MassSpectrometry.Optimator.DataProvider;
 using Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties;
 using Agilent.MassSpectrometry.DataAnalysis;
 using Infragistics.Win.UltraWinGrid;
@@ -115,6 +114,33 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 
         // when metohd name is undefined, this constant string is assigned to precursor list's method name field
         public const string UNKNOWN_METHOD = "Unknown Method";
+
+        // Separator of the ID lists the UI keeps in the project (compounds, adducts, exclusions).
+        public const char GUI_COMMASEPERATOR = ',';
+
+        /// <summary>
+        /// Column keys and band indexes of the peptide grid, and its name validation bit.
+        /// </summary>
+        public const string KEY_COMPOUNDID = "CompoundID";
+        public const string KEY_COMPOUNDNAME = "CompoundName";
+        public const string KEY_ROWSELECTOR = "RowSelector";                                            // Same key as OptimatorUI.GRID_FIST_COLUMN_KEY
+        public const int KEY_COMPOUNDID_BAND0 = 0;
+        public const int KEY_COMPOUNDID_BAND1 = 1;
+        public const int KEY_COMPOUNDID_BAND2 = 2;
+        public const int KEY_PRECURSORION_BAND2 = 2;
+        public const long VALIDATION_COMPOUND_NAME = 1;
+
+        /// <summary>
+        /// Peptide columns of the compound grid; each name is its column key.
+        /// </summary>
+        public enum COMPOUND_ATTRIBUTES
+        {
+            PrecursorIonCharge,
+            ProductIonName,
+            ProductIonCharge,
+            AACTerm,
+            AANTerm
+        }
 
         /// <summary>
         /// Value type definitions
@@ -339,11 +365,11 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
         {
             // These three strings must stay identical to the ones the string overload below
             // accepts, or a value converted here won't convert back.
-            if(polarity == IonPolarity.PositiveIon)
+            if(polarity == IonPolarity.Positive)
             {
                 return "Positive";
             }
-            else if (polarity == IonPolarity.NegativeIon)
+            else if (polarity == IonPolarity.Negative)
             {
                 return "Negative";
             }
@@ -374,11 +400,11 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
             // The match is exact and case-sensitive, so "positive" or " Positive" throws.
             if (polarity == "Positive")
             {
-                return IonPolarity.PositiveIon;
+                return IonPolarity.Positive;
             }
             else if (polarity == "Negative")
             {
-                return IonPolarity.NegativeIon;
+                return IonPolarity.Negative;
             }
             else if (polarity == "Both")
             {

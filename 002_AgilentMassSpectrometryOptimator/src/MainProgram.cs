@@ -1,5 +1,6 @@
 using Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties;
 using System;
+using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -14,8 +15,8 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
         static void Main(string[] args)
         {
 
-            OptimatorUI.OptimizerApplicationMode = Shared.OPTIMIZER_APPMODE.Optimizer;
-            OptimatorUI.OptimatorMode = Shared.OPTIMATOR_MODE.Optimization;
+            OptimatorUI.OptimizerApplicationMode = Shared.OPTIMIZER_APPMODE.SMALLMOL;
+            OptimatorUI.OptimatorMode = Shared.OPTIMATOR_MODE.ONLINE;
 
             // i follows the position of arg within args, so the -s case can read the two values
             // that follow the switch.
@@ -26,15 +27,15 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
             {
                 switch (arg)
                 {
-                    // Plugin mode replaces the Optimization default.
+                    // -o starts the offline simulation instead of the online default.
                     case "-o":
                     case "-O":
-                        OptimatorUI.OptimatorMode = Shared.OPTIMATOR_MODE.Plugin;
+                        OptimatorUI.OptimatorMode = Shared.OPTIMATOR_MODE.SIMULATION;
                         break;
                     case "-p":
                     case "-P":
-                        // PCD mode replaces the Optimizer default.
-                        OptimatorUI.OptimizerApplicationMode = Shared.OPTIMIZER_APPMODE.PCD;
+                        // -p starts the peptide mode instead of the small molecule default.
+                        OptimatorUI.OptimizerApplicationMode = Shared.OPTIMIZER_APPMODE.PEPTIDE;
                         break;
                     case "-s":
                     case "-S":
@@ -71,6 +72,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
         {
             #region Private member variables
             private static Mutex m_Mutex;
+            private static FileStream m_LockFile;
             #endregion
 
             #region Private methods
@@ -90,6 +92,17 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 m_Mutex = new Mutex(false, "SolreNor Mutex");
                 bool b = false;
                 b = m_Mutex.WaitOne(TimeSpan.Zero, false);
+                // Mono keeps a named mutex inside its own process, so the same name is also locked
+                // as a file in the temp folder, which every process sees.
+                try
+                {
+                    m_LockFile = new FileStream(Path.Combine(Path.GetTempPath(), "SolreNor Mutex.lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                    m_LockFile.Lock(0, 1);
+                }
+                catch (IOException)
+                {
+                    b = false;
+                }
                 return b;
             }
 

@@ -23,10 +23,10 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
         public const string ATTR_PROJECTNAME = "ProjectName";
 
         private string m_projectName;
-        private DataSourceManager.IAgtDataSourceManager m_pDataSourceMgr;
-        private DataSourceManager.IAgtDataViewerObject m_pdataViewerObject;
+        private DataSourceManager.ITallalorDataSourceManager m_pDataSourceMgr;
+        private DataSourceManager.ITallalorDataViewerObject m_pdataViewerObject;
         private DataView m_dataViewMultipleMethods;
-        private DataSourceManager.IAgtFilterClause m_pfilterClause;
+        private DataSourceManager.ITallalorFilterClause m_pfilterClause;
         private ArrayList m_columnNames;		//string[]
         private Optimizer.IOptVoyagerAdapter m_voyagerAdaptor;
         private OptimizerDataValidator.IOptDataValidator m_dataValidator;
@@ -37,14 +37,14 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
         /// </summary>
         /// <param name="voyagerAdaptor">voyager adaptor object</param>
         /// <param name="pDataSourceMgr">optimizer datasource manager object</param>
-        public MultipleMethodInfo(ref Optimizer.IOptVoyagerAdapter voyagerAdaptor, ref DataSourceManager.IAgtDataSourceManager pDataSourceMgr)
+        public MultipleMethodInfo(ref Optimizer.IOptVoyagerAdapter voyagerAdaptor, ref DataSourceManager.ITallalorDataSourceManager pDataSourceMgr)
         {
             m_voyagerAdaptor = voyagerAdaptor;
             m_pDataSourceMgr = pDataSourceMgr;
 
             m_dataValidator = new OptimizerDataValidator.OptDataValidator(voyagerAdaptor);
 
-            m_pfilterClause = new DataSourceManager.AgtFilterClause();
+            m_pfilterClause = new DataSourceManager.TallalorFilterClause();
             m_dataViewMultipleMethods = new DataView();
             m_columnNames = new ArrayList();
             // Fallback name used until LoadMethodTable receives a non-blank project name.
@@ -74,7 +74,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
         /// <param name="filter">filter string</param>
         /// <param name="projectName">project name</param>
         /// <returns>true or false</returns>
-        public bool LoadMethodTable(DataSourceManager.IAgtFilterClause filter, string projectName)
+        public bool LoadMethodTable(DataSourceManager.ITallalorFilterClause filter, string projectName)
         {
             try
             {

@@ -6,8 +6,6 @@ using System.Xml;
 using System.IO;
 using System.Drawing;
 using Agilent.MassSpectrometry.Optimator.Shared;
-using Agilent.MassSpectrometry.Optimator.Globals;
-using Agilent.MassSpectrometry.Optimator.DataValidator;
 using Infragistics.Win.UltraWinToolbars;
 
 namespace Agilent.MassSpectrometry.Optimator.OptimatorUI

@@ -5,14 +5,9 @@ using System.Windows.Forms;
 using System.Resources;
 using System.Data;
 using Agilent.MassSpectrometry.Optimator.DataSourceManager;
-using Agilent.MassSpectrometry.Optimator.DataProvider;
-using Agilent.MassSpectrometry.Optimator.DataValidator;
-using Agilent.MassSpectrometry.Optimator.Optimizer;
 using Agilent.MassSpectrometry.Optimator.Shared;
 using Agilent.MassSpectrometry.Optimator.DataAccessManager;
 
-using Agilent.MassSpectrometry.Optimator.CompoundsBrowser;
-using Microsoft.Office.Interop.Excel;
 
 using System.Data.OleDb;
 
@@ -23,12 +18,9 @@ using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinTabControl;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Shared;
-using PeptideServer;
 #endregion
 
 #region Plugin namespace
-using Agilent.MassSpectrometry.Optimator.FileSelectionDialog;
-using TallalorVoyagerPlugins;
 #endregion
 
 namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
@@ -50,7 +42,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
             // the rebind does not drop values the user was still editing.
             try
             {
-                m_compoundInfo.CompoundView.AcceptChanges();
+                ultraGrid.UpdateData();
                 ultraGridSummaryView.UpdateData();
 
                 // Rebinding rebuilds the grid layout, so every column setting below must come
@@ -212,10 +204,10 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 }
 
                 m_filterClause.ClearFilter();
-                m_filterClause.AddFilter(OPTCMPINFO_COMPOUNDID, OperatorType.IN, strCompoundIDs.ToString(),
+                m_filterClause.AddFilter(OPTCMPINFO_COMPOUNDID, OperatorType.IS_IN, strCompoundIDs.ToString(),
                     ClauseCombinationOperator.AND);
                 // A null project name is treated as empty and quoted the same way as the IDs.
-                m_filterClause.AddFilter(STATUSBAR_PANEL_PROJECTNAME_KEY, OperatorType.EQUAL, "'" + (m_projectName ?? string.Empty).Replace("'", "''") + "'", ClauseCombinationOperator.NONE);
+                m_filterClause.AddFilter(STATUSBAR_PANEL_PROJECTNAME_KEY, OperatorType.Equal, "'" + (m_projectName ?? string.Empty).Replace("'", "''") + "'", ClauseCombinationOperator.NONE);
                 m_compoundInfo.RefreshSummaryView(m_filterClause);
                 ultraGridSummaryView.DataSource = m_compoundInfo.SummaryView;
 

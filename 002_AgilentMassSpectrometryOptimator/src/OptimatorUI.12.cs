@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Data;
 using System.Security.Principal;
 
-using Agilent.MassSpectrometry.DataAccess.OptimizerDataAccess;
 using Agilent.MassSpectrometry.Optimator.Shared;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
@@ -17,65 +16,6 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 {
     internal partial class OptimatorUI : Form
     {    
-        public const string SAMPLEINTRODUCTIONMETHOD_MANUALINFUSION = "ManualInfusion";
-        public const string SAMPLEINTRODUCTIONMETHOD_LOOPINJECTION = "LoopInjection";
-        public const string SAMPLEINTRODUCTIONMETHOD_CHROMATOGRAPHICINJECTION = "ChromatographicInjection";
-       
-        private const string OPTCMPINFO_PRECURSORION = "PrecursorIon";
-        private const string OPTCMPINFO_PRODUCTION = "ProductIon";
-        private const string OPTCMPINFO_COMPOUNDID = "CompoundID";
-        private const string OPTCMPINFO_METHODID = "ProjectMethodID";
-
-        public const string XMLNODE_CONFIG_TRANSITIONS_FOR_METHOD_CREATION = "TransitionsForMethodCreation";
-        public const string XMLNODE_CONFIG_SAMPLEINTRODUCTIONMETHOD = "SampleIntroductionMethod";
-        public const string XMLNODE_CONFIG_FIXEDFRAGMENTOR = "FixedFragmentor";
-        public const string XMLNODE_CONFIG_CESLOPE = "CESlope";
-        public const string XMLNODE_CONFIG_CEINTERCEPT = "CEIntercept";
-        
-        private string m_projectType;
-        private string m_instrumentModel;
-        private int m_TransitionsTobeStore;
-        private int m_TransitionsForMethodCreation;
-		
-        private ProjectInfo m_projectInfo;        
-		
-        private TextBox txtLowMassInPercentage;
-        private TextBox txtLowMass;
-
-        private System.Windows.Forms.RadioButton rdoLowMassInPercentage;
-        private System.Windows.Forms.RadioButton rdoLowMass;
-        private TextBox txtDataFile;
-        private CheckBox ckFragFine;
-        private TextBox txtFragFineStep;
-        private TextBox txtFragCoarseTo;
-        private TextBox txtFragCoarseFrom;
-
-        private System.Windows.Forms.RadioButton rdoInjection;
-        private System.Windows.Forms.RadioButton rdoAutoInfusion;
-        private System.Windows.Forms.RadioButton rdoManualInfusion;
-
-        private CheckBox ckIgnoreAdductPriority;
-
-        private TextBox txtCECoarseTo;
-        private TextBox txtCECoarseFrom;
-
-        private CheckBox ckMultiCompoundMRMRun;
-        private TextBox txtFixedFrag;
-        private CheckBox ckFixedFragmentor;
-        private CheckBox ckOverWriteFrag;
-        private CheckBox ckInstStandBy;
-
-        private CheckBox ckCEUseInitialValue;
-        private TextBox txtCEIntercept;
-        private TextBox txtCESlope;
-        private CheckBox ckOverWriteCE;
-        private TextBox txtDwellTime;
-        private TextBox txtCellAccelV;
-        private RadioButton rdoMRM;
-
-        private List<string> m_columnsValueRounded;
-        private Dictionary<string, int> m_mapColumnRounded;
-
         /// <summary>
         /// Copies every column present in both rows except the four identity columns (compound,
         /// method, precursor ion, product ion), so the target row keeps its own keys. Columns in

@@ -10,11 +10,6 @@ using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.UltraWinStatusBar;
 using Infragistics.Win.UltraWinTabControl;
 
-using Agilent.MassSpectrometry.DataAnalysis;
-using TallalorOptOptimizer;
-using TallalorOptCompoundsBrowser;
-using TallalorOptShared;
-using Agilent.MassSpectrometry.PepLibSrvUtil;
 
 
 namespace Agilent.MassSpectrometry.Optimator.OptimatorUI

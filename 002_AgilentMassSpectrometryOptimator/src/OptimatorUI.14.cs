@@ -7,13 +7,9 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
-using Agilent.MassSpectrometry.Optimator.CompoundsBrowserUI;
-using Agilent.MassSpectrometry.Optimator.DataSourceManager;
 using Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties;
 using Agilent.MassSpectrometry.Optimator.Optimizer;
 using Agilent.MassSpectrometry.Optimator.Shared;
-using Agilent.MassSpectrometry.Optimator.SplashScreen;
-using Agilent.MassSpectrometry.Optimator.Validator;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinGrid.ExcelExport;
@@ -47,16 +43,16 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                         status = "Initializing";
                         break;
                     // Optimizing and optimizer-begin both show "Running".
-                    case OPTIMATOR_STATUS_TYPE.OPTSTATUS_OPTIMIZING:
+                    case OPTIMATOR_STATUS_TYPE.OPTIMATORPROC_ONGOING:
                         status = "Running"; break;
-                    case OPTIMATOR_STATUS_TYPE.OPTSTATUS_FINISHED:
+                    case OPTIMATOR_STATUS_TYPE.OPTIMATORPROC_DONE:
                         status = "Complete";
                         break;
-                    case OPTIMATOR_STATUS_TYPE.OPTSTATUS_ERROR:
+                    case OPTIMATOR_STATUS_TYPE.OPTIMATORPROC_ERROR:
                         status = "Error"; break;
-                    case OPTIMATOR_STATUS_TYPE.OPTSTATUS_IDLE:
+                    case OPTIMATOR_STATUS_TYPE.OPTIMATORPROC_IDLE:
                         status = "Ready"; break;
-                    case OPTIMATOR_STATUS_TYPE.OPTSTATUS_OPTIMIZERBEGIN:
+                    case OPTIMATOR_STATUS_TYPE.OPTIMIZATION_STARTED:
                         status = "Running";
                         break;
                 }

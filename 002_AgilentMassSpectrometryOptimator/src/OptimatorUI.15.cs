@@ -696,9 +696,9 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     this.panelOptimatorSetupTab.Enabled = false;
                 }
 
-                if ((OPTIMATOR_STATUS_TYPE.OPTIMIZATION_COMPLETED == status) ||
-                    (OPTIMATOR_STATUS_TYPE.OPTIMIZATION_FAILED == status) ||
-                    (OPTIMATOR_STATUS_TYPE.OPTIMIZATION_STOPPED == status))
+                if ((OPTIMATOR_STATUS_TYPE.OPTIMATORPROC_DONE == status) ||
+                    (OPTIMATOR_STATUS_TYPE.OPTIMATORPROC_ERROR == status) ||
+                    (OPTIMATOR_STATUS_TYPE.OPTIMATORPROC_IDLE == status))
                 {
                     // Enable the MenuItems of the Optimator UI
                     for (int itemIndex = ultraToolbarsManager.Tools.Count - 1; itemIndex >= 0; itemIndex--)
@@ -711,9 +711,9 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                         mapItem.Value.Enabled = true;
                     }
 
-                    // In ion map mode, Start and Ion Breakdown Profile stay disabled even after a
+                    // In simulation mode, Start and Ion Breakdown Profile stay disabled even after a
                     // run ends.
-                    if (OptimatorMode == OPTIMATOR_MODE.IONMAP_MODE)
+                    if (OptimatorMode == OPTIMATOR_MODE.SIMULATION)
                     {
                         // Disable the Start, Ion Breakdown Profile and Stop Optimization MenuItems
                         ultraToolbarsManager.Tools[CONTEXT_MENU_ITEMS.START_OPTIMIZATION.ToString()].SharedProps.Enabled = false;

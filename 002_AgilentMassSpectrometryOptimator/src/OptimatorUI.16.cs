@@ -5,32 +5,18 @@ using System.IO.Ports;
 using System.Windows.Forms;
 
 
-using Agilent.Manhattan;
-using TallalorDotNetWhiteboard;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinTabControl;
 using Infragistics.Win.UltraWinStatusBar;
 
 
-using Agilent.MassSpectrometry.Optimator.Common.BusinessObject;
 using Agilent.MassSpectrometry.Optimator.DataAccessManager;
-using Agilent.MassSpectrometry.Optimator.DataSourceManager;
-using Agilent.MassSpectrometry.Optimator.SharedObjects;
-using Agilent.MassSpectrometry.Optimator.SharedObjects.CommonTypes;
-using Agilent.MassSpectrometry.Optimator.SharedObjects.ConfigDefinitionObjects;
-using Agilent.MassSpectrometry.Optimator.SharedObjects.DataDefinitionObjects;
-using Agilent.MassSpectrometry.Optimator.SharedObjects.Event;
 using Agilent.MassSpectrometry.Optimator.Optimizer;
 
 using Agilent.MassSpectrometry.LCMSAcquisition;
 using Agilent.MassSpectrometry.LCMSAcquisition.TallalorVoyTrace;
 using Agilent.MassSpectrometry.LCMSAcquisition.TallalorVoyTrace.TallalorVoyageTrace;
-using Agilent.MassSpectrometry.LCMSAcquisition.ClassInterface;
-using Agilent.MassSpectrometry.LCMSAcquisition.Common.TypesInterface;
-using Agilent.MassSpectrometry.LCMSAcquisition.Common.ConstantsInterface;
-using Agilent.MassSpectrometry.LCMSAcquisition.ExceptionManager;
-using Agilent.MassSpectrometry.Optimator.OptimatorUI.CompoundSelectDialog;
 #endregion
 
 namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
@@ -106,7 +92,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 
                 // The status is set to running before Optimize is called. If Optimize throws, the
                 // catch blocks do not reset this status.
-                OptimatorStatus = OPTIMATOR_STATUS_TYPE.STATUS_RUNNING;
+                OptimatorStatus = OPTIMATOR_STATUS_TYPE.OPTIMIZATION_STARTED;
 
                 m_optimizer.Optimize();
                 // The run type is recorded only after Optimize returns, and

@@ -57,7 +57,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                         projectName = "DefaultProject";
                     }
                 }
-                OptimatorStatus = OPTIMATOR_STATUS_TYPE.STATUS_IDLE;
+                OptimatorStatus = OPTIMATOR_STATUS_TYPE.OPTIMATORPROC_IDLE;
                 if (m_bIsDefaultProject)
                 {
                     // Since Default project, new project with empty file
@@ -123,9 +123,9 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 // The filter combines compound IDs, method IDs and the project name, so only rows
                 // for this project's compounds and methods are loaded. The project name is quoted
                 // the same way as the IDs, and a null name becomes ''.
-                m_filterClause.AddFilter(OPTCMPINFO_COMPOUNDID, OperatorType.In, compoundIDClause, ClauseCombinationOperator.And);
-                m_filterClause.AddFilter(OPTCMPINFO_METHODID, OperatorType.In, methodIDClause, ClauseCombinationOperator.None);
-                m_filterClause.AddFilter(STATUSBAR_PANEL_PROJECTNAME_KEY, OperatorType.Equals, "'" + (projectName ?? "").Replace("'", "''") + "'", ClauseCombinationOperator.None);
+                m_filterClause.AddFilter(OPTCMPINFO_COMPOUNDID, OperatorType.IS_IN, compoundIDClause, ClauseCombinationOperator.AND);
+                m_filterClause.AddFilter(OPTCMPINFO_METHODID, OperatorType.IS_IN, methodIDClause, ClauseCombinationOperator.NONE);
+                m_filterClause.AddFilter(STATUSBAR_PANEL_PROJECTNAME_KEY, OperatorType.Equal, "'" + (projectName ?? "").Replace("'", "''") + "'", ClauseCombinationOperator.NONE);
 
                 m_compoundInfo = null;
                 m_compoundInfo = new CompoundInfo(ref m_voyagerAdaptor, ref m_pDataSourceMgr);
@@ -378,19 +378,19 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 {
                     do
                     {
-                        if (exclusionRecords.ExclusionType == ExclusionType.PrecursorExcludeMass)
+                        if (exclusionRecords.ExclusionType == ExclusionType.PrecursorIonMz)
                         {
                             txtPrecursorIonMZVals.Text = exclusionRecords.ExclusionMass;
                         }
-                        else if (exclusionRecords.ExclusionType == ExclusionType.ProductExcludeMass)
+                        else if (exclusionRecords.ExclusionType == ExclusionType.ProductIonMz)
                         {
                             txtProductIonMZVals.Text = exclusionRecords.ExclusionMass;
                         }
-                        else if (exclusionRecords.ExclusionType == ExclusionType.PrecursorMinestAbd)
+                        else if (exclusionRecords.ExclusionType == ExclusionType.PrecursorIonAbd)
                         {
                             txtPrecursorIonMinAbund.Text = exclusionRecords.ExclusionAbundance.ToString();
                         }
-                        else if (exclusionRecords.ExclusionType == ExclusionType.ProductMinestAbd)
+                        else if (exclusionRecords.ExclusionType == ExclusionType.ProductIonAbd)
                         {
                             txtProductIonMinAbund.Text = exclusionRecords.ExclusionAbundance.ToString();
                         }
@@ -402,7 +402,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                         // so the item is found by name.
                         if (lstexclusions.Contains(exclusionRecords.ExclusionID)) // is in the projectList. so add to the checkbox
                         {
-                            if (exclusionRecords.ExclusionType == ExclusionType.NeutralMassLoss)
+                            if (exclusionRecords.ExclusionType == ExclusionType.NeutralLosses)
                             {
                                 var index = chklstNeutralLosses.Items.IndexOf(exclusionRecords.ExclusionName);
                                 if (index >= 0)
@@ -410,19 +410,19 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                                     chklstNeutralLosses.SetItemChecked(index, true);
                                 }
                             }
-                            else if (exclusionRecords.ExclusionType == ExclusionType.PrecursorExcludeMass)
+                            else if (exclusionRecords.ExclusionType == ExclusionType.PrecursorIonMz)
                             {
                                 ckPrecursorIonMZVals.Checked = true;
                             }
-                            else if (exclusionRecords.ExclusionType == ExclusionType.ProductExcludeMass)
+                            else if (exclusionRecords.ExclusionType == ExclusionType.ProductIonMz)
                             {
                                 ckProductIonMZVals.Checked = true;
                             }
-                            else if (exclusionRecords.ExclusionType == ExclusionType.PrecursorMinestAbd)
+                            else if (exclusionRecords.ExclusionType == ExclusionType.PrecursorIonAbd)
                             {
                                 ckPrecursorIonMinAbund.Checked = true;
                             }
-                            else if (exclusionRecords.ExclusionType == ExclusionType.ProductMinestAbd)
+                            else if (exclusionRecords.ExclusionType == ExclusionType.ProductIonAbd)
                             {
                                 ckProductIonMinAbund.Checked = true;
                             }
@@ -483,7 +483,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 }
                 // In full optimization on a model containing "6490", the band 2 fragmentor column
                 // is hidden. The fragmentor inputs are forced further down under the same test.
-                if (m_optimatorMode == OPTIMATOR_MODE.FULLOPTIMIZATION && m_instrumentModel.Contains("6490"))
+                if (m_optimatorMode == OPTIMATOR_MODE.ONLINE && m_instrumentModel.Contains("6490"))
                 {
                     ultraGrid.DisplayLayout.Bands[2].Columns[OPTCMPINFO_FRAGMENTOR].Hidden = true;
                 }
@@ -710,7 +710,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 // range of 100 to 200. Saved projects get it only when either end is empty. Fine
                 // step and fixed fragmentor are always turned off, which overrides the saved
                 // settings.
-                if (m_optimatorMode == OPTIMATOR_MODE.FULLOPTIMIZATION && m_instrumentModel.Contains("6490"))
+                if (m_optimatorMode == OPTIMATOR_MODE.ONLINE && m_instrumentModel.Contains("6490"))
                 {
                     if (m_projectName == "DefaultProject")
                     {

@@ -4,19 +4,11 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Agilent.MassSpectrometry.OptimatorTallalorFileDataAccess;
-using Agilent.MassSpectrometry.DataAnalysis;
 using System.IO;
 using Agilent.MassSpectrometry.Optimator.DataSourceManager;
-using Agilent.MassSpectrometry.Optimator.DataValidator;
-using Agilent.MassSpectrometry.Optimator.Optimizer;
 using Agilent.MassSpectrometry.Optimator.Shared;
-using Agilent.MassSpectrometry.CoreFormulaCalculator;
 
 using System.Collections;
-using Agilent.MassSpectrometry.Optimator.NQuery;
-using Agilent.MassSpectrometry.CompoundsBrowser;
-using Agilent.MassSpectrometry.Optimator.Database;
 using Infragistics.Win.UltraWinToolbars;
 using System.Data;
 
@@ -54,7 +46,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 {
                     if (rdoExcludePrecIon.Checked
                         && ckPrecursorIonMZVals.Checked
-                        && !m_exclusionInfo.ValidateField(ExclusionType.PFExcludePrecursorList, "ExclusionMass", uicontrol.Text as string))
+                        && !m_exclusionInfo.ValidateField(ExclusionType.PrecursorIonMz, "ExclusionMass", uicontrol.Text as string))
                     {
                         //Set error sign symbol
                         uicontrol.BackColor = Globals.COLOR_ERROR;
@@ -69,7 +61,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                         {
                             // The text is pushed into m_exclusionInfo only after it has passed
                             // validation while the field is enabled.
-                            m_exclusionInfo.UpdateRecord(ExclusionType.PFExcludePrecursorList, "ExclusionMass", txtPrecursorIonMZVals.Text);
+                            m_exclusionInfo.UpdateRecord(ExclusionType.PrecursorIonMz, "ExclusionMass", txtPrecursorIonMZVals.Text);
                         }
                         return true;
                     }
@@ -81,7 +73,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     // PFExcludeProductList.
                     if (rdoExcludeProdIon.Checked
                         && ckProductIonMZVals.Checked
-                        && !m_exclusionInfo.ValidateField(ExclusionType.PFExcludeProductList, "ExclusionMass", uicontrol.Text as string))
+                        && !m_exclusionInfo.ValidateField(ExclusionType.ProductIonMz, "ExclusionMass", uicontrol.Text as string))
                     {
                         //Set error sign symbol
                         uicontrol.BackColor = Globals.COLOR_ERROR;
@@ -92,7 +84,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                         uicontrol.BackColor = System.Drawing.Color.White;
                         if (rdoExcludeProdIon.Checked && ckProductIonMZVals.Checked)
                         {
-                            m_exclusionInfo.UpdateRecord(ExclusionType.PFExcludeProductList, "ExclusionMass", txtProductIonMZVals.Text);
+                            m_exclusionInfo.UpdateRecord(ExclusionType.ProductIonMz, "ExclusionMass", txtProductIonMZVals.Text);
                         }
                         return true;
                     }
@@ -103,7 +95,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     // PFExcludePrecursorAbundance.
                     if (rdoExcludePrecIon.Checked
                         && ckPrecursorIonMinAbund.Checked
-                        && !m_exclusionInfo.ValidateField(ExclusionType.PFExcludePrecursorAbundance, "ExclusionThresholdAbundance", uicontrol.Text as string))
+                        && !m_exclusionInfo.ValidateField(ExclusionType.PrecursorIonAbd, "ExclusionThresholdAbundance", uicontrol.Text as string))
                     {
                         //Set error sign symbol
                         uicontrol.BackColor = Globals.COLOR_ERROR;
@@ -114,7 +106,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                         uicontrol.BackColor = System.Drawing.Color.White;
                         if (rdoExcludePrecIon.Checked && ckPrecursorIonMinAbund.Checked)
                         {
-                            m_exclusionInfo.UpdateRecord(ExclusionType.PFExcludePrecursorAbundance, "ExclusionThresholdAbundance", txtPrecursorIonMinAbund.Text);
+                            m_exclusionInfo.UpdateRecord(ExclusionType.PrecursorIonAbd, "ExclusionThresholdAbundance", txtPrecursorIonMinAbund.Text);
                         }
                         return true;
                     }
@@ -125,7 +117,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     // PFExcludeProductAbundance.
                     if (rdoExcludeProdIon.Checked
                         && ckProductIonMinAbund.Checked
-                        && !m_exclusionInfo.ValidateField(ExclusionType.PFExcludeProductAbundance, "ExclusionThresholdAbundance", uicontrol.Text as string))
+                        && !m_exclusionInfo.ValidateField(ExclusionType.ProductIonAbd, "ExclusionThresholdAbundance", uicontrol.Text as string))
                     {
                         //Set error sign symbol
                         uicontrol.BackColor = Globals.COLOR_ERROR;
@@ -136,7 +128,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                         uicontrol.BackColor = System.Drawing.Color.White;
                         if (rdoExcludeProdIon.Checked && ckProductIonMinAbund.Checked)
                         {
-                            m_exclusionInfo.UpdateRecord(ExclusionType.PFExcludeProductAbundance, "ExclusionThresholdAbundance", txtProductIonMinAbund.Text);
+                            m_exclusionInfo.UpdateRecord(ExclusionType.ProductIonAbd, "ExclusionThresholdAbundance", txtProductIonMinAbund.Text);
                         }
                         return true;
                     }
@@ -298,22 +290,22 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 {
                     if (ckPrecursorIonMZVals.Checked)
                     {
-                        m_exclusionInfo.UpdateRecord(ExclusionType.PFExcludePrecursorList, "ExclusionMass", txtPrecursorIonMZVals.Text);
+                        m_exclusionInfo.UpdateRecord(ExclusionType.PrecursorIonMz, "ExclusionMass", txtPrecursorIonMZVals.Text);
                     }
                     if (ckPrecursorIonMinAbund.Checked)
                     {
-                        m_exclusionInfo.UpdateRecord(ExclusionType.PFExcludePrecursorAbundance, "ExclusionThresholdAbundance", txtPrecursorIonMinAbund.Text);
+                        m_exclusionInfo.UpdateRecord(ExclusionType.PrecursorIonAbd, "ExclusionThresholdAbundance", txtPrecursorIonMinAbund.Text);
                     }
                 }
                 if (rdoExcludeProdIon.Checked)
                 {
                     if (ckProductIonMZVals.Checked)
                     {
-                        m_exclusionInfo.UpdateRecord(ExclusionType.PFExcludeProductList, "ExclusionMass", txtProductIonMZVals.Text);
+                        m_exclusionInfo.UpdateRecord(ExclusionType.ProductIonMz, "ExclusionMass", txtProductIonMZVals.Text);
                     }
                     if (ckProductIonMinAbund.Checked)
                     {
-                        m_exclusionInfo.UpdateRecord(ExclusionType.PFExcludeProductAbundance, "ExclusionThresholdAbundance", txtProductIonMinAbund.Text);
+                        m_exclusionInfo.UpdateRecord(ExclusionType.ProductIonAbd, "ExclusionThresholdAbundance", txtProductIonMinAbund.Text);
                     }
                 }
 
@@ -750,7 +742,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 // The filter asks for method ID equal to an empty string, so the load is meant to
                 // bring back an empty method table to append copies into. "''" is the quoted empty
                 // literal.
-                m_filterClause.AddFilter(OPTCMPINFO_METHODID, OperatorType.IS_EQUAL_TO, "''", ClauseCombinationOperator.NONE);
+                m_filterClause.AddFilter(OPTCMPINFO_METHODID, OperatorType.Equal, "''", ClauseCombinationOperator.NONE);
 
                 {
                     MultipleMethodInfo tmpMultipleMethodInfo = new MultipleMethodInfo(ref m_voyagerAdaptor, ref tempTallalorDataSourceManager);
@@ -930,7 +922,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     // child rows stored under any of the three.
                     tempFilterClause.AddFilter(OPTCMPINFO_COMPOUNDID, OperatorType.IS_IN, compoundIds, ClauseCombinationOperator.NONE);
                     tempFilterClause.AddFilter(OPTCMPINFO_METHODID, OperatorType.IS_IN, methodIds, ClauseCombinationOperator.OR);
-                    tempFilterClause.AddFilter(STATUSBAR_PANEL_PROJECTNAME_KEY, OperatorType.IS_EQUAL_TO, "'" + EscapeFilterValue(prj) + "'", ClauseCombinationOperator.OR);
+                    tempFilterClause.AddFilter(STATUSBAR_PANEL_PROJECTNAME_KEY, OperatorType.Equal, "'" + EscapeFilterValue(prj) + "'", ClauseCombinationOperator.OR);
                     ITallalorDataSourceManager tempTallalorDataSourceManager = new TallalorDataSourceManager();
                     CompoundInfo tempCompoundInfo = new CompoundInfo(ref m_voyagerAdaptor, ref tempTallalorDataSourceManager);
                     tempCompoundInfo.LoadCompounds(tempFilterClause);

@@ -22,13 +22,10 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI {
     using Agilent.MassSpectrometry.Optimator.Shared;
     using AGTQQQSHAREDTYPESLib;
     using Agilent.MassSpectrometry.Optimator.DataAccessManager;
-    using Microsoft.Office.Interop.Excel;
-    using Agilent.MassSpectrometry.Optimator.DataValidator;
     using Agilent.MassSpectrometry.Optimator.Optimizer;
     using Agilent.MassSpectrometry.Optimator.CompoundsBrowser;
     using Agilent.MassSpectrometry.CommonControls.TallalorFolderSelectionDialog;
     using Agilent.MassSpectrometry.Optimator.DataSourceManager;
-    using Agilent.MassSpectrometry.Optimator.DataProvider;
     
     /// <summary>
     /// Main UI.
@@ -116,7 +113,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI {
                 }
 
                 // Variable initialization
-                m_currentOptimatorStatus = OPTIMATOR_STATUS_TYPE.STOPPED;
+                m_currentOptimatorStatus = OPTIMATOR_STATUS_TYPE.OPTIMATORPROC_IDLE;
                 if (m_optimatorMode == Shared.OPTIMATOR_MODE.SIMULATION)
                     Icon = Properties.Resources.OptimatorUI_Offline;
                 else
@@ -329,7 +326,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI {
 
                 // The CSV to PSQ and peptide extraction tools are offered only in database
                 // optimizer mode.
-                if (OptimizerApplicationMode != OPTIMIZER_APPMODE.DATABASE_OPTIMIZER) {
+                if (OptimizerApplicationMode != OPTIMIZER_APPMODE.PEPTIDE) {
                     this.ultraToolbarsManager.Tools[CONTEXT_MENU_ITEMS.CSV_TO_PSQ.ToString()].SharedProps.Visible = false;
                     this.ultraToolbarsManager.Tools[CONTEXT_MENU_ITEMS.EXTRACT_PEPTIDE.ToString()].SharedProps.Visible = false;
                     this.m_mapMainMenuItems[CONTEXT_MENU_ITEMS.CSV_TO_PSQ.ToString()].Visible = false;
@@ -415,13 +412,13 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI {
                 // When starting UI, status is "not running" (STOPPED)
                 // which means the optimator is not currently optimizing values
                 // for the list of compounds in the current project.
-                OptimatorStatus = OPTIMATOR_STATUS_TYPE.STOPPED;
+                OptimatorStatus = OPTIMATOR_STATUS_TYPE.OPTIMATORPROC_IDLE;
                 SteppedRange optRange;
                 if (OptimatorMode == Shared.OPTIMATOR_MODE.ONLINE) {
                     optRange = m_voyagerAdaptor.InstrumentMassRange;
                     // The mass range is taken from the instrument only in CSV optimizer mode; in
                     // other modes the MIN_MASS and MAX_MASS values already set are kept.
-                    if (OptimizerApplicationMode == OPTIMIZER_APPMODE.CSV_OPTIMIZER) {
+                    if (OptimizerApplicationMode == OPTIMIZER_APPMODE.PEPTIDE) {
                         Globals.MAX_MASS = optRange.high;
                         Globals.MIN_MASS = optRange.low;
                     }
@@ -471,6 +468,8 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI {
                 if (m_startingProject == null) {
                     LoadProject(lastSavedProjectName);
                 } else {
+                    // The project named on the command line is a saved one, not the default.
+                    m_bIsDefaultProject = false;
                     LoadProject(m_startingProject);
                 }
                 // A warning shows only when the project actually loaded differs from both the one
@@ -529,6 +528,8 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI {
         /// <param name="e">An EventArgs that contains no event data.</param>
         private void OptimatorUI_Load(object sender, EventArgs e) {
             try {
+                // The place is set here, so Mono must not centre the window after Load.
+                this.StartPosition = FormStartPosition.Manual;
                 this.Width = Properties.AppSettings.Default.WindowWidth;
                 this.Height = Properties.AppSettings.Default.WindowHeight;
                 this.Left = Properties.AppSettings.Default.WindowLocationX;
@@ -570,7 +571,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI {
                 this.ultraStatusBar.Panels[STATUSBAR_PANEL_PROJECTNAME_KEY].Width = (int)(this.Width*(0.25));
                 this.ultraStatusBar.Panels[STATUSBAR_PANEL_OPTSTATUS_KEY].Width = (int)(this.Width*(0.25));
                 this.ultraStatusBar.Panels[STATUSBAR_PANEL_PROGRESSBAR1_KEY].Width = (int)(this.Width*(0.25));
-                this.ultraStatusBar.Panels["PrgBarAllRecord"].Width = (int)(this.Width *(0.25));
+                this.ultraStatusBar.Panels[STATUSBAR_PANEL_PROGRESSBAR2_KEY].Width = (int)(this.Width *(0.25));
 
             } catch (Exception) {
             }

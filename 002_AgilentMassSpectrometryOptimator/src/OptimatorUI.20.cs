@@ -19,27 +19,13 @@ using Infragistics.Excel;
 
 using System.Drawing.Drawing2D;
 
-using Qqq = Agilent.MassSpectrometry.QQQShareTypes.QqqTypes;
 
-using Agilent.MassSpectrometry.QQQWorkLists.WorkListPlugins;
-using Agilent.MassSpectrometry.Optimator.SplashScreen;
-using Agilent.MassSpectrometry.Optimator.DataSourceManager;
 using Agilent.MassSpectrometry.Optimator.Shared;
-using Agilent.MassSpectrometry.Optimator.Optimizer;
-using Agilent.MassSpectrometry.Optimator.DataValidator;
-using Agilent.MassSpectrometry.Optimator.CompoundsBrowser;
 using Agilent.MassSpectrometry.Optimator.DataAccessManager;
-using Agilent.MassSpectrometry.Optimator.FileSelectionDialog;
-using Agilent.MassSpectrometry.Optimator.PeptideServer;
-using Agilent.MassSpectrometry.Optimator.VoyFileDialogPlugins;
 using Agilent.MassSpectrometry.Optimator.OptimatorUI;
 using Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties;
 using System.Security.Principal;
 
-using ExcelApp = Microsoft.Office.Interop.Excel;
-using Agilent.MassSpectrometry.PreferenceData;
-using Agilent.MassSpectrometry.Optimator.Optimizer.MSProcessingCalcBased.CoreFormulaMS;
-using Agilent.MassSpectrometry.Optimator.FormColors;
 #endregion
 
 namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
@@ -131,7 +117,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 int itemCount = this.chklstPositiveIons.Items.Count;
                 for (int index = 0; index < itemCount; index++)
                 {
-                    tempText = this.m_adductInfo.GetAdductID(this.chklstPositiveIons.Items[index].ToString(), IonPolarity.POSITIVE);
+                    tempText = this.m_adductInfo.GetAdductID(this.chklstPositiveIons.Items[index].ToString(), IonPolarity.Positive);
                     // Names that have no ID in m_adductInfo are skipped, so the saved list can be
                     // shorter than the two list boxes combined.
                     if (!String.IsNullOrEmpty(tempText))
@@ -156,7 +142,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 
                 for (int index = 0; index < itemCount; index++)
                 {
-                    tempText = this.m_adductInfo.GetAdductID(this.chklstNegativeIons.Items[index].ToString(), IonPolarity.NEGATIVE);
+                    tempText = this.m_adductInfo.GetAdductID(this.chklstNegativeIons.Items[index].ToString(), IonPolarity.Negative);
                     if (!String.IsNullOrEmpty(tempText))
                     {
                         if (!this.chklstNegativeIons.GetItemChecked(index))
@@ -193,7 +179,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 // whitespace are dropped.
                 foreach (string item in this.chklstNeutralLosses.CheckedItems)
                 {
-                    tempText = this.m_exclusionInfo.GetExclusionID(ExclusionType.FORMULA, item);
+                    tempText = this.m_exclusionInfo.GetExclusionID(ExclusionType.NeutralLosses, item);
                     if (!string.IsNullOrEmpty(tempText.Trim()))
                     {
                         exclusionIDs.Append(tempText + Globals.GUI_COMMASEPERATOR);
@@ -207,12 +193,12 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 {
                     if (this.ckPrecursorIonMZVals.Checked)
                     {
-                        tempText = this.m_exclusionInfo.GetExclusionID(ExclusionType.MZTOL_PRECURSOR, "");
+                        tempText = this.m_exclusionInfo.GetExclusionID(ExclusionType.PrecursorIonMz, "");
                         exclusionIDs.Append(tempText + Globals.GUI_COMMASEPERATOR);
                     }
                     if (this.ckPrecursorIonMinAbund.Checked)
                     {
-                        tempText = this.m_exclusionInfo.GetExclusionID(ExclusionType.MINABUND_PRECURSOR, "");
+                        tempText = this.m_exclusionInfo.GetExclusionID(ExclusionType.PrecursorIonAbd, "");
                         exclusionIDs.Append(tempText + Globals.GUI_COMMASEPERATOR);
                     }
                 }
@@ -221,12 +207,12 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 {
                     if (this.ckProductIonMZVals.Checked)
                     {
-                        tempText = this.m_exclusionInfo.GetExclusionID(ExclusionType.MZTOL_PRODUCT, "");
+                        tempText = this.m_exclusionInfo.GetExclusionID(ExclusionType.ProductIonMz, "");
                         exclusionIDs.Append(tempText + Globals.GUI_COMMASEPERATOR);
                     }
                     if (this.ckProductIonMinAbund.Checked)
                     {
-                        tempText = this.m_exclusionInfo.GetExclusionID(ExclusionType.MINABUND_PRODUCT, "");
+                        tempText = this.m_exclusionInfo.GetExclusionID(ExclusionType.ProductIonAbd, "");
                         exclusionIDs.Append(tempText + Globals.GUI_COMMASEPERATOR);
                     }
                 }
@@ -276,7 +262,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                         }
                     }
                 }
-                else if (AdductInfo.STATUS_ADD_ADDUCT.OK == this.m_adductInfo.AddNewRecord(adductName, polarity))
+                else if (AdductInfo.STATUS_ADD_ADDUCT.SUCCESS == this.m_adductInfo.AddNewRecord(adductName, polarity))
                 {
                     index = listBox.Items.Add(adductName);
                     if (index >= 0)
@@ -317,11 +303,11 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 }
                 str = (string)chklstBox.Items[selIndex];
                 string strConfirmation = "";
-                if (polarity == IonPolarity.POSITIVE)
+                if (polarity == IonPolarity.Positive)
                 {
                     strConfirmation = Resource.MSG_ADDUCT_POS_DEL_YESNO;
                 }
-                if (polarity == IonPolarity.NEGATIVE)
+                if (polarity == IonPolarity.Negative)
                 {
                     strConfirmation = Resource.MSG_ADDUCT_NEG_DEL_YESNO;
                 }
@@ -344,7 +330,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 // The list item is removed only after the record delete returns OK, which keeps
                 // the list box in step with m_adductInfo.
                 AdductInfo.STATUS_DELETE_ADDUCT deleteStatus = this.m_adductInfo.DeleteRecord(str, polarity);
-                if (deleteStatus == AdductInfo.STATUS_DELETE_ADDUCT.OK)
+                if (deleteStatus == AdductInfo.STATUS_DELETE_ADDUCT.SUCCESS)
                 {
                     chklstBox.Items.RemoveAt(selIndex);
                 }
@@ -470,7 +456,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 {
                     return false;
                 }
-                string exclusionId = this.m_exclusionInfo.GetExclusionID(ExclusionType.FORMULA, exclusionName);
+                string exclusionId = this.m_exclusionInfo.GetExclusionID(ExclusionType.NeutralLosses, exclusionName);
                 ArrayList projectName = OptimatorUI.GetListOfProjectNameHavingExclusion(exclusionId);
 
                 // This uses the same usage rule as DeleteAdduct: the exclusion is refused if any
@@ -593,7 +579,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 IDataAccess accessInstance = TallalorDataAccessManager.Instance().GetDataAccess("Project");
                 DataTable dtProject = accessInstance.GetDataSet().Tables[0];
                 DataRow[] drProjectList;
-                if (projectType == OPTIMIZER_APPMODE.APPMODE_PEPTIDE)
+                if (projectType == OPTIMIZER_APPMODE.PEPTIDE)
                 {
                     drProjectList = dtProject.Select("ProjectType = 'Peptide'");
                 }
@@ -647,11 +633,11 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 // them.
                 if (listBox == this.chklstPositiveIons)
                 {
-                    bDefaultAdduct = this.m_adductInfo.IsDefaultAdduct(listBox.Items[listBox.SelectedIndex].ToString(), IonPolarity.POSITIVE);
+                    bDefaultAdduct = this.m_adductInfo.IsDefaultAdduct(listBox.Items[listBox.SelectedIndex].ToString(), IonPolarity.Positive);
                 }
                 else if (listBox == this.chklstNegativeIons)
                 {
-                    bDefaultAdduct = m_adductInfo.IsDefaultAdduct(listBox.Items[listBox.SelectedIndex].ToString(), IonPolarity.NEGATIVE);
+                    bDefaultAdduct = m_adductInfo.IsDefaultAdduct(listBox.Items[listBox.SelectedIndex].ToString(), IonPolarity.Negative);
                 }
                 else if (listBox == this.chklstChargeState)
                 {

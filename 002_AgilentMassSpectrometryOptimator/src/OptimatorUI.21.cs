@@ -13,69 +13,23 @@ using System.Security.Permissions;
 
 using Infragistics.Win;
 using Infragistics.Shared;
-using Infragistics.Win.Layout;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinStatusBar;
 
-using Agilent.MassSpectrometry.Optimator.OptimatorUI.Plugins;
-using Agilent.MassSpectrometry.Optimator.OptimatorUI.TaskManager;
-using Agilent.MassSpectrometry.Optimator.OptimatorUI.AuditTrail;
-using Agilent.MassSpectrometry.Tools.FileSelectionDialogPlugins;
-using Agilent.MassSpectrometry.Tools.VoyAgerFileDialogPlugins;
 
-using Agilent.MassSpectrometry.Optimator.DataProvider;
-using Agilent.MassSpectrometry.Optimator.DataSourceManager;
 using Agilent.MassSpectrometry.Optimator.DataAccessManager;
-using Agilent.MassSpectrometry.Optimator.Optimizer;
 
 using Agilent.MassSpectrometry.LCMSAcquisition.TallalorVoyTrace;
-using Agilent.MassSpectrometry.DataAcquisition.DataSourceManager;
-using Tallalor.MSTu.DataAcquisition.UI;
 
 
-using Agilent.MassSpectrometry.DataAcquisition;
 
-using Agilent.MassSpectrometry.Optimator.Utility;
 
 namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 {
     internal partial class OptimatorUI : Form
     {
-        #region Constants
-        private const string STATUSBAR_PANEL_PROJECTNAME_KEY = "ProjectName";
-
-        public const string GRID_FIST_COLUMN_KEY = "RowSelector";
-
-        private const string OPTCMPINFO_COMPOUND_NAME = "CompoundName";
-        private const string OPTCMPINFO_PRECURSORION = "PrecursorIon";
-        private const string OPTCMPINFO_PRODUCTION = "ProductIon";
-        private const string OPTCMPINFO_CELLACCELV = "CellAcceleratorVoltage";
-        private const string OPTCMPINFO_ISPRIMARYMRM = "IsPrimaryMRM";
-        private const string OPTCMPINFO_ISTRIGGERMRM = "IsTriggerMRM";
-        private const string OPTCMPINFO_COMPOUNDID = "CompoundID";
-        private const string OPTCMPINFO_METHODID = "ProjectMethodID";
-        private const string OPTCMPINFO_FLAGGED = "Flagged";
-
-        #endregion Constants
-
-        #region Variables
-
-        private string m_projectName;
-
-        private bool m_bIsDefaultProject;
-
-        private MultipleMethodInfo m_multipleMethodInfo;
-
-        private UltraGrid ultraGrid;
-        private UltraGrid ultraGridMultipleMethod; 
-        private ContextMenuStrip m_contextmenuGrid;
-        private Dictionary<string, ToolStripMenuItem> m_mapContextMenuItems;
-        private List<string> m_arrGridColumnVisible;
-
-        #endregion Variables
-
         #region Utility methods
 
         /// <summary>

@@ -12,20 +12,12 @@ using Infragistics.Win.UltraWinGrid.ExcelExport;
 using Infragistics.Win.UltraWinTabControl;
 
 using Agilent.MassSpectrometry.Optimator.Shared;
-using Agilent.MassSpectrometry.Optimator.Optimator.DataSourceManager;
-using Agilent.MassSpectrometry.Optimator.Optimator.DataAccessManager;
-using Agilent.MassSpectrometry.Optimator.Optimator.Optimizer;
 
-using Microsoft.Office.Interop.Excel;
-using Agilent.MassSpectrometry.OptimatorCompoundBrowser;
 using System.IO;
 using Infragistics.Win.UltraWinDock;
 using System.Windows.Forms.VisualStyles;
 using Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties;
 using Agilent.MassSpectrometry.LCMSAcquisition.TallalorVoyTrace;
-using Agilent.MassSpectrometry.Optimator.Tallalor.DataValidator;
-using Agilent.MassSpectrometry.Optimator.DataModules;
-using Agilent.MassSpectrometry.LCMSAcquisition.TallalorVoyExplorer.ScriptFileDialog;
 
 namespace Agilent.MassSpectrometry.Optimator.OptimatorUI {
     partial class OptimatorUI 
@@ -419,7 +411,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI {
                                 this.ultraTabCtrl.Tabs[TAB_COMPOUND_KEY].Selected = true;
                                 // Outside MRM mode, the name and formula columns are shown again
                                 // and given the sequence-name and sequence headers.
-                                if (appMode != Agilent.MassSpectrometry.Optimator.Shared.OPTIMIZER_APPMODE.APPMODE_MRM) {
+                                if (appMode != Agilent.MassSpectrometry.Optimator.Shared.OPTIMIZER_APPMODE.SMALLMOL) {
                                     //if mode is not MRM, then we need to reset the compound table grid to make sequence name and sequence columns editable.
                                     this.SetGridColumnVisible(GRIDTABLE.COMPOUND_TABLE, m_arrGridColumnVisible);
                                     //update the sequence and sequencename column headers as we just enable these two columns.

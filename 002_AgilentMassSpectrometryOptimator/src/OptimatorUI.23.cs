@@ -2,18 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
-using Agilent.MassSpectrometry.LCMSAcquisition;
+using Agilent.MassSpectrometry.LCMSAcquisition.TallalorVoyTrace;
 
 namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 {
     partial class OptimatorUI : Form
     {
-        /// <summary>
-        /// Cell key used to read each selected row's compound name; must match the grid column key
-        /// or every lookup throws and the method returns zero.
-        /// </summary>
-        private const string OPTCMPINFO_COMPOUND_NAME = "CompoundName";
-
 
         #region Private Methods
 

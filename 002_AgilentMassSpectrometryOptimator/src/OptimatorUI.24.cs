@@ -5,19 +5,11 @@ using System.IO;
 using System.Windows.Forms;
 using System.Xml;
 
-using TSOS = TallalorTrackService.OptSupport;
-using DAM = Agilent.MassSpectrometry.DataAnalysis.DataAccessManager;
-using CDA = Agilent.MassSpectrometry.DataAnalysis;
-using DBLOG = Agilent.MassSpectrometry.Optimator.Database.LogAndException;
 using Agilent.MassSpectrometry.Optimator.Optimizer;
 using Agilent.MassSpectrometry.Optimator.Shared;
-using Agilent.MassSpectrometry.Optimator.Shared.Database;
-using AGTQQQ;
 using AGTQQQSHAREDTYPESLib;
 
-using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.LCMSAcquisition;
-using Agilent.MassSpectrometry.LCMSAcquisition.TallalorVoyAcquisition;
 using Agilent.MassSpectrometry.LCMSAcquisition.TallalorVoyTrace;
 using Agilent.MassSpectrometry.Optimator.DataAccessManager;
 
@@ -29,7 +21,6 @@ using Infragistics.Win.UltraWinTabControl;
            
 //Added for V2 Migration
 using System.Security.Policy;
-using TallalorVoyLib;
 
 namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 {
@@ -49,7 +40,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
         { 
             const string strTrace = "OptimatorUI.FindLongestCompoundNameInSelectedGridRows";
             TraceMe.Entry(1, strTrace);
-            string strOptMsgTitle = OptimatorUI.Properties.Resource.MSG_TITLE_OPTIMATOR;
+            string strOptMsgTitle = Properties.Resource.MSG_TITLE_OPTIMATOR;
 
             try
             {                   
@@ -85,11 +76,11 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     ultraTabCtrl.Tabs[TAB_COMPOUND_KEY].Selected = true;
                     if (ultraGrid.Rows.Count <= 0)
                     {
-                        MessageBox.Show(OptimatorUI.Properties.Resource.MSG_EMPTY_COMP_TABLE, strOptMsgTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        MessageBox.Show(Properties.Resource.MSG_EMPTY_COMP_TABLE, strOptMsgTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                     else
                     {
-                        MessageBox.Show(OptimatorUI.Properties.Resource.MSG_OPTZN_NOCOMP_SELECTED, strOptMsgTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        MessageBox.Show(Properties.Resource.MSG_OPTZN_NOCOMP_SELECTED, strOptMsgTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }                        
                     return false;
                 }
@@ -98,7 +89,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 if( optimizationType == OPTIMIZATION_TYPE.ION_BREAKDOWN_PROFILE &&
                         selectedCompounds > 1 )
                 {
-                    MessageBox.Show( OptimatorUI.Properties.Resource.MSG_OPTZN_SELECT_ONLYONE, strOptMsgTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MessageBox.Show( Properties.Resource.MSG_OPTZN_SELECT_ONLYONE, strOptMsgTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return false;
                 }
 
@@ -163,7 +154,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     {
                         ultraTabCtrl.Tabs[TAB_PRECURSORIONSEL_KEY].Selected = true;
 
-                        MessageBox.Show( OptimatorUI.Properties.Resource.MSG_NEGATIVE_ADDUCT_MISSING_OPTZN, strOptMsgTitle, MessageBoxButtons.OK, MessageBoxIcon.Information );
+                        MessageBox.Show( Properties.Resource.MSG_NEGATIVE_ADDUCT_MISSING_OPTZN, strOptMsgTitle, MessageBoxButtons.OK, MessageBoxIcon.Information );
                         return false;
                     }
 
@@ -171,7 +162,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     {
                         ultraTabCtrl.Tabs[TAB_PRECURSORIONSEL_KEY].Selected = true;
 
-                        MessageBox.Show( OptimatorUI.Properties.Resource.MSG_POSITIVE_ADDUCT_MISSING_OPTZN, strOptMsgTitle, MessageBoxButtons.OK, MessageBoxIcon.Information );
+                        MessageBox.Show( Properties.Resource.MSG_POSITIVE_ADDUCT_MISSING_OPTZN, strOptMsgTitle, MessageBoxButtons.OK, MessageBoxIcon.Information );
                         return false;
                     }
                 }
@@ -203,7 +194,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     {
                         ultraTabCtrl.Tabs[TAB_PRECURSORIONSEL_KEY].Selected = true;
 
-                        MessageBox.Show( OptimatorUI.Properties.Resource.MSG_NEGATIVE_ADDUCT_MISSING_OPTZN, strOptMsgTitle, MessageBoxButtons.OK, MessageBoxIcon.Information );
+                        MessageBox.Show( Properties.Resource.MSG_NEGATIVE_ADDUCT_MISSING_OPTZN, strOptMsgTitle, MessageBoxButtons.OK, MessageBoxIcon.Information );
                         return false;
                     }
 
@@ -211,7 +202,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     {
                         ultraTabCtrl.Tabs[TAB_PRECURSORIONSEL_KEY].Selected = true;
 
-                        MessageBox.Show( OptimatorUI.Properties.Resource.MSG_POSITIVE_ADDUCT_MISSING_OPTZN, strOptMsgTitle, MessageBoxButtons.OK, MessageBoxIcon.Information );
+                        MessageBox.Show( Properties.Resource.MSG_POSITIVE_ADDUCT_MISSING_OPTZN, strOptMsgTitle, MessageBoxButtons.OK, MessageBoxIcon.Information );
                         return false;
                     }
                 }
@@ -239,7 +230,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                             ultraGridMultipleMethod.DisplayLayout.RowScrollRegions[0].FirstRow = ultraGridMultipleMethod.Rows[i];
                             ultraTabCtrl.Tabs[TAB_OPTIMATORSETUP_KEY].Selected = true;
 
-                            MessageBox.Show( OptimatorUI.Properties.Resource.MSG_METHOD_NOT_EXIST, strOptMsgTitle, MessageBoxButtons.OK, MessageBoxIcon.Information );
+                            MessageBox.Show( Properties.Resource.MSG_METHOD_NOT_EXIST, strOptMsgTitle, MessageBoxButtons.OK, MessageBoxIcon.Information );
                             return false;
                         }
                     }
@@ -250,7 +241,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     {
                         ultraTabCtrl.Tabs[TAB_OPTIMATORSETUP_KEY].Selected = true;
 
-                        MessageBox.Show(OptimatorUI.Properties.Resource.MSG_ADD_METHOD, strOptMsgTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        MessageBox.Show(Properties.Resource.MSG_ADD_METHOD, strOptMsgTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
                         return false;
                     }
 
@@ -278,11 +269,11 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     string strLocalMessage = "";
                     if (optimizationType == OPTIMIZATION_TYPE.ION_BREAKDOWN_PROFILE)
                     {
-                        strLocalMessage = OptimatorUI.Properties.Resource.MSG_INVDT_IONSOURCE_IBP;
+                        strLocalMessage = Properties.Resource.MSG_INVDT_IONSOURCE_IBP;
                     }
                     else 
                     {
-                        strLocalMessage = OptimatorUI.Properties.Resource.MSG_INVDT_IONSOURCE_OPT;
+                        strLocalMessage = Properties.Resource.MSG_INVDT_IONSOURCE_OPT;
                     }
 
                     for (int i = ultraGridMultipleMethod.Rows.Count - 1; i >= 0; i--)
@@ -421,13 +412,13 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     }
                     if (ultraGridMultipleMethod.Selected.Rows.Count <= 0)
                     {
-                        MessageBox.Show(OptimatorUI.Properties.Resource.MSG_SELECT_METHOD, strOptMsgTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        MessageBox.Show(Properties.Resource.MSG_SELECT_METHOD, strOptMsgTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
                         return false;
                     }
 
                     if (ultraGridMultipleMethod.Selected.Rows.Count > 1)
                     {
-                        MessageBox.Show(OptimatorUI.Properties.Resource.MSG_SELECT_ONLYONE_METHOD, strOptMsgTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        MessageBox.Show(Properties.Resource.MSG_SELECT_ONLYONE_METHOD, strOptMsgTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
                         return false;
                     }
 
@@ -596,15 +587,15 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 // is chosen.
                 if (rdoManualInfusion.Checked)
                 {
-                    optRunData.SampleIntroductionMethod = SampleIntroductionMethod.SampleInjecton_Manual;
+                    optRunData.SampleIntroductionMethod = SampleIntroductionMethod.MANUAL_INFUSION;
                 }
                 else if (rdoAutoInfusion.Checked)
                 {
-                    optRunData.SampleIntroductionMethod = SampleIntroductionMethod.SampleInjecton_HIP;
+                    optRunData.SampleIntroductionMethod = SampleIntroductionMethod.AUTOMATIC_INFUSION;
                 }
                 else
                 {
-                    optRunData.SampleIntroductionMethod = SampleIntroductionMethod.SampleInjecton_LC_Pump;
+                    optRunData.SampleIntroductionMethod = SampleIntroductionMethod.HPLC;
                 }
 
                 optRunData.EnableFineFragOptimization = ckFragFine.Checked;
@@ -686,7 +677,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     if (methodList.Count > 1)
                     {
                         // Multiple Methods
-                        MessageBox.Show(OptimatorUI.Properties.Resource.MSG_MULTICMPD_SELECT_METHOD, OptimatorUI.Properties.Resource.SELECT_METHOD, MessageBoxButtons.OK);
+                        MessageBox.Show(Properties.Resource.MSG_MULTICMPD_SELECT_METHOD, Properties.Resource.SELECT_METHOD, MessageBoxButtons.OK);
                         // The clone copies only the columns of the method table. Matching rows are
                         // then imported, and their IDs are compared without regard to case.
                         System.Data.DataTable dt = m_multipleMethodInfo.DataView.Table.Clone();
@@ -706,7 +697,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 
                         MethodSelectionDialog dlg = new MethodSelectionDialog(dt.DefaultView);
                         dlg.HelpRequested += new HelpEventHandler(InnerDialog_HelpRequested);
-                        dlg.Text = OptimatorUI.Properties.Resource.MSG_OPT_SELECTMETHOD;
+                        dlg.Text = Properties.Resource.MSG_OPT_SELECTMETHOD;
 
                         if (DialogResult.OK == dlg.ShowDialog())
                         {

@@ -1,23 +1,13 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Agilent.MassSpectrometry.Optimator.Shared;
-using Agilent.MassSpectrometry.Optimator.ProjectManager;
-using Agilent.MassSpectrometry.DataAnalysis;
-using Agilent.MassSpectrometry.Optimator.OptimatorUISharedLib;
 using System.IO;
-using Agilent.MassSpectrometry.Optimator.Optimizer;
-using Agilent.MassSpectrometry.Optimator.Properties;
-using Agilent.MassSpectrometry.Optimator.DataSourceComponents;
 using Agilent.MassSpectrometry.Optimator.DataSourceManager;
-using Agilent.MassSpectrometry.Optimator.DataValidation;
-using Agilent.MassSpectrometry.Optimator.CompoundsBrowser;
 using System.Data;
 using System.Data.OleDb;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Windows.Forms;
-using Agilent.MassSpectrometry.DataAnalysis.AcqPeptide;
 using Infragistics.Win.UltraWinGrid;
 
 namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
@@ -68,7 +58,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 									{
 										dataRowView = defaultView.AddNew();
 										ultraGridRow = listGridRows[i];
-										this.CopyCompoundInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
+										CopyCompoundInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 									}
 									else
 									{
@@ -89,24 +79,24 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 													{
 														dataRowView = defaultView.AddNew();
 														ultraGridRow = listGridRows[i];
-														this.CopyCompoundInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
+														CopyCompoundInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 														ultraGridRow = ultraGridRow2;
-														this.CopyMethodInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
+														CopyMethodInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 														ultraGridRow = ultraGridRow3;
-														this.CopyPrecursorIonInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
+														CopyPrecursorIonInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 														ultraGridRow = ultraGridRow4;
-														this.CopyProductIonInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
+														CopyProductIonInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 													}
 												}
 												else
 												{
 													dataRowView = defaultView.AddNew();
 													ultraGridRow = listGridRows[i];
-													this.CopyCompoundInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
+													CopyCompoundInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 													ultraGridRow = ultraGridRow2;
-													this.CopyMethodInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
+													CopyMethodInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 													ultraGridRow = ultraGridRow3;
-													this.CopyPrecursorIonInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
+													CopyPrecursorIonInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 												}
 											}
 										}
@@ -114,9 +104,9 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 										{
 											dataRowView = defaultView.AddNew();
 											ultraGridRow = listGridRows[i];
-											this.CopyCompoundInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
+											CopyCompoundInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 											ultraGridRow = ultraGridRow2;
-											this.CopyMethodInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
+											CopyMethodInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 										}
 									}
 								}
@@ -125,7 +115,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 							{
 								dataRowView = defaultView.AddNew();
 								ultraGridRow = listGridRows[i];
-								this.CopyCompoundInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
+								CopyCompoundInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 							}
 						}
 					}
@@ -191,7 +181,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 								{
 									dataRowView = defaultView.AddNew();
 									ultraGridRow = this.ultraGrid.Rows[i];
-									this.CopyCompoundInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
+									CopyCompoundInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 								}
 								else
 								{
@@ -207,24 +197,24 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 												{
 													dataRowView = defaultView.AddNew();
 													ultraGridRow = this.ultraGrid.Rows[i];
-													this.CopyCompoundInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
+													CopyCompoundInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 													ultraGridRow = ultraGridRow2;
-													this.CopyMethodInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
+													CopyMethodInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 													ultraGridRow = ultraGridRow3;
-													this.CopyPrecursorIonInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
+													CopyPrecursorIonInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 													ultraGridRow = ultraGridRow4;
-													this.CopyProductIonInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
+													CopyProductIonInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 												}
 											}
 											else
 											{
 												dataRowView = defaultView.AddNew();
 												ultraGridRow = this.ultraGrid.Rows[i];
-												this.CopyCompoundInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
+												CopyCompoundInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 												ultraGridRow = ultraGridRow2;
-												this.CopyMethodInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
+												CopyMethodInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 												ultraGridRow = ultraGridRow3;
-												this.CopyPrecursorIonInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
+												CopyPrecursorIonInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 											}
 										}
 									}
@@ -232,9 +222,9 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 									{
 										dataRowView = defaultView.AddNew();
 										ultraGridRow = this.ultraGrid.Rows[i];
-										this.CopyCompoundInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
+										CopyCompoundInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 										ultraGridRow = ultraGridRow2;
-										this.CopyMethodInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
+										CopyMethodInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 									}
 								}
 							}
@@ -243,7 +233,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 						{
 							dataRowView = defaultView.AddNew();
 							ultraGridRow = this.ultraGrid.Rows[i];
-							this.CopyCompoundInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
+							CopyCompoundInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 						}
 					}
 				}
@@ -354,7 +344,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 					text = "('')";
 				}
 				this.m_filterClause.ClearFilter();
-				this.m_filterClause.AddFilter("ProjectMethodID", OperatorType.opr_IN_CLAUSE, text, ClauseCombinationOperator.opr_AND_CLAUSE);
+				this.m_filterClause.AddFilter("ProjectMethodID", OperatorType.IS_IN, text, ClauseCombinationOperator.AND);
 				bool isDefaultProject = this.m_bIsDefaultProject;
 				if (isDefaultProject)
 				{
@@ -677,15 +667,15 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 						break;
 					case BAND.BAND_1:
 						record_VALIDATION = this.ValidateMethodGridRow(ref gridRow, ref arrayList);
-						this.ChangeGridRowColor(record_VALIDATION, arrayList, ref gridRow);
+						ChangeGridRowColor(record_VALIDATION, arrayList, ref gridRow);
 						break;
 					case BAND.BAND_2:
 						record_VALIDATION = this.ValidatePrecursorIonGridRow(ref gridRow, ref arrayList);
-						this.ChangeGridRowColor(record_VALIDATION, arrayList, ref gridRow);
+						ChangeGridRowColor(record_VALIDATION, arrayList, ref gridRow);
 						break;
 					case BAND.BAND_3:
 						record_VALIDATION = this.ValidateProductIonGridRow(ref gridRow, ref arrayList);
-						this.ChangeGridRowColor(record_VALIDATION, arrayList, ref gridRow);
+						ChangeGridRowColor(record_VALIDATION, arrayList, ref gridRow);
 						break;
 					}
 					bool flag2 = record_VALIDATION == Globals.RECORD_VALIDATION.VALID_RECORD;

@@ -10,54 +10,31 @@ using System.Data;
 using System.Runtime.InteropServices;
 
 using Infragistics.Excel;
-using Excel=Microsoft.Office.Interop.Excel;
 using Infragistics.Shared;
 using Infragistics.Win;
-using Infragistics.Win.AppStyling;
 using Infragistics.Win.UltraWinTabControl;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinGrid.ExcelExport;
-using Infragistics.Win.UltraWinGrid.ExcelExport.Export;
-using Infragistics.Win.UltraWinGrid.ExcelExport.ColumnFilters;
 using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.UltraWinStatusBar;
 
-using HPLC = Agilent.OpenLAB.FileStore.DataTypes.HPLC;
-using HPLCMethodInfo = Agilent.OpenLAB.FileStore.DataTypes.HPLC.HPLCMethodInfo;
-using GPC = Agilent.OpenLAB.FileStore.DataTypes.GPC;
-using GPCMethodInfo = Agilent.OpenLAB.FileStore.DataTypes.GPC.GPCMethodInfo;
-using MSD = Agilent.OpenLAB.FileStore.DataTypes.MassSpectrometry;
-using MSDMethodInfo = Agilent.OpenLAB.FileStore.DataTypes.MassSpectrometry.MassSpecMethodInfo;
-using GCMS = Agilent.OpenLAB.FileStore.DataTypes.GCMS;
-using GCMSMethodInfo = Agilent.OpenLAB.FileStore.DataTypes.GCMS.MassSpecMethodInfo;
 
-using QQQAcqMethod =  Agilent.MassSpectrometry.DataAnalysis.MassSpecAcqMethod;
-using CMWAcqMethod =  Agilent.MassSpectrometry.DataAnalysis.CEAcqMethod;
 using Agilent.MassSpectrometry.Optimator.Shared;
 using Agilent.MassSpectrometry.Optimator.CompoundsBrowser;
-using Agilent.MassSpectrometry.Optimator.Optimization;
-using Agilent.MassSpectrometry.Optimator.FormulaCalculation;
 
 using Agilent.MassSpectrometry.Optimator;
 using Agilent.MassSpectrometry.Optimator.DataSourceManager;
-using Agilent.MassSpectrometry.Optimator.DataValidator;
 using Agilent.MassSpectrometry.Optimator.DataAccessManager;
 using Agilent.MassSpectrometry.Optimator.OptimatorUI;
 using Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties;
-using Agilent.MassSpectrometry.DataAnalysis;
-using Agilent.MassSpectrometry.FeatureExecution.VoyExtLib;
 
 using Infragistics.Win.OptimatorPlugins.TallalorProjectMgmt;
-using VoyInterfaceWrapper = Agilent.MassSpectrometry.Optimator.VoyagerInterfaceWrapper;
-
-using Microsoft.Office.Interop.Excel;
 
 
-using AGTQQQSHAREDTYPESLib;
 
 
-using TallalorMSMSRTOptTable;
+
 
 namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 {
@@ -689,7 +666,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 //Set Compounds Browser mode first
                 m_pTallalorOptCompoundsBrowser.SetBrowserMode(COMPOUNDS_BROWSER_MODE.COMPOUNDS_BROWSER_MODE_IMPORT);
                 m_pTallalorOptCompoundsBrowser.SetOptimatorMode(m_optimatorMode);
-                m_pTallalorOptCompoundsBrowser.OptimizerApplicationMode = this.OptimizerApplicationMode;
+                m_pTallalorOptCompoundsBrowser.OptimizerApplicationMode = OptimizerApplicationMode;
 
                 if (IsProjectDataChanged())
                 {

@@ -17,7 +17,6 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 	using Agilent.MassSpectrometry.CommonControls.TallalorFolderSelectionDialog;
 	using Agilent.MassSpectrometry.LCMSAcquisition.TallalorVoyFileDialogPlugins;
 
-	using PeptideServer;
 
 	#endregion
 
@@ -139,7 +138,8 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 				excelApp.Workbooks.Close();
 				excelApp.Quit();
 
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(excelApp);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(excelApp))
+					System.Runtime.InteropServices.Marshal.ReleaseComObject(excelApp);
 				excelApp = null;
 
 				// Excel is only used to find the sheet name. The data itself is read through OLE
@@ -355,7 +355,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
         // Charge, product ion name and terminal residue columns only apply in MS/MS mode, so they
         // are hidden in every other mode. This must run after the visibility loop above, or that
         // loop would show them again.
-        if (Agilent.MassSpectrometry.Optimator.OptimatorUI.OptimatorUI.OptimizerApplicationMode != OPTIMIZER_APPMODE.OPTIMIZER_APPMODE_MSMS)
+        if (Agilent.MassSpectrometry.Optimator.OptimatorUI.OptimatorUI.OptimizerApplicationMode != OPTIMIZER_APPMODE.PEPTIDE)
         {
             ultraGridExportToExcel.DisplayLayout.Bands[0].Columns[Globals.COMPOUND_ATTRIBUTES.PrecursorIonCharge.ToString()].Hidden = true;
             ultraGridExportToExcel.DisplayLayout.Bands[0].Columns[Globals.COMPOUND_ATTRIBUTES.ProductIonName.ToString()].Hidden = true;
@@ -741,7 +741,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 				m_DAMethodSelectionDialog.DialogTitle = Properties.Resource.SELECT_DAMETHOD;
         m_DAMethodSelectionDialog.InitialDirectory = m_voyagerMethodHome;
 				m_DAMethodSelectionDialog.AllowMultiSelect = false;
-				m_DAMethodSelectionDialog.Initialize(DialogMode.eOpen);
+				m_DAMethodSelectionDialog.Initialize(DialogMode.OPEN);
 
 				if (!(m_DAMethodSelectionDialog.ShowDialog()))
 				{

@@ -17,25 +17,14 @@ using Infragistics.Win;
 
 using Infragistics.Win.UltraWinGrid.ExcelExport;
 
-using Microsoft.Office.Interop.Excel;
-using Excel = Microsoft.Office.Interop.Excel;
 
 using Agilent.MassSpectrometry.Optimator.Shared;
 using Agilent.MassSpectrometry.Optimator.Optimizer;
-using Agilent.MassSpectrometry.Optimator.DataSourceManager;
 using Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties;
-using Agilent.MassSpectrometry.Optimator.DataValidator;
-
-using us.kbaplc.coreformula;
-using TallalorFileSelectionDialog;
-using PeptideServer;
 
 
-using Agilent.MassSpectrometry.Optimator.CompoundsBrowser;
-using Agilent.MassSpectrometry.Optimator.DataProvider;
-using Agilent.MassSpectrometry.DataAccess;
+
 using Agilent.MassSpectrometry.Optimator.DataAccessManager;
-using Agilent.MassSpectrometry.Optimator.Optimator;
 
 #endregion
 
@@ -465,7 +454,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 
             try
             {
-                if (OptimatorStatus != OPTIMATOR_STATUS_TYPE.eOptimatorBatchNotStarted || m_bDonotCalculateCycleTime)
+                if (OptimatorStatus != OPTIMATOR_STATUS_TYPE.OPTIMATORPROC_IDLE || m_bDonotCalculateCycleTime)
                 {
                     return;
                 }
@@ -809,16 +798,16 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 switch (activeCell.Column.Key)
                 {
                     case "GroupName":
-                        ValidateCompoundGridRow(ref activeRow, (long)COMEPOUNDTABLE_MODIFIED_COLUMNS.GROUPNAME);
+                        ValidateCompoundGridRow(ref activeRow, (long)VALIDATION_COMPOUNDROW.GROUP_NAME);
                         break;
                     case "ChemicalClass":
-                        ValidateCompoundGridRow(ref activeRow, (long)COMEPOUNDTABLE_MODIFIED_COLUMNS.CHEMICALCLASS);
+                        ValidateCompoundGridRow(ref activeRow, (long)VALIDATION_COMPOUNDROW.CHEMICAL_CLASS);
                         break;
                     case "Synonym":
-                        ValidateCompoundGridRow(ref activeRow, (long)COMEPOUNDTABLE_MODIFIED_COLUMNS.SYNONIM);
+                        ValidateCompoundGridRow(ref activeRow, (long)VALIDATION_COMPOUNDROW.SYNONYMS);
                         break;
                     case "UserDefinedList":
-                        ValidateCompoundGridRow(ref activeRow, (long)COMEPOUNDTABLE_MODIFIED_COLUMNS.USERDEFINED);
+                        ValidateCompoundGridRow(ref activeRow, (long)VALIDATION_COMPOUNDROW.USER_DEFINED_LIS);
                         break;
                 }
             }

@@ -1,4 +1,3 @@
-using Agilent.MassSpectrometry.Optimator.Optimizer;
 using Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties;
 using Agilent.MassSpectrometry.Optimator.Shared;
 using Infragistics.Shared;
@@ -7,7 +6,6 @@ using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinGrid.ExcelExport;
 using Infragistics.Win.UltraWinStatusBar;
 using Infragistics.Win.UltraWinToolbars;
-using Microsoft.Office.Interop.Excel;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -200,7 +198,7 @@ internal partial class OptimatorUI : Form
         if (!columnStates.ContainsKey(this.m_arrGridColumns[keyIndex]))
           columnStates.Add(this.m_arrGridColumns[keyIndex], CheckState.Unchecked);
       }
-      if (OptimatorUI.OptimizerApplicationMode != OPTIMIZER_APPMODE.PEPTIDE_OPTIMZIER)
+      if (OptimatorUI.OptimizerApplicationMode != OPTIMIZER_APPMODE.PEPTIDE)
       {
         if (columnStates.ContainsKey("PrecursorIonCharge"))
           columnStates.Remove("PrecursorIonCharge");
@@ -216,7 +214,7 @@ internal partial class OptimatorUI : Form
       if (this.m_instrumentModel.Contains("6490") && columnStates.ContainsKey("Fragmentor"))
         columnStates.Remove("Fragmentor");
       Dictionary<string, List<string>> headerMapping = this.GetHeaderMapping();
-      if (OptimatorUI.OptimizerApplicationMode == OPTIMIZER_APPMODE.PEPTIDE_OPTIMZIER)
+      if (OptimatorUI.OptimizerApplicationMode == OPTIMIZER_APPMODE.PEPTIDE)
       {
         for (int nameIndex = headerMapping["CompoundName"].Count - 1; nameIndex >= 0; --nameIndex)
           headerMapping["CompoundName"][nameIndex] = Resource.HDR_SEQUENCENAME;
@@ -471,7 +469,7 @@ internal partial class OptimatorUI : Form
       string text = gridRow.Cells["RowID"].Text;
       Globals.RECORD_VALIDATION validation = this.m_multipleMethodInfo.ValidateRecord(ref row, ref invalidFields);
       OptimatorUI.ChangeGridRowColor(validation, invalidFields, ref gridRow);
-      flag = validation == Globals.RECORD_VALIDATION.VALID;
+      flag = validation == Globals.RECORD_VALIDATION.VALID_RECORD;
     }
     catch (Exception ex)
     {
@@ -509,7 +507,7 @@ internal partial class OptimatorUI : Form
     {
       ColumnsCollection columnsCollection = ((GridItemBase) gridRow).Band.Columns;
       string key = "";
-      if (validation == Globals.RECORD_VALIDATION.VALID)
+      if (validation == Globals.RECORD_VALIDATION.VALID_RECORD)
       {
         ((AppearanceBase) gridRow.Appearance).ResetBackColor();
         for (int index = ((DisposableObjectCollectionBase) columnsCollection).Count - 1; index >= 0; --index)
@@ -559,7 +557,7 @@ internal partial class OptimatorUI : Form
       if (panel == OptimatorUI.STATUSBAR_PANEL.PROJECTNAME)
       {
         this.ultraStatusBar.Panels["ProjectName"].Text = "Project Name : " + value.ToString();
-        if (OptimatorUI.m_optimizerAppMode == OPTIMIZER_APPMODE.PEPTIDE_OPTIMZIER)
+        if (OptimatorUI.m_optimizerAppMode == OPTIMIZER_APPMODE.PEPTIDE)
           this.Text = !(value.ToString() == "DefaultProject") ? "MassHunter Optimizer for Peptides (" + value.ToString() + ")" : "MassHunter Optimizer for Peptides";
         else
           this.Text = !(value.ToString() == "DefaultProject") ? "MassHunter Optimizer (" + value.ToString() + ")" : "MassHunter Optimizer";

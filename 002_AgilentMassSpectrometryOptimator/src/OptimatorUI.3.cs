@@ -9,16 +9,8 @@ using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 
 
-using Agilent.MassSpectrometry.Optimator.DataSourceManager;
 using Agilent.MassSpectrometry.Optimator.Optimizer;
-using Agilent.MassSpectrometry.Optimator.CompoundsBrowser;
-using Agilent.MassSpectrometry.Optimator.TallalorOptDataValidator;
-using Agilent.MassSpectrometry.CommonControls.TallalorFolderSelectionDialog;
-using Agilent.MassSpectrometry.LCMS;
 using Agilent.MassSpectrometry.LCMSAcquisition.TallalorVoyTrace;
-using Agilent.MassSpectrometry.Optimator.OptDataConverter;
-using Agilent.MassSpectrometry.Optimator.IBPModel;
-using Agilent.MassSpectrometry.CommonControls.TallalorVoyFileDialogPlugins;
 
 namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 {
@@ -37,7 +29,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
             try
             {
                 // if optimization is running, do not close the Optimator
-                if (OptimatorStatus != OPTIMATOR_STATUS_TYPE.OPTIMATOR_STATUS_NOTRUNNING)
+                if (OptimatorStatus != OPTIMATOR_STATUS_TYPE.OPTIMATORPROC_IDLE)
                 {
                     MessageBox.Show(Properties.Resource.MSG_STOPRUN_BEFORE_CLOSE,
                             Properties.Resource.MSG_TITLE_OPTIMATOR,

@@ -1,30 +1,17 @@
 using Agilent.MassSpectrometry.Optimator;
-using Agilent.MassSpectrometry.Optimator.Optimizer;
 using Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties;
 using Agilent.MassSpectrometry.Optimator.Shared;
-using FileSelectionDialog;
 using Infragistics.Shared;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.UltraWinStatusBar;
 using Infragistics.Win.UltraWinToolbars;
-using MassSpecDataReader;
-using Microsoft.Office.Interop.Excel;
 using Microsoft.Win32;
-using OptSheetProcessor;
-using OptSheetProcessor.AcquireMethodXML;
-using OptSheetProcessor.OptRecordXML;
-using Service.OptDataSourceProvider;
 using System.CodeDom.Compiler;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using UtilHadesMSScript;
-using Agilent.MassSpectrometry.Optimator.Utility.DataGridExport;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinGrid.ExcelExport;
-using MassHunter.Quantitative.JsonService;
-using CoreFormulaMSCalculator;
-using Agilent.MassSpectrometry.DataAnalysis;
 
 namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 {
@@ -34,7 +21,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
         /// Startup options are static so Main can set them from the command line before the form
         /// exists; Optimizer is the mode when no switch is given.
         /// </summary>
-        static OPTIMIZER_APPMODE m_optimizerAppMode = OPTIMIZER_APPMODE.Optimizer;
+        static OPTIMIZER_APPMODE m_optimizerAppMode = OPTIMIZER_APPMODE.SMALLMOL;
         /// <summary>
         /// Null means no database was named at startup.
         /// </summary>
@@ -225,6 +212,31 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
             CUTROWS,
             CUTCELLS,
             PASTE
+        }
+
+        /// <summary>
+        /// Windows messages that WndProc looks at
+        /// </summary>
+        private enum WindowsMsg
+        {
+            SysCommand = 0x0112                     // WM_SYSCOMMAND
+        }
+
+        /// <summary>
+        /// Command IDs of the items AddMenuItemsToSystemMenu appends to the system menu
+        /// </summary>
+        private enum SysCommand
+        {
+            HELP_CONTENT = SYSTEMMENU_HELP_ID,
+            ABOUT = SYSTEMMENU_ABOUT_ID
+        }
+
+        /// <summary>
+        /// Trace points of the UI, passed to TraceMe as the trace level
+        /// </summary>
+        private enum TracePointID
+        {
+            OUI_TP_ID_SHOW_COMPOUND_BROWSER = 1
         }
         #endregion
 

@@ -11,15 +11,7 @@ using Microsoft.Win32;
 
 using Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties;
 using Agilent.MassSpectrometry.Optimator.Shared;
-using Agilent.MassSpectrometry.Optimator.DataSourceManager;
 using Agilent.MassSpectrometry.Optimator.DataAccessManager;
-using Agilent.MassSpectrometry.Optimator.DataValidator;
-using Agilent.MassSpectrometry.Optimator.CompoundsBrowser;
-using Agilent.MassSpectrometry.Optimator.FileSelectionDialog;
-using Agilent.MassSpectrometry.FormulaCalculator.MSCalculator;
-using Agilent.MassSpectrometry.InstrumentOptimizer.VoyagerMethodSettings;
-using Agilent.MassSpectrometry.DataFiles;
-using Agilent.MassSpectrometry.MHPlusAndMz;
 
 
 namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
@@ -101,7 +93,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     }
 
                     if (bFormulaExists &&
-                        OptimizerApplicationMode != OPTIMIZER_APPMODE.CEROPTIMIZER && 
+                        OptimizerApplicationMode != OPTIMIZER_APPMODE.PEPTIDE && 
                         !Globals.ValidateFormula(gridRow.Cells[OPTCMPINFO_FORMULA].Text))
                     {
                         if (gridRow.Tag == null)

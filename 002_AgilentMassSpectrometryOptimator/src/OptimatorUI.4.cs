@@ -3,13 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Agilent.MassSpectrometry.TallalorOptDataProvider;
-using Agilent.MassSpectrometry.TallalorOptDataSourceMgr;
-using Agilent.MassSpectrometry.TallalorOptDataValidator;
-using Agilent.MassSpectrometry.Compounds.Validator;
-using Agilent.MassSpectrometry.Molecule;
-using Agilent.MassSpectrometry.Optimator.Data;
-using Agilent.MassSpectrometry.Optimator.Optimizer;
 using Agilent.MassSpectrometry.Optimator.Shared;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinDock;
@@ -17,7 +10,6 @@ using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinStatusBar;
 using Infragistics.Win.UltraWinTabControl;
 using Infragistics.Win.UltraWinToolbars;
-using MSCalculator;
 
 namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 {
@@ -36,8 +28,8 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
         {
             try
             {
-                if ((ultraGrid.Selected.Rows.Count > 0 && ultraGrid.Selected.Rows[0].Band.Index == (int)BANDS.COMPOUND_BAND) ||
-                    (ultraGrid.Selected.Cells.Count > 0 && ultraGrid.Selected.Cells[0].Band.Index == (int)BANDS.COMPOUND_BAND))
+                if ((ultraGrid.Selected.Rows.Count > 0 && ultraGrid.Selected.Rows[0].Band.Index == (int)BAND_COMPOUND) ||
+                    (ultraGrid.Selected.Cells.Count > 0 && ultraGrid.Selected.Cells[0].Band.Index == (int)BAND_COMPOUND))
                 {
                     List<UltraGridCell> listCells = new List<UltraGridCell>();
                     if (ultraGrid.Selected.Cells.Count > 0)
@@ -70,8 +62,8 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
         {
             try
             {
-                if ((ultraGrid.Selected.Rows.Count > 0 && ultraGrid.Selected.Rows[0].Band.Index == (int)BANDS.COMPOUND_BAND) ||
-                    (ultraGrid.Selected.Cells.Count > 0 && ultraGrid.Selected.Cells[0].Band.Index == (int)BANDS.COMPOUND_BAND))
+                if ((ultraGrid.Selected.Rows.Count > 0 && ultraGrid.Selected.Rows[0].Band.Index == (int)BAND_COMPOUND) ||
+                    (ultraGrid.Selected.Cells.Count > 0 && ultraGrid.Selected.Cells[0].Band.Index == (int)BAND_COMPOUND))
                 {
                     List<UltraGridCell> listCells = new List<UltraGridCell>();
                     if (ultraGrid.Selected.Cells.Count > 0)
@@ -100,8 +92,8 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
         {
             try
             {
-                if ((ultraGrid.Selected.Rows.Count > 0 && ultraGrid.Selected.Rows[0].Band.Index == (int)BANDS.COMPOUND_BAND) ||
-                    (ultraGrid.Selected.Cells.Count > 0 && ultraGrid.Selected.Cells[0].Band.Index == (int)BANDS.COMPOUND_BAND))
+                if ((ultraGrid.Selected.Rows.Count > 0 && ultraGrid.Selected.Rows[0].Band.Index == (int)BAND_COMPOUND) ||
+                    (ultraGrid.Selected.Cells.Count > 0 && ultraGrid.Selected.Cells[0].Band.Index == (int)BAND_COMPOUND))
                 {
                     List<UltraGridCell> listCells = new List<UltraGridCell>();
                     if (ultraGrid.Selected.Cells.Count > 0)
@@ -130,8 +122,8 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
         {
             try
             {
-                if ((ultraGrid.Selected.Rows.Count > 0 && ultraGrid.Selected.Rows[0].Band.Index == (int)BANDS.COMPOUND_BAND) ||
-                    (ultraGrid.Selected.Cells.Count > 0 && ultraGrid.Selected.Cells[0].Band.Index == (int)BANDS.COMPOUND_BAND))
+                if ((ultraGrid.Selected.Rows.Count > 0 && ultraGrid.Selected.Rows[0].Band.Index == (int)BAND_COMPOUND) ||
+                    (ultraGrid.Selected.Cells.Count > 0 && ultraGrid.Selected.Cells[0].Band.Index == (int)BAND_COMPOUND))
                 {
                     List<UltraGridCell> listCells = new List<UltraGridCell>();
                     if (ultraGrid.Selected.Cells.Count > 0)
@@ -160,8 +152,8 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
         {
             try
             {
-                if ((ultraGrid.Selected.Rows.Count > 0 && ultraGrid.Selected.Rows[0].Band.Index == (int)BANDS.COMPOUND_BAND) ||
-                    (ultraGrid.Selected.Cells.Count > 0 && ultraGrid.Selected.Cells[0].Band.Index == (int)BANDS.COMPOUND_BAND))
+                if ((ultraGrid.Selected.Rows.Count > 0 && ultraGrid.Selected.Rows[0].Band.Index == (int)BAND_COMPOUND) ||
+                    (ultraGrid.Selected.Cells.Count > 0 && ultraGrid.Selected.Cells[0].Band.Index == (int)BAND_COMPOUND))
                 {
                     List<UltraGridCell> listCells = new List<UltraGridCell>();
                     if (ultraGrid.Selected.Cells.Count > 0)
@@ -192,8 +184,8 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
             {
                 // Methods belong to the optimization band, unlike the name and class lists, which
                 // are on the compound band.
-                if ((ultraGrid.Selected.Rows.Count > 0 && ultraGrid.Selected.Rows[0].Band.Index == (int)BANDS.OPTIMIZATION_BAND) ||
-                    (ultraGrid.Selected.Cells.Count > 0 && ultraGrid.Selected.Cells[0].Band.Index == (int)BANDS.OPTIMIZATION_BAND))
+                if ((ultraGrid.Selected.Rows.Count > 0 && ultraGrid.Selected.Rows[0].Band.Index == (int)BAND_METHOD) ||
+                    (ultraGrid.Selected.Cells.Count > 0 && ultraGrid.Selected.Cells[0].Band.Index == (int)BAND_METHOD))
                 {
                     List<UltraGridCell> listCells = new List<UltraGridCell>();
                     if (ultraGrid.Selected.Cells.Count > 0)

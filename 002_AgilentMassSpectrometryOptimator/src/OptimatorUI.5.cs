@@ -12,24 +12,11 @@ using System.Runtime.InteropServices;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using Agilent.MassSpectrometry.Optimator;
-using Agilent.MassSpectrometry.Optimator.CompoundServices.DataLocationAbstract;
-using AGTOPT = Agilent.MassSpectrometry.Optimator.Optimizer;
 using Agilent.MassSpectrometry.Optimator.Shared;
-using Agilent.MassSpectrometry.Optimator.Shared.Enum;
 using Infragistics.Win.UltraWinToolbars;
-using Agilent.MassSpectrometry.Optimator.CompoundServices.XmlUtility;
-using Agilent.MassSpectrometry.Optimator.OptimatorEngine;
 
-using Agilent.MassSpectrometry.Optimator.Optimizer;
-using Voyager.DataStructureUI.FileBrowser;
-using Agilent.MassSpectrometry.Optimator.Setting;
 
-using Voyager.DataStructureUI.FileDataBrowser;
-using Voyager.DataStructureUI.Shared.Enum;
-using Voyager.DataStructureUI.FileBrowser.FileBrowserTreeNodeData;
-using Voyager.DataStructureUI.Shared;
 using Infragistics.Win.UltraWinDock;
-using Excel = Microsoft.Office.Interop.Excel;
 using Infragistics.Excel;
 using Infragistics.Win.UltraWinGrid.ExcelExport;
 
@@ -142,7 +129,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
         {
             // The clear menu items are refreshed only while idle, so their state cannot change
             // during a run.
-            if (OptimatorStatus == Optimizer.OPTIMATOR_STATUS_TYPE.OPTIMATOR_STATUS_IDLE)
+            if (OptimatorStatus == Optimizer.OPTIMATOR_STATUS_TYPE.OPTIMATORPROC_IDLE)
             {
                 RefreshMenuItem(CONTEXT_MENU_ITEMS.CLEAR);
                 RefreshMenuItem(CONTEXT_MENU_ITEMS.CLEAR_CE);
@@ -472,7 +459,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                                         if (e.Cell.Row.HasChild())
                                         {
                                             List<UltraGridRow> childRows = new List<UltraGridRow>();
-                                            e.Cell.Row.GetChildRows(ref childRows);
+                                            SharedGlobals.GetChildRows(e.Cell.Row, ref childRows);
                                 
                                             UltraGridRow childRow = null;
                                             // Goes from last to first, so the checks may remove
@@ -516,8 +503,8 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                                             AutoFillMassCell(e.Cell, massCell);
                                             m_bRaiseEvent_ultraGridAfterCellUpdate = true;
                                         }
-                                        ValidateCompoundGridRow(ref parentRow, (long)ValidateCompoundTableRow_Operator.ValidateMass);
-                                        ValidateCompoundGridRow(ref parentRow, (long)ValidateCompoundTableRow_Operator.CheckCompoundStatus);
+                                        ValidateCompoundGridRow(ref parentRow, (long)VALIDATION_COMPOUNDROW.NOMINAL_MASS);
+                                        ValidateCompoundGridRow(ref parentRow, (long)VALIDATION_COMPOUNDROW.FORMULA);
                                         break;
                                         #endregion
                                     }
@@ -526,7 +513,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                                         #region mass
                                         // When the compound status check fails and the mass text
                                         // is not "-1", the formula is cleared.
-                                        if (!ValidateCompoundGridRow(ref parentRow, (long)ValidateCompoundTableRow_Operator.CheckCompoundStatus)
+                                        if (!ValidateCompoundGridRow(ref parentRow, (long)VALIDATION_COMPOUNDROW.FORMULA)
                                             && e.Cell.Text != "-1")
                                         {
                                             parentRow.Cells[OPTCMPINFO_FORMULA].Value = "";
@@ -538,7 +525,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                                 case OPTCMPINFO_VIALNUMBER:
                                     {
                                         #region Vialnumber
-                                        ValidateCompoundGridRow(ref parentRow, (long)ValidateCompoundTableRow_Operator.ValidateVialBoltLocations);
+                                        ValidateCompoundGridRow(ref parentRow, (long)VALIDATION_COMPOUNDROW.VIAL_NUMBER);
                                         break;
                                         #endregion
                                     }
@@ -629,7 +616,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                                 if (e.Cell.Row.HasChild())
                                 {
                                     List<UltraGridRow> childRows = new List<UltraGridRow>();
-                                    e.Cell.Row.GetChildRows(ref childRows);
+                                    SharedGlobals.GetChildRows(e.Cell.Row, ref childRows);
 
                                     UltraGridRow childRow = null;
                                     for (int i = childRows.Count - 1; i >= 0; i--)

@@ -5,32 +5,15 @@ using System.Windows.Forms;
 using System.Xml.Schema;
 using System.Drawing;
 
-using Agilent.MassSpectrometry.DataAnalysis;
-using Agilent.MassSpectrometry.DataAcquisition;            //For Data Acqusition
 using Microsoft.Win32;
 using Agilent.MassSpectrometry.Optimator.Shared;
 using Agilent.MassSpectrometry.Optimator.Optimizer;
-using Agilent.MassSpectrometry.Optimator.DataProvider;
-using Agilent.MassSpectrometry.Optimator.Calculators;
-using BACServices = Agilent.MassSpectrometry.Optimator.BACServiceAgent.BACServices;
-using THMOPTIMIZERLib;
-using Agilent.MassSpectrometry.Optimator.QQQHELPER;
-using Agilent.MassSpectrometry.Optimator.Database;
-using PeptideServer;
-using AGILENT_COMPOUND = Agilent.MassSpectrometry.Optimator.Shared.Compounds;
-using Agilent.MassSpectrometry.Optimator.Calculators.MSCalculators;
-using Agilent.MassSpectrometry.DataAnalysis.IonFormulaCalculator;
 using Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties;
-using Agilent.MassSpectrometry.DataAnalysis.MolecularFormulaSearch;
 
-using Excel = Microsoft.Office.Interop.Excel;
 
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinGrid.ExcelExport;
 using Infragistics.Win.UltraWinToolbars;
-using Agilent.MassSpectrometry.Optimator.Common;
-using QQQ_COMMON = Agilent.MassSpectrometry.Optimator.Common;
-using Agilent.MassSpectrometry.DataAnalysis.QuantitativeAnalysis;
 
 namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 {
@@ -239,7 +222,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 }
                 // Clear-related context menu items are refreshed only while no optimization is
                 // running.
-                if (this.OptimatorStatus == OPTIMATOR_STATUS_TYPE.NONE)
+                if (this.OptimatorStatus == OPTIMATOR_STATUS_TYPE.OPTIMATORPROC_IDLE)
                 {
                     RefreshMenuItem(CONTEXT_MENU_ITEMS.CLEAR);
                     RefreshMenuItem(CONTEXT_MENU_ITEMS.CLEAR_CE);

@@ -3,11 +3,8 @@ using System.Drawing;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
-using Agilent.MassSpectrometry.LCMSAcquisition.AgtVoyTrace;
+using Agilent.MassSpectrometry.LCMSAcquisition.TallalorVoyTrace;
 using Agilent.MassSpectrometry.Optimator.DataAccessManager;
-using Agilent.MassSpectrometry.Optimator.DataProvider;
-using Agilent.MassSpectrometry.Optimator.DataSourceManager;
-using Agilent.MassSpectrometry.Optimator.DataValidator;
 using Agilent.MassSpectrometry.Optimator.Optimizer;
 using Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties;
 using Agilent.MassSpectrometry.Optimator.Shared;
@@ -101,7 +98,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 // rules accept it. That exact-text duplicate check is case-sensitive, while the
                 // TextChanged check is not. A rejected value is quietly ignored.
                 if (!chklstNeutralLosses.Items.Contains(sItem) 
-                    && AgtOptBusinessRulesError_e.ERR_OK == m_exclusionInfo.AddNeutralLoss(sItem))
+                    && ExclusionInfo.STATUS_ADD_EXCLUSION.SUCCESS == m_exclusionInfo.AddNeutralLoss(sItem))
                 {
                     // Validated OK
                     int index = chklstNeutralLosses.Items.Add(sItem);
@@ -166,7 +163,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 btnAddNeutralLosses.Enabled = false;
                 return;
             }
-            if (!(m_exclusionInfo.ValidateField(ExclusionType.NeutralLoss, "ExclusionMass", newlyAddedItem)))
+            if (!(m_exclusionInfo.ValidateField(ExclusionType.NeutralLosses, "ExclusionMass", newlyAddedItem)))
             {
                 txtNeutralLosses.BackColor = Globals.COLOR_ERROR;
                 btnAddNeutralLosses.Enabled = false;

@@ -5,26 +5,13 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Xml;
-using Agilent.MassSpectrometry.DataAccess.SqlServer;
-using Agilent.MassSpectrometry.Optimator.Collections;
-using Agilent.MassSpectrometry.Optimator.DataObjects;
-using Agilent.MassSpectrometry.Optimator.FormulaGenerator;
-using Agilent.MassSpectrometry.Optimator.Optimizer;
-using Agilent.MassSpectrometry.Optimator.Peptide_Input.PeptideServer;
 using Infragistics.Win;
-using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinStatusBar;
 using Infragistics.Win.UltraWinTabControl;
 using Infragistics.Win.UltraWinToolbars;
-using Peptide_Calculator = Agilent.MassSpectrometry.Optimator.FormulaGenerator.Peptide_Calculator;
 using Agilent.MassSpectrometry.Optimator.DataAccessManager;
-using Agilent.MassSpectrometry.Optimator.DataProvider;
-using Agilent.MassSpectrometry.Optimator.SplashScreen;
 
-using Agilent.MassSpectrometry.Optimator.DataCallerFactory;
-using Agilent.MassSpectrometry.Optimator.Delegates;
-using Agilent.MassSpectrometry.Optimator.TallalorSharedUtilities;
 
 
 namespace Agilent.MassSpectrometry.Optimator.OptimatorUI

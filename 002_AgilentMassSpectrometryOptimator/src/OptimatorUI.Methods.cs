@@ -31,7 +31,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 // not compound rows. They stop a deletion from stripping every product path from a
                 // compound whose first column is checked.
                 if (this.ultraGrid.Selected.Rows.Count > 0 && this.ckMultiCompoundMRMRun.Checked == true &&
-                    this.ultraGrid.Selected.Rows[0].Band.Index != (int)BAND.BAND_COMPOUND)
+                    this.ultraGrid.Selected.Rows[0].Band.Index != (int)BAND_COMPOUND)
                 {
                     UltraGridRow selectedRow = null;
                     UltraGridRow parentRow = null;
@@ -49,13 +49,13 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 
                         switch (band)
                         {
-                            case BAND.BAND_METHOD:
+                            case BAND_METHOD:
                                 parentRow = selectedRow.ParentRow;
                                 break;
-                            case BAND.BAND_PRECURSOR:
+                            case BAND_PRECURSORION:
                                 parentRow = selectedRow.ParentRow.ParentRow;
                                 break;
-                            case BAND.BAND_PRODUCT:
+                            case BAND_PRODUCTION:
                                 parentRow = selectedRow.ParentRow.ParentRow.ParentRow;
                                 break;
                         } //switch
@@ -64,7 +64,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                         // compounds whose first column shows that text are protected.
                         if (parentRow.Cells[GRID_FIST_COLUMN_KEY].Text == true.ToString())
                         {
-                            if (band == BAND.BAND_METHOD)
+                            if (band == BAND_METHOD)
                             {
                                 int unSelectedItems = 0;
 
@@ -87,7 +87,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                                 MessageBox.Show(Resource.MSG_CANT_DELETE_ALL_PRODROWS, Resource.MSG_TITLE_OPTIMATOR, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                 return;
                             }
-                            else if (band == BAND.BAND_PRECURSOR)
+                            else if (band == BAND_PRECURSORION)
                             {
                                 int unSelectedItems = 0;
 
@@ -105,7 +105,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                                 MessageBox.Show(Resource.MSG_CANT_DELETE_ALL_PRODROWS, Resource.MSG_TITLE_OPTIMATOR, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                 return;
                             }
-                            else if (band == BAND.BAND_PRODUCT)
+                            else if (band == BAND_PRODUCTION)
                             {
                                 int unSelectedItems = 0;
 
@@ -149,7 +149,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     for (int i = selectedRowsCol.Count - 1; i >= 0; i--)
                     {
                         rowToDelete = selectedRowsCol[i];
-                        if (rowToDelete.Band.Index == (int)BAND.BAND_PRECURSOR)
+                        if (rowToDelete.Band.Index == (int)BAND_PRECURSORION)
                         {
                             // The grandparent is captured before the deletion, while ParentRow can
                             // still be reached from this row.
@@ -165,7 +165,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                         if (ultraGrid.Rows.Contains(listOfParentRows[j]))
                         {
                             rowToDelete = listOfParentRows[j];
-                            ValidateCompoundTableRow(ref rowToDelete, BAND.BAND_COMPOUND);
+                            ValidateCompoundTableRow(ref rowToDelete, BAND_COMPOUND);
                         }
                     }
                     // The cursor is restored only on the normal path. An exception before this
@@ -582,7 +582,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     DataRowView targetRowView = null;
                     RowsCollection rowsCollection = null;
                     BAND bandIndex = BAND.NONE;
-                    if (this.m_gridLastOperationDone.GridBand == BAND.BAND_COMPOUND)
+                    if (this.m_gridLastOperationDone.GridBand == BAND_COMPOUND)
                     {
                         // Compound rows always go into the top-level collection. Other bands go
                         // into the collection of the active cell or active row.
@@ -617,12 +617,12 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                         selectedRowIdx = count;
                     }
 
-                    if ((bandIndex == BAND.BAND_PRODUCT) && ((selectedRowIdx + this.m_copiedDataRowViews.Count) > int.MaxValue))
+                    if ((bandIndex == BAND_PRODUCTION) && ((selectedRowIdx + this.m_copiedDataRowViews.Count) > int.MaxValue))
                     {
                         MessageBox.Show(Resource.MSG_MAX_PROD_ALLOWED, Resource.MSG_TITLE_OPTIMATOR, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         return;
                     }
-                    if ((bandIndex == BAND.BAND_PRECURSOR) && ((selectedRowIdx + this.m_copiedDataRowViews.Count) > int.MaxValue))
+                    if ((bandIndex == BAND_PRECURSORION) && ((selectedRowIdx + this.m_copiedDataRowViews.Count) > int.MaxValue))
                     {
                         MessageBox.Show(Resource.MSG_MAX_PREC_ALLOWED, Resource.MSG_TITLE_OPTIMATOR, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         return;
@@ -643,7 +643,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     {
                         copiedRowView = this.m_tableCopiedRows.DefaultView[i];
 
-                        if (bandIndex == BAND.BAND_METHOD)
+                        if (bandIndex == BAND_METHOD)
                         {
                             // A scratch row is added and deleted at once. This finds the method
                             // collection under the current parent, and reactivating the parent
@@ -699,7 +699,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                                     targetRowView.Row[j] = copiedRowView.Row[j];
                                 }
                             }
-                            if (ultraGridRow.Band.Index == (int)BAND.BAND_COMPOUND)
+                            if (ultraGridRow.Band.Index == (int)BAND_COMPOUND)
                             {
                                 // A pasted compound gets a fresh GUID, so the copy and its source
                                 // never share a compound ID.
@@ -725,7 +725,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                                     targetRowView.Row[j] = copiedRowView.Row[j];
                                 }
                             }
-                            if (ultraGridRow.Band.Index == (int)BAND.BAND_COMPOUND)
+                            if (ultraGridRow.Band.Index == (int)BAND_COMPOUND)
                             {//sets different ID than the copied one
 
                                 targetRowView.Row[OPTCMPINFO_COMPOUNDID] = Guid.NewGuid().ToString();
@@ -748,7 +748,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     }
                     // After compounds are pasted, the name-to-row-index map is rebuilt before each
                     // compound name is validated, because the row positions have changed.
-                    if (rowsCollection.Band.Index == (int)BAND.BAND_COMPOUND)
+                    if (rowsCollection.Band.Index == (int)BAND_COMPOUND)
                     {
                         this.ResetDictCompNameVsGridRowIndexes();
 

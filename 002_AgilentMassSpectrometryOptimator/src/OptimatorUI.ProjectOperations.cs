@@ -11,7 +11,6 @@ using Infragistics.Win.UltraWinGrid;
 
 using Agilent.MassSpectrometry.Optimator.Shared;
 using Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties;
-using Tallalor.Optimator.DataProvider;
 
 namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 {
@@ -178,7 +177,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                         if ((projectInfo.GetValue("OptDwellTime") == null) || (projectInfo.GetValue("OptDwellTime") == System.DBNull.Value))
                         {
                             if (projectInfo.GetValue("ProjectType").ToString() ==
-                                SharedGlobals.GetProjectType(OPTIMIZER_APPMODE.FIA_APP))
+                                SharedGlobals.GetProjectType(OPTIMIZER_APPMODE.SMALLMOL))
                             {
                                 projectInfo.SetValue("OptDwellTime", 5);
                             }
@@ -860,15 +859,15 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     // grandparent.
                     if (!IsValidCompoundTableRow(ref row, (BAND)row.Band.Index))
                     {
-                        if (row.Band.Index == (int)BAND.MASSHUNTERMETHOD)
+                        if (row.Band.Index == (int)BAND_METHOD)
                         {
                             row.ExpandAll();
                         }
-                        else if ((int)BAND.PRECURSORION == row.Band.Index)
+                        else if ((int)BAND_PRECURSORION == row.Band.Index)
                         {
                             row.ParentRow.ExpandAll();
                         }
-                        else if ((int)BAND.PRODUCTION == row.Band.Index)
+                        else if ((int)BAND_PRODUCTION == row.Band.Index)
                         {
                             rows[i].ParentRow.ParentRow.ExpandAll();
                         }
@@ -908,7 +907,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     }
                 }
                 //Update config setting
-                m_projectInfo.SetValue(ProjectInfo.s_strCompoundListKey, GetCompoundIDs());               
+                m_projectInfo.SetValue(ProjectInfo.ATTR_COMPOUNDLIST, GetCompoundIDs());               
                 return true;
             }
             catch (Exception)

@@ -10,31 +10,16 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 
     using Agilent.MassSpectrometry.Optimator.Optimizer;
     using Agilent.MassSpectrometry.Optimator.Shared;
-    using Agilent.MassSpectrometry.DataAnalysis.ChromFileExplorer;
-    using Agilent.MassSpectrometry.OptimatorDataSourceManager;
 
-    using Infragistics.Win.Misc;
     using Infragistics.Win.UltraWinGrid;
 
-    using Agilent.MassSpectrometry.OptimatorDataValidator;
     using Agilent.MassSpectrometry.LCMSAcquisition.TallalorVoyTrace;
-    using Agilent.MassSpectrometry.TallalorOptErrorHandling;
-    using Agilent.MassSpectrometry.DataAccessManager;
-    using Agilent.MassSpectrometry.Optimator.MethodularizationAdapter;
 
     /// <summary>
     /// Class implementing Optimator UI. 
     /// </summary>
     internal partial class OptimatorUI : Form
     {
-        #region Private Members
-
-        /// <summary>
-        /// Radio button for running the MRM option
-        /// </summary>
-        private RadioButton rdoMRM;
-        #endregion
-
         #region Private Methods
 
         /// <summary>
@@ -547,7 +532,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     string strFormula = "";
                     // An adduct mass depends on polarity, so negative-list items are looked up as
                     // MINUS and all others as PLUS.
-                    IonPolarity ionPolarity = (ionType == IONTYPE.ADDUCT_NEGATIVE_ION) ? IonPolarity.MINUS : IonPolarity.PLUS;
+                    IonPolarity ionPolarity = (ionType == IONTYPE.ADDUCT_NEGATIVE_ION) ? IonPolarity.Negative : IonPolarity.Positive;
                     double result;
                     for (int i = 0; i < iItemCount; i++)
                     {

@@ -1,4 +1,3 @@
-using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.ProteinTools.DataDictionary_Sequence;
 using Agilent.ProteinTools.PeptideServer;
 using System;

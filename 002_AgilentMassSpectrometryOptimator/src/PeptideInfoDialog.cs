@@ -1167,7 +1167,7 @@ using Infragistics.Win;
 				{
 					//First adding the "SelectorColumn" to column collection
 					UltraGridColumn selectorColumn = ultraGridPeptideInfo.DisplayLayout.Bands[i].Columns.Insert(0, Globals.KEY_ROWSELECTOR);
-					selectorColumn.Style = ColumnStyle.CheckBox;
+					selectorColumn.Style = Infragistics.Win.UltraWinGrid.ColumnStyle.CheckBox;
 					selectorColumn.DataType = typeof(bool);
 					// The default is the text "False", matching the true.ToString() and
 					// false.ToString() comparisons used elsewhere.
@@ -1354,7 +1354,7 @@ using Infragistics.Win;
 					e.Cell.Column.Width = e.Cell.Column.Width - 1;  //Just indicates that its a changed action for the UX
 					return;
 				}
-				else if (e.Cell.Column.Style == ColumnStyle.DropDownList)
+				else if (e.Cell.Column.Style == Infragistics.Win.UltraWinGrid.ColumnStyle.DropDownList)
 				{
 					//this method make the change in a datatable.
 					//do not only call "e.cell.update" method as its recursive.

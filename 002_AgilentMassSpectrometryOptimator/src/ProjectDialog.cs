@@ -10,8 +10,6 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 {
     internal class ProjectDialog : Form
     {
-        private IDataProvider m_DatabaseAccessor = new DataProvider();
-
         List<string> m_projectNames = new List<string>();
         ToolTip m_toolTipError = new ToolTip();
         string m_currentProjectName = string.Empty;
@@ -37,12 +35,12 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
         {
             List<string> projectNames;
 
-            // The list type depends on the application mode: PIRANHA for VHUNTER_PEPTIDE, VOYAGER
+            // The list type depends on the application mode: Peptide for PEPTIDE, NONE
             // otherwise.
-            if (OptimatorUI.OptimizerApplicationMode == OPTIMIZER_APPMODE.VHUNTER_PEPTIDE)
-                projectNames = ProjectInfo.GetProjectList(OPTIMIZER_PROJECT_TYPE.PIRANHA);
+            if (OptimatorUI.OptimizerApplicationMode == OPTIMIZER_APPMODE.PEPTIDE)
+                projectNames = ProjectInfo.GetProjectList(OPTIMIZER_PROJECT_TYPE.Peptide);
             else
-                projectNames = ProjectInfo.GetProjectList(OPTIMIZER_PROJECT_TYPE.VOYAGER);
+                projectNames = ProjectInfo.GetProjectList(OPTIMIZER_PROJECT_TYPE.NONE);
             lstProjectList.Items.Clear();
             foreach (string sName in projectNames)
             {
@@ -368,17 +366,17 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
             // application mode.
             if (chkShowStudies.Checked)
             {
-                if (OptimatorUI.OptimizerApplicationMode == OPTIMIZER_APPMODE.VHUNTER_PEPTIDE)
-                    projectList = ProjectInfo.GetProjectList(OPTIMIZER_PROJECT_TYPE.PIRANHA_STUDY);
+                if (OptimatorUI.OptimizerApplicationMode == OPTIMIZER_APPMODE.PEPTIDE)
+                    projectList = ProjectInfo.GetProjectList(OPTIMIZER_PROJECT_TYPE.Study);
                 else
-                    projectList = ProjectInfo.GetProjectList(OPTIMIZER_PROJECT_TYPE.VOYAGER_STUDY);
+                    projectList = ProjectInfo.GetProjectList(OPTIMIZER_PROJECT_TYPE.Study);
             }
             else
             {
-                if (OptimatorUI.OptimizerApplicationMode == OPTIMIZER_APPMODE.VHUNTER_PEPTIDE)
-                    projectList = ProjectInfo.GetProjectList(OPTIMIZER_PROJECT_TYPE.PIRANHA);
+                if (OptimatorUI.OptimizerApplicationMode == OPTIMIZER_APPMODE.PEPTIDE)
+                    projectList = ProjectInfo.GetProjectList(OPTIMIZER_PROJECT_TYPE.Peptide);
                 else
-                    projectList = ProjectInfo.GetProjectList(OPTIMIZER_PROJECT_TYPE.VOYAGER);
+                    projectList = ProjectInfo.GetProjectList(OPTIMIZER_PROJECT_TYPE.NONE);
             }
 
             foreach (string projectName in projectList)

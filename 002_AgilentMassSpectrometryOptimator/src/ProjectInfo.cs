@@ -76,7 +76,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 
                 // The name filter matches only rows whose name is empty text, so the view gives
                 // the project column layout without loading a named project.
-                m_pfilterClause.AddFilter(ATTR_PROJECT_NAME, OperatorType.ntIn, "('')", ClauseCombinationOperator.ccAND);
+                m_pfilterClause.AddFilter(ATTR_PROJECT_NAME, OperatorType.IS_IN, "('')", ClauseCombinationOperator.AND);
                 m_pdataViewerObject = m_pDataSourceMgr.GetProjectView(m_pfilterClause);
                 m_dataViewProject = m_pdataViewerObject.GetDataView();
 
@@ -162,7 +162,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 
                     // Same empty-name filter as the constructor: the new row is added to a view
                     // that holds no stored project.
-                    m_pfilterClause.AddFilter(ATTR_PROJECT_NAME, OperatorType.ntIn, "('')", ClauseCombinationOperator.ccAND);
+                    m_pfilterClause.AddFilter(ATTR_PROJECT_NAME, OperatorType.IS_IN, "('')", ClauseCombinationOperator.AND);
                     m_pdataViewerObject = m_pDataSourceMgr.GetProjectView(m_pfilterClause);
                     m_dataViewProject = null;
 
@@ -199,7 +199,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 
                 // Single quotes are doubled so the name stays one literal in the filter, e.g.
                 // O'Neil becomes 'O''Neil'.
-                m_pfilterClause.AddFilter(ATTR_PROJECT_NAME, OperatorType.ntEqual, "'" + projectName.Replace("'", "''") + "'", ClauseCombinationOperator.ccAND);
+                m_pfilterClause.AddFilter(ATTR_PROJECT_NAME, OperatorType.Equal, "'" + projectName.Replace("'", "''") + "'", ClauseCombinationOperator.AND);
                 m_pdataViewerObject = m_pDataSourceMgr.GetProjectView(m_pfilterClause);
 
                 m_dataViewProject = m_pdataViewerObject.GetDataView();
@@ -266,7 +266,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 
                 pfilterClause.ClearFilter();
 
-                pfilterClause.AddFilter(ATTR_PROJECT_NAME, OperatorType.ntEqual, "'" + (projectName ?? string.Empty).Replace("'", "''") + "'", ClauseCombinationOperator.ccAND);
+                pfilterClause.AddFilter(ATTR_PROJECT_NAME, OperatorType.Equal, "'" + (projectName ?? string.Empty).Replace("'", "''") + "'", ClauseCombinationOperator.AND);
                 pdataViewerObject = dataSrcMgr.GetProjectView(pfilterClause);
 
                 DataView dataViewProject = pdataViewerObject.GetDataView();

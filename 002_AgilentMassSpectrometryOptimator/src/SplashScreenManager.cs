@@ -2,8 +2,8 @@ using System;
 using System.Reflection;
 using System.IO;
 using System.Drawing;
-using Agilent.MassSpectrometry.CommonControls.AgtSplashScreen;
-using Agilent.MassSpectrometry.LCMSAcquisition.AgtVoyTrace;
+using Agilent.MassSpectrometry.CommonControls.TallalorSplashScreen;
+using Agilent.MassSpectrometry.LCMSAcquisition.TallalorVoyTrace;
 
 namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 {
@@ -13,7 +13,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
     /// </summary>
     class SplashScreenManager
     {
-        private IAgtSplashScreen m_splashScreen = null;
+        private ITallalorSplashScreen m_splashScreen = null;
 
         internal void LoadSplashScreen()
         {

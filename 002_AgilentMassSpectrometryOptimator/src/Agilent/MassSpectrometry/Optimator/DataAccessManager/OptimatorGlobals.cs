@@ -1,5 +1,4 @@
 using System;
-using Agilent.MassSpectrometry.PeptideServer;
 
 namespace Agilent.MassSpectrometry.Optimator.DataAccessManager
 {
