@@ -334,7 +334,7 @@ namespace EvriLin
 
             try
             {
-                Process[] p = System.Diagnostics.Process.GetProcesses();
+                Process[] p = System.Diagnostics.Process.GetProcessesByName("AgtStudyManager");
 
                 foreach (Process tempProcess in p)
                 {

@@ -237,7 +237,7 @@ namespace EvriLin
         {
             bool bFound = false;
             Process tmp;
-            Process[] sysProcess = Process.GetProcesses();
+            Process[] sysProcess = Process.GetProcessesByName(sModule);
 
             for (int iIndex = 0; iIndex < sysProcess.Length; iIndex++)
             {

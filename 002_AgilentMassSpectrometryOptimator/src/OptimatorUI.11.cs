@@ -6,7 +6,6 @@ using System.Resources;
 using System.Data;
 using Agilent.MassSpectrometry.Optimator.DataSourceManager;
 using Agilent.MassSpectrometry.Optimator.Shared;
-using Agilent.MassSpectrometry.Optimator.DataAccessManager;
 
 
 using System.Data.OleDb;

@@ -7,7 +7,6 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
-using Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties;
 using Agilent.MassSpectrometry.Optimator.Optimizer;
 using Agilent.MassSpectrometry.Optimator.Shared;
 using Infragistics.Win;
@@ -17,7 +16,6 @@ using Infragistics.Win.UltraWinToolbars;
 using Microsoft.Win32;
 using System.Xml;
 using ResourceOpti = Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties.Resource;
-using Agilent.MassSpectrometry.Optimator.DataAccessManager;
 
 #endregion
 

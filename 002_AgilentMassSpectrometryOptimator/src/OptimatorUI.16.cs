@@ -14,7 +14,6 @@ using Infragistics.Win.UltraWinStatusBar;
 using Agilent.MassSpectrometry.Optimator.DataAccessManager;
 using Agilent.MassSpectrometry.Optimator.Optimizer;
 
-using Agilent.MassSpectrometry.LCMSAcquisition;
 using Agilent.MassSpectrometry.LCMSAcquisition.TallalorVoyTrace;
 using Agilent.MassSpectrometry.LCMSAcquisition.TallalorVoyTrace.TallalorVoyageTrace;
 #endregion

@@ -33,6 +33,9 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
             try
             {
                 InitializedControlsBeforeLoadProject();
+                // The boxes are filled from the project below; their TextChanged handlers would
+                // write a box that is still empty back into the project before it is filled.
+                m_bRaiseEvent_txtOptimatorSetup_TextChanged = false;
                 m_pDataSourceMgr = null;
                 m_pDataSourceMgr = new TallalorDataSourceManager();
                 // The last grid operation is kept only when it was a row or cell copy, so a copy
@@ -737,6 +740,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
             {
                 // want to event handler for txtIgnoredExcluded to work fine
                 m_bBlockEvent_txtExclusions_TextChanged = false;
+                m_bRaiseEvent_txtOptimatorSetup_TextChanged = true;
                 m_bProjectLoaded = true;
             }
         }

@@ -21,7 +21,6 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI {
     using System.Data;
     using Agilent.MassSpectrometry.Optimator.Shared;
     using AGTQQQSHAREDTYPESLib;
-    using Agilent.MassSpectrometry.Optimator.DataAccessManager;
     using Agilent.MassSpectrometry.Optimator.Optimizer;
     using Agilent.MassSpectrometry.Optimator.CompoundsBrowser;
     using Agilent.MassSpectrometry.CommonControls.TallalorFolderSelectionDialog;
@@ -271,6 +270,9 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI {
 
                 // Add event handler when context menu is opened.
                 m_contextmenuGrid.Opening += new CancelEventHandler(contextmenuGrid_Opening);
+                ultraGrid.ContextMenuStrip = m_contextmenuGrid;
+                ultraGridMultipleMethod.ContextMenuStrip = m_contextmenuGrid;
+                ultraGridSummaryView.ContextMenuStrip = m_contextmenuGrid;
 
                 ultraGrid.UseFlatMode = DefaultableBoolean.True;
                 ultraGrid.UpdateMode = UpdateMode.OnUpdate;
@@ -409,7 +411,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI {
         public void InitializeUI()
         {
             try {
-                // When starting UI, status is "not running" (STOPPED)
+                // When starting UI, status is "not running" (OPTIMATORPROC_IDLE)
                 // which means the optimator is not currently optimizing values
                 // for the list of compounds in the current project.
                 OptimatorStatus = OPTIMATOR_STATUS_TYPE.OPTIMATORPROC_IDLE;

@@ -22,7 +22,6 @@ using System.Drawing.Drawing2D;
 
 using Agilent.MassSpectrometry.Optimator.Shared;
 using Agilent.MassSpectrometry.Optimator.DataAccessManager;
-using Agilent.MassSpectrometry.Optimator.OptimatorUI;
 using Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties;
 using System.Security.Principal;
 

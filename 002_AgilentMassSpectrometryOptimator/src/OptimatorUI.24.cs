@@ -9,9 +9,7 @@ using Agilent.MassSpectrometry.Optimator.Optimizer;
 using Agilent.MassSpectrometry.Optimator.Shared;
 using AGTQQQSHAREDTYPESLib;
 
-using Agilent.MassSpectrometry.LCMSAcquisition;
 using Agilent.MassSpectrometry.LCMSAcquisition.TallalorVoyTrace;
-using Agilent.MassSpectrometry.Optimator.DataAccessManager;
 
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;

@@ -23,9 +23,7 @@ using Infragistics.Win.UltraWinStatusBar;
 using Agilent.MassSpectrometry.Optimator.Shared;
 using Agilent.MassSpectrometry.Optimator.CompoundsBrowser;
 
-using Agilent.MassSpectrometry.Optimator;
 using Agilent.MassSpectrometry.Optimator.DataSourceManager;
-using Agilent.MassSpectrometry.Optimator.DataAccessManager;
 using Agilent.MassSpectrometry.Optimator.OptimatorUI;
 using Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties;
 

@@ -12,7 +12,6 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 	using Agilent.MassSpectrometry.Optimator.Optimizer;
 	using Agilent.MassSpectrometry.Optimator.Shared;
 	using Infragistics.Win.UltraWinGrid;
-	using Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties;
 
 	using Agilent.MassSpectrometry.CommonControls.TallalorFolderSelectionDialog;
 	using Agilent.MassSpectrometry.LCMSAcquisition.TallalorVoyFileDialogPlugins;

@@ -24,7 +24,6 @@ using Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties;
 
 
 
-using Agilent.MassSpectrometry.Optimator.DataAccessManager;
 
 #endregion
 

@@ -1,4 +1,3 @@
-using Agilent.MassSpectrometry.Optimator;
 using Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties;
 using Agilent.MassSpectrometry.Optimator.Shared;
 using Infragistics.Shared;

@@ -11,7 +11,6 @@ using System.Runtime.InteropServices;
 
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
-using Agilent.MassSpectrometry.Optimator;
 using Agilent.MassSpectrometry.Optimator.Shared;
 using Infragistics.Win.UltraWinToolbars;
 

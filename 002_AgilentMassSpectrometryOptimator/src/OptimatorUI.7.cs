@@ -266,6 +266,11 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 
             // Low-mass and fragmentor limits depend on the run mode, so they are validated again
             // and cycle times recalculated after every change.
+            // While a project loads, the boxes are not filled yet; LoadProject validates them.
+            if (!m_bProjectLoaded)
+            {
+                return;
+            }
             ValidateProjectInfo(txtLowMass, true);
             ValidateProjectInfo(txtLowMassInPercentage, true);
             ValidateProjectInfo(txtFragCoarseFrom, true);

@@ -4,7 +4,6 @@ using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using Agilent.MassSpectrometry.LCMSAcquisition.TallalorVoyTrace;
-using Agilent.MassSpectrometry.Optimator.DataAccessManager;
 using Agilent.MassSpectrometry.Optimator.Optimizer;
 using Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties;
 using Agilent.MassSpectrometry.Optimator.Shared;
@@ -200,7 +199,11 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
             }
 
             m_projectInfo.SetValue("FragmentorFineStepChecked", this.ckFragFine.Checked);
-            ValidateProjectInfo(txtFragFineStep, true);
+            // While a project loads, the step box is not filled yet; LoadProject validates it.
+            if (m_bProjectLoaded)
+            {
+                ValidateProjectInfo(txtFragFineStep, true);
+            }
         }
         
         private void ckFixedFragmentor_CheckedChanged(object sender, EventArgs e)

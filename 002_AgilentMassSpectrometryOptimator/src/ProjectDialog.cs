@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using Agilent.MassSpectrometry.Optimator.Shared;
-using Agilent.MassSpectrometry.Optimator.OptimatorUI;
 
 
 namespace Agilent.MassSpectrometry.Optimator.OptimatorUI

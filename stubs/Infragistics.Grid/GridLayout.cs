@@ -253,7 +253,7 @@ namespace Infragistics.Win.UltraWinGrid
         private readonly SortedColumnsCollection m_sortedColumns;
         private readonly List<UltraGridBand> m_childBands = new List<UltraGridBand>();
         private readonly Dictionary<DataRow, UltraGridRow> m_rowMap = new Dictionary<DataRow, UltraGridRow>();
-        private Dictionary<DataRow, List<DataRowView>> m_childBuckets;
+        private Dictionary<string, List<DataRowView>> m_childBuckets;
         private int m_bucketVersion = -1;
 
         #endregion
@@ -393,34 +393,58 @@ namespace Infragistics.Win.UltraWinGrid
         {
             if (null == m_childBuckets || m_bucketVersion != Grid.DataVersion)
             {
-                m_childBuckets = new Dictionary<DataRow, List<DataRowView>>();
+                // The rows are grouped by their relation key once per change of the data.
+                m_childBuckets = new Dictionary<string, List<DataRowView>>();
+                bool caseSensitive = Relation.ChildTable.CaseSensitive;
                 foreach (DataRowView rowView in View)
                 {
-                    DataRow parent = null;
-                    try
-                    {
-                        parent = rowView.Row.GetParentRow(Relation);
-                    }
-                    catch (Exception)
-                    {
-                        parent = null;
-                    }
-                    if (null == parent)
+                    string key = GetKey(rowView.Row, Relation.ChildColumns, caseSensitive);
+                    if (null == key)
                     {
                         continue;
                     }
                     List<DataRowView> bucket;
-                    if (!m_childBuckets.TryGetValue(parent, out bucket))
+                    if (!m_childBuckets.TryGetValue(key, out bucket))
                     {
                         bucket = new List<DataRowView>();
-                        m_childBuckets.Add(parent, bucket);
+                        m_childBuckets.Add(key, bucket);
                     }
                     bucket.Add(rowView);
                 }
                 m_bucketVersion = Grid.DataVersion;
             }
+            string parentKey = GetKey(parentRow, Relation.ParentColumns, Relation.ChildTable.CaseSensitive);
             List<DataRowView> rows;
-            return m_childBuckets.TryGetValue(parentRow, out rows) ? rows : new List<DataRowView>();
+            if (null != parentKey && m_childBuckets.TryGetValue(parentKey, out rows))
+            {
+                return rows;
+            }
+            return new List<DataRowView>();
+        }
+
+        /// <summary>
+        /// The relation key of a row as text, or null when a key value is empty.
+        /// </summary>
+        private static string GetKey(DataRow row, DataColumn[] columns, bool caseSensitive)
+        {
+            if (row.RowState == DataRowState.Deleted ||
+                (row.RowState == DataRowState.Detached && !row.HasVersion(DataRowVersion.Proposed)))
+            {
+                return null;
+            }
+            System.Text.StringBuilder key = new System.Text.StringBuilder();
+            foreach (DataColumn column in columns)
+            {
+                object value = row[column];
+                if (value is DBNull)
+                {
+                    return null;
+                }
+                string text = Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+                key.Append(caseSensitive || !(value is string) ? text : text.ToLowerInvariant());
+                key.Append('\u0001');
+            }
+            return key.ToString();
         }
 
         /// <summary>

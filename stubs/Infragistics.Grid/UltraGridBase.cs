@@ -277,14 +277,14 @@ namespace Infragistics.Win.UltraWinGrid
                 }
             }
 
-            DataRowView rowView;
-            if (null == parentRow)
+            DataRowView rowView = band.View.AddNew();
+            if (null != parentRow)
             {
-                rowView = band.View.AddNew();
-            }
-            else
-            {
-                rowView = parentRow.RowView.CreateChildView(band.Relation).AddNew();
+                // The new row takes the parent's key values, which puts it under the parent.
+                for (int i = 0; i < band.Relation.ChildColumns.Length; i++)
+                {
+                    rowView[band.Relation.ChildColumns[i].ColumnName] = parentRow.DataRow[band.Relation.ParentColumns[i]];
+                }
             }
             bool pending = false;
             try

@@ -142,6 +142,7 @@ namespace Infragistics.Win.UltraWinGrid
         private int m_firstLine;
         private int m_scrollX;
         private UltraGridCell m_dragAnchor;
+        private UltraGridRow m_scrollTarget;
 
         #endregion
 
@@ -244,6 +245,11 @@ namespace Infragistics.Win.UltraWinGrid
             if (DisplayLayout.Bands.Count > 0)
             {
                 AddLines(Rows, 0, lines);
+                if (lines.Count == 0 && DisplayLayout.Bands[0].ColHeadersVisible)
+                {
+                    // The band-0 headers show even while there are no rows.
+                    lines.Add(new Line { Band = DisplayLayout.Bands[0], Level = 0 });
+                }
             }
             return lines;
         }
@@ -258,7 +264,7 @@ namespace Infragistics.Win.UltraWinGrid
                 {
                     continue;
                 }
-                if (!headerAdded && row.Band.ColHeadersVisible && (0 == level || true))
+                if (!headerAdded && row.Band.ColHeadersVisible)
                 {
                     lines.Add(new Line { Band = row.Band, Level = level });
                     headerAdded = true;
@@ -330,6 +336,7 @@ namespace Infragistics.Win.UltraWinGrid
         private Rectangle GetCellRectangle(UltraGridCell cell)
         {
             List<Line> lines = BuildLines();
+            ApplyPendingScroll(lines);
             Rectangle area = DataArea;
             int y = area.Top;
             for (int i = m_firstLine; i < lines.Count && y < area.Bottom; i++, y += LineHeight)
@@ -458,10 +465,22 @@ namespace Infragistics.Win.UltraWinGrid
             return GetShownRows().IndexOf(row);
         }
 
-        /// <summary>Scrolls so that a row shows.</summary>
+        /// <summary>Scrolls so that a row shows, when the lines are next laid out.</summary>
         internal override void ScrollRowIntoView(UltraGridRow row)
         {
-            List<Line> lines = BuildLines();
+            m_scrollTarget = row;
+            Invalidate();
+        }
+
+        /// <summary>Scrolls to the row asked for by ScrollRowIntoView, if any.</summary>
+        private void ApplyPendingScroll(List<Line> lines)
+        {
+            UltraGridRow row = m_scrollTarget;
+            m_scrollTarget = null;
+            if (null == row)
+            {
+                return;
+            }
             int index = lines.FindIndex(l => l.Row == row);
             if (index < 0)
             {
@@ -484,6 +503,7 @@ namespace Infragistics.Win.UltraWinGrid
         {
             UltraGridUIElement root = new UltraGridUIElement(this, ClientRectangle);
             List<Line> lines = BuildLines();
+            ApplyPendingScroll(lines);
             Rectangle area = DataArea;
             int y = area.Top;
             for (int i = m_firstLine; i < lines.Count && y < area.Bottom; i++, y += LineHeight)
@@ -593,6 +613,7 @@ namespace Infragistics.Win.UltraWinGrid
                 return;
             }
             List<Line> lines = BuildLines();
+            ApplyPendingScroll(lines);
             UpdateScrollBars(lines);
             Rectangle area = DataArea;
             g.SetClip(area);

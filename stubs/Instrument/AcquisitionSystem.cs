@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Threading;
-using System.Xml;
 using AGTQQQSHAREDTYPESLib;
 
 namespace Instrument
@@ -40,7 +39,6 @@ namespace Instrument
 
         #region Member variables
 
-        private bool m_bConnected;
         private bool m_bStandby;
 
         #endregion
@@ -196,14 +194,6 @@ namespace Instrument
         #region Connection
 
         /// <summary>
-        /// True while the acquisition system is connected.
-        /// </summary>
-        public bool IsConnected
-        {
-            get { return m_bConnected; }
-        }
-
-        /// <summary>
         /// True after the instrument was sent into standby.
         /// </summary>
         public bool IsInStandby
@@ -220,7 +210,6 @@ namespace Instrument
             {
                 throw new DirectoryNotFoundException("The acquisition system home " + CustomerHome + " does not exist.");
             }
-            m_bConnected = true;
             m_bStandby = false;
         }
 
@@ -337,7 +326,7 @@ namespace Instrument
         /// <summary>
         /// The collision energy at which a fragment of a precursor is strongest.
         /// </summary>
-        public double OptimumCollisionEnergy(string polarity, double precursorMz, int fragmentIndex)
+        private double OptimumCollisionEnergy(string polarity, double precursorMz, int fragmentIndex)
         {
             return Math.Round(5 + 3 * fragmentIndex + precursorMz / 25 + 10 * Hash(polarity, precursorMz, 40 + fragmentIndex));
         }

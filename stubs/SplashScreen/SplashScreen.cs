@@ -100,8 +100,9 @@ namespace Agilent.MassSpectrometry.CommonControls.TallalorSplashScreen
                     SplashScreenImagePath = splashFile;
                 }
             }
-            catch (OutOfMemoryException)
+            catch (Exception ex) when (ex is OutOfMemoryException || ex is ArgumentException)
             {
+                // Not an image: the file's text is shown instead.
                 m_splashText = File.ReadAllText(splashFile).Trim();
             }
         }

@@ -15,7 +15,7 @@ namespace EvriLin.Tests
     /// EvriLin's jobs driven as MainWindow.cs drives them (CreateProjectbutton_Click,
     /// SubmitStudybutton_Click, the user settings), and the bridger calls no window reaches.
     /// </summary>
-    public class CommandManagerTests
+    public class CommandManagerTests : IClassFixture<TestHomeCleanup>
     {
         #region Jobs
 
@@ -69,18 +69,21 @@ namespace EvriLin.Tests
             cmdManager.ExportSkylineMethod1(stepA);
             cmdManager.CreateWorklist1();
 
+            string log = Path.Combine(TestHome.AcqHome, "bin", "AgtStudyManager.log");
+            int starts = File.Exists(log) ? File.ReadAllLines(log).Length : 0;
+
             Assert.False(cmdManager.IsStudyExisted(study));
             cmdManager.SubmitToStudyManager(study, "Step-A.wkl");
             cmdManager.LaunchStudyManager();
 
             Assert.True(cmdManager.IsStudyExisted(study));
             Assert.Equal("1", StudyField(study, "SampleCount"));
-            string log = Path.Combine(TestHome.AcqHome, "bin", "AgtStudyManager.log");
-            for (int i = 0; i < 100 && !File.Exists(log); i++)
+            // The stand-in program, started from <Acq home>\bin, notes its start there.
+            for (int i = 0; i < 100 && (!File.Exists(log) || File.ReadAllLines(log).Length == starts); i++)
             {
                 Thread.Sleep(100);
             }
-            Assert.True(File.Exists(log));
+            Assert.Equal(starts + 1, File.ReadAllLines(log).Length);
         }
 
         [Fact]
@@ -168,7 +171,7 @@ namespace EvriLin.Tests
             string shown = TestHome.AnswerMessageBoxes(() => exported = cmdManager.ExportSkylineMethod1(stepA));
 
             Assert.False(exported);
-            Assert.Contains("Error: The template method", shown);
+            Assert.Contains("SkylineRunner.exe", shown);
         }
 
         [Fact]

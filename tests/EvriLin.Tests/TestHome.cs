@@ -28,7 +28,6 @@ namespace EvriLin.Tests
             string manager = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AgtStudyManager.exe");
             File.Copy(manager, Path.Combine(AcqHome, "bin", "AgtStudyManager.exe"), true);
             Registry.SetValue(@"HKEY_LOCAL_MACHINE\Software\Agilent\MassHunter\Workstation\Acq", "Home", AcqHome);
-            AppDomain.CurrentDomain.ProcessExit += delegate { try { Directory.Delete(Root, true); } catch (IOException) { } };
         }
 
         /// <summary>
@@ -117,7 +116,7 @@ namespace EvriLin.Tests
 
         /// <summary>
         /// Runs the action while a WinForms timer on this thread answers every message box it
-        /// opens with OK; returns the texts of the boxes answered.
+        /// opens with OK; returns the captions of the boxes answered.
         /// </summary>
         internal static string AnswerMessageBoxes(Action action)
         {
@@ -129,10 +128,7 @@ namespace EvriLin.Tests
                 {
                     foreach (Form form in new System.Collections.ArrayList(Application.OpenForms))
                     {
-                        foreach (Control control in form.Controls)
-                        {
-                            texts.Append(control.Text).Append('\n');
-                        }
+                        texts.Append(form.Text).Append('\n');
                         form.DialogResult = DialogResult.OK;
                         form.Close();
                     }
@@ -141,6 +137,24 @@ namespace EvriLin.Tests
                 action();
             }
             return texts.ToString();
+        }
+    }
+
+    /// <summary>
+    /// Removes the temporary root once the tests of a class are done.
+    /// </summary>
+    public sealed class TestHomeCleanup : IDisposable
+    {
+        /// <summary>
+        /// Deletes the root with everything the tests wrote.
+        /// </summary>
+        public void Dispose()
+        {
+            Directory.SetCurrentDirectory(Path.GetTempPath());
+            if (Directory.Exists(TestHome.Root))
+            {
+                Directory.Delete(TestHome.Root, true);
+            }
         }
     }
 }

@@ -1,50 +1,27 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
+using Agilent.MassSpectrometry.Optimator.DataSourceManager;
 using Agilent.MassSpectrometry.Optimator.OptimatorUI;
+using Agilent.MassSpectrometry.Optimator.Shared;
 using Infragistics.Win.UltraWinStatusBar;
-using Instrument;
 using Xunit;
 
 namespace Optimator.Tests
 {
     /// <summary>
-    /// The main form started as SingletonApp.Run starts it (new OptimatorUI(), InitializeUI(), shown)
-    /// on a temporary home copied from the homes shipped beside OptimatorUI.exe.
+    /// The start path of the main form (issue 9), on the temporary home of FormHarness.
     /// </summary>
     public class FormStartTests : IDisposable
     {
-        private readonly string m_home = Path.Combine(Path.GetTempPath(), "FormStart_" + Guid.NewGuid().ToString("N"));
-        private readonly string m_previousCustomerHome = Environment.GetEnvironmentVariable(AcquisitionSystem.CUSTOMER_HOME_SETTING);
-        private readonly string m_previousInstallHome = Environment.GetEnvironmentVariable(AcquisitionSystem.INSTALL_HOME_SETTING);
-
-        public FormStartTests()
-        {
-            CopyFolder(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Customer"), Path.Combine(m_home, "Customer"));
-            CopyFolder(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Install"), Path.Combine(m_home, "Install"));
-            Environment.SetEnvironmentVariable(AcquisitionSystem.CUSTOMER_HOME_SETTING, Path.Combine(m_home, "Customer"));
-            Environment.SetEnvironmentVariable(AcquisitionSystem.INSTALL_HOME_SETTING, Path.Combine(m_home, "Install"));
-            // As "-s DB PROJ" would, without a project: the form opens the database of this home.
-            OptimatorUI.OptimatorDatabase = Path.Combine(m_home, "Customer", "Databases", "Optimizer");
-            OptimatorUI.OptimatorProject = null;
-        }
+        private readonly FormHarness m_harness = new FormHarness();
 
         public void Dispose()
         {
-            OptimatorUI.OptimatorDatabase = null;
-            Environment.SetEnvironmentVariable(AcquisitionSystem.CUSTOMER_HOME_SETTING, m_previousCustomerHome);
-            Environment.SetEnvironmentVariable(AcquisitionSystem.INSTALL_HOME_SETTING, m_previousInstallHome);
-            try
-            {
-                Directory.Delete(m_home, true);
-            }
-            catch (IOException)
-            {
-            }
+            OptimatorUI.OptimatorProject = null;
+            m_harness.Dispose();
         }
 
         /// <summary>
@@ -54,15 +31,20 @@ namespace Optimator.Tests
         [Fact]
         public void StartLoadsDefaultProjectAndOffersEveryCommand()
         {
-            RunOnUiThread(() =>
+            FormHarness.RunOnUiThread(() =>
             {
-                OptimatorUI form = StartForm();
+                OptimatorUI form = FormHarness.StartForm();
                 try
                 {
                     Assert.Contains("DefaultProject", StatusBarText(form));
+                    // The project's ranges reach their boxes: filling one box of a pair must not
+                    // write the other, still empty box back into the project.
+                    Assert.NotEqual("", BoxText(form, "txtFragCoarseFrom"));
+                    Assert.NotEqual("", BoxText(form, "txtFragCoarseTo"));
+                    Assert.NotEqual("", BoxText(form, "txtCECoarseTo"));
 
                     HashSet<string> offered = new HashSet<string>();
-                    foreach (ToolStrip strip in AllControls(form).OfType<ToolStrip>())
+                    foreach (ToolStrip strip in FormHarness.AllControls(form).OfType<ToolStrip>())
                     {
                         AddItemNames(strip.Items, offered);
                     }
@@ -94,21 +76,49 @@ namespace Optimator.Tests
         }
 
         /// <summary>
+        /// "-s DB PROJ" opens that saved project, also when no project was saved last.
+        /// </summary>
+        [Fact]
+        public void StartWithProjectOpensSavedProject()
+        {
+            new TallalorDataSourceManager().SetDatabasePath(m_harness.DatabasePath);
+            ProjectInfo project = new ProjectInfo();
+            Assert.True(project.NewProject("Caffeine"));
+            Assert.True(project.SetValue("ProjectType", SharedGlobals.GetProjectType(OPTIMIZER_APPMODE.SMALLMOL)));
+            Assert.True(project.SetValue("CETo", 42));
+            Assert.True(project.Save());
+            OptimatorUI.OptimatorProject = "Caffeine";
+            FormHarness.RunOnUiThread(() =>
+            {
+                OptimatorUI form = FormHarness.StartForm();
+                try
+                {
+                    Assert.Contains("Caffeine", StatusBarText(form));
+                    Assert.Equal("42", BoxText(form, "txtCECoarseTo"));
+                }
+                finally
+                {
+                    form.Close();
+                }
+            });
+        }
+
+        /// <summary>
         /// Closing the window stores its size and place, and the next start restores them.
         /// </summary>
         [Fact]
         public void ClosingStoresGeometryThatNextStartRestores()
         {
             System.Drawing.Rectangle bounds = new System.Drawing.Rectangle(40, 30, 900, 600);
-            RunOnUiThread(() =>
+            FormHarness.RunOnUiThread(() =>
             {
-                OptimatorUI first = StartForm();
+                OptimatorUI first = FormHarness.StartForm();
                 first.Bounds = bounds;
-                Pump();
+                FormHarness.Pump();
                 first.Close();
                 Assert.True(first.IsDisposed);
 
-                OptimatorUI second = StartForm();
+                OptimatorUI second = FormHarness.StartForm();
                 try
                 {
                     Assert.Equal(bounds, second.Bounds);
@@ -122,63 +132,15 @@ namespace Optimator.Tests
 
         #region Helpers
 
-        private static OptimatorUI StartForm()
-        {
-            OptimatorUI form = new OptimatorUI();
-            form.InitializeUI();
-            form.Show();
-            Pump();
-            return form;
-        }
-
-        private static void Pump()
-        {
-            for (int i = 0; i < 20; i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-        }
-
-        private static void RunOnUiThread(Action action)
-        {
-            Exception failure = null;
-            Thread thread = new Thread(() =>
-            {
-                try
-                {
-                    action();
-                }
-                catch (Exception ex)
-                {
-                    failure = ex;
-                }
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            Assert.True(thread.Join(TimeSpan.FromMinutes(2)), "the form did not finish (a message box left open?)");
-            if (failure != null)
-            {
-                throw new Exception("UI thread failed", failure);
-            }
-        }
-
         private static string StatusBarText(Control form)
         {
-            UltraStatusBar statusBar = AllControls(form).OfType<UltraStatusBar>().First();
+            UltraStatusBar statusBar = FormHarness.AllControls(form).OfType<UltraStatusBar>().First();
             return statusBar.Panels["ProjectName"].Text;
         }
 
-        private static IEnumerable<Control> AllControls(Control parent)
+        private static string BoxText(Control form, string name)
         {
-            foreach (Control child in parent.Controls)
-            {
-                yield return child;
-                foreach (Control grandChild in AllControls(child))
-                {
-                    yield return grandChild;
-                }
-            }
+            return FormHarness.AllControls(form).First(c => c.Name == name).Text;
         }
 
         private static void AddItemNames(ToolStripItemCollection items, HashSet<string> names)
@@ -190,19 +152,6 @@ namespace Optimator.Tests
                 {
                     AddItemNames(dropDown.DropDownItems, names);
                 }
-            }
-        }
-
-        private static void CopyFolder(string from, string to)
-        {
-            Directory.CreateDirectory(to);
-            foreach (string file in Directory.GetFiles(from))
-            {
-                File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
-            }
-            foreach (string folder in Directory.GetDirectories(from))
-            {
-                CopyFolder(folder, Path.Combine(to, Path.GetFileName(folder)));
             }
         }
 
