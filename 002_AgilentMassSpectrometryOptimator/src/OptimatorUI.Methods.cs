@@ -189,9 +189,9 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
         {
             try
             {
-                // The grid rows are located by the text of the compound, method, precursor and
-                // product values. An empty precursor or product value means the data row describes
-                // a higher level of the tree.
+                // The grid rows are located by the text of the compound and method and by the
+                // unformatted precursor and product values. An empty precursor or product value
+                // means the data row describes a higher level of the tree.
                 string compound     = dataRow[OPTCMPINFO_COMPOUND_NAME].ToString();
                 string method       = dataRow["MethodName"].ToString();
                 string precursorion = dataRow[OPTCMPINFO_PRECURSORION].ToString();
@@ -240,7 +240,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 
                 for (int methodChildrenIndex = methodRow.ChildBands[0].Rows.Count - 1; methodChildrenIndex >= 0; methodChildrenIndex--)
                 {
-                    if (String.Compare(precursorion, methodRow.ChildBands[0].Rows[methodChildrenIndex].Cells[OPTCMPINFO_PRECURSORION].Text) == 0)
+                    if (String.Compare(precursorion, methodRow.ChildBands[0].Rows[methodChildrenIndex].Cells[OPTCMPINFO_PRECURSORION].Value.ToString()) == 0)
                     {
                         precursorRow = methodRow.ChildBands[0].Rows[methodChildrenIndex];
                         break;
@@ -265,7 +265,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 
                 for (int precChildrenIndex = precursorRow.ChildBands[0].Rows.Count - 1; precChildrenIndex >= 0; precChildrenIndex--)
                 {
-                    if (String.Compare(production, precursorRow.ChildBands[0].Rows[precChildrenIndex].Cells[OPTCMPINFO_PRODUCTION].Text) == 0)
+                    if (String.Compare(production, precursorRow.ChildBands[0].Rows[precChildrenIndex].Cells[OPTCMPINFO_PRODUCTION].Value.ToString()) == 0)
                     {
                         productRow = precursorRow.ChildBands[0].Rows[precChildrenIndex];
                         break;

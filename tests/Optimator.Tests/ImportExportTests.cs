@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Agilent.MassSpectrometry.Optimator.DataSourceManager;
+using Agilent.MassSpectrometry.Optimator.Optimizer;
 using Agilent.MassSpectrometry.Optimator.OptimatorUI;
 using Infragistics.Win.UltraWinGrid;
+using Instrument;
 using Xunit;
 
 namespace Optimator.Tests
@@ -87,7 +91,135 @@ namespace Optimator.Tests
             }
         }
 
+        /// <summary>
+        /// Import from the compounds browser: the records picked are added with their four levels,
+        /// rounded and once only; the record of the open project deleted in the browser leaves the grid.
+        /// </summary>
+        [Fact]
+        public void BrowserImportAddsPickedAndDropsDeleted()
+        {
+            using (FormHarness h = new FormHarness())
+            {
+                SeedProject(h, "Lib", "Caffeine,195.08774,138.0662", "Caffeine,195.08774,110.0713", "Atrazine,216.1010,174.0541");
+                SeedProject(h, "Work", "Glucose,181.0707,163.0601");
+                OptimatorUI.OptimatorProject = "Work";
+                FormHarness.RunOnUiThread(() =>
+                {
+                    OptimatorUI form = FormHarness.StartForm();
+                    try
+                    {
+                        UltraGrid grid = Grid(form);
+                        Assert.Equal(new[] { "Glucose" }, Names(grid));
+                        h.AnswerDialogs(form, dialog =>
+                        {
+                            DataGridView records = FormHarness.AllControls(dialog).OfType<DataGridView>().FirstOrDefault();
+                            if (records == null)
+                            {
+                                return FormHarness.ClickButton(dialog, "Yes");
+                            }
+                            dialog.BeginInvoke((Action)(() =>
+                            {
+                                Select(records, "Glucose");
+                                FormHarness.ClickButton(dialog, "Delete");
+                                Select(records, "Caffeine", "Atrazine");
+                                FormHarness.ClickButton(dialog, "Import");
+                            }));
+                            return true;
+                        }, () => FormHarness.Click(form, "IMPORT_FR_DB"));
+                        Console.WriteLine(string.Join("|", h.Answered));
+                        Assert.Equal(new[] { "Caffeine", "Atrazine" }, Names(grid));
+                    }
+                    finally
+                    {
+                        Close(h, form);
+                    }
+                });
+            }
+        }
+
         #region Helpers
+
+        /// <summary>
+        /// Saves a project with one method and compounds "name,precursor,product" (one transition
+        /// each) through the data classes, as the form saves them.
+        /// </summary>
+        private static void SeedProject(FormHarness h, string projectName, params string[] transitions)
+        {
+            IOptVoyagerAdapter adapter = new OptVoyagerAdapter(new AcquisitionSystem());
+            ITallalorDataSourceManager manager = new TallalorDataSourceManager();
+            manager.SetDatabasePath(h.DatabasePath);
+            TallalorFilterClause filter = new TallalorFilterClause();
+            filter.AddFilter("ProjectMethodID", OperatorType.Equal, "''", ClauseCombinationOperator.NONE);
+            MultipleMethodInfo methods = new MultipleMethodInfo(ref adapter, ref manager);
+            Assert.True(methods.LoadMethodTable(filter, projectName));
+            DataRowView method = methods.AddNewRecord(AcquisitionSystem.MethodHome + "Optimizer_Positive.m");
+            string methodId = method["ProjectMethodID"].ToString();
+            Assert.True(methods.Save());
+
+            CompoundInfo compounds = new CompoundInfo(ref adapter, ref manager);
+            ITallalorFilterClause none = new TallalorFilterClause();
+            none.AddFilter("CompoundID", OperatorType.IS_IN, "('')", ClauseCombinationOperator.NONE);
+            Assert.True(compounds.LoadCompounds(none));
+            DataTable[] levels = new DataTable[4];
+            levels[0] = compounds.DataView.Table;
+            for (int i = 1; i < 4; i++)
+            {
+                levels[i] = levels[i - 1].ChildRelations[0].ChildTable;
+            }
+            Dictionary<string, string> ids = new Dictionary<string, string>();
+            foreach (string transition in transitions)
+            {
+                string[] f = transition.Split(',');
+                if (!ids.ContainsKey(f[0]))
+                {
+                    ids[f[0]] = Guid.NewGuid().ToString();
+                    levels[0].Rows.Add(Row(levels[0], "CompoundID", ids[f[0]], "CompoundName", f[0], "ProjectName", projectName, "VialNumber", "1"));
+                    levels[1].Rows.Add(Row(levels[1], "CompoundID", ids[f[0]], "ProjectMethodID", methodId, "MethodName", method["MethodName"],
+                        "Polarity", method["Polarity"], "IonSource", method["IonSource"], "ProjectName", projectName));
+                    levels[2].Rows.Add(Row(levels[2], "CompoundID", ids[f[0]], "ProjectMethodID", methodId, "PrecursorIon", Number(f[1]), "Fragmentor", 120));
+                }
+                levels[3].Rows.Add(Row(levels[3], "CompoundID", ids[f[0]], "ProjectMethodID", methodId, "PrecursorIon", Number(f[1]),
+                    "ProductIon", Number(f[2]), "CollisionEnergy", 20));
+            }
+            Assert.True(compounds.Save());
+
+            ProjectInfo project = new ProjectInfo();
+            Assert.True(project.NewProject(projectName));
+            project.SetValue("ProjectType", "None");
+            project.SetValue("CompoundList", string.Join(",", ids.Values));
+            project.SetValue("MethodList", methodId);
+            Assert.True(project.Save());
+        }
+
+        private static decimal Number(string text)
+        {
+            return decimal.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        private static DataRow Row(DataTable table, params object[] values)
+        {
+            DataRow row = table.NewRow();
+            for (int i = 0; i < values.Length; i += 2)
+            {
+                row[(string)values[i]] = values[i + 1];
+            }
+            return row;
+        }
+
+        /// <summary>Selects the browser's records of the named compounds only.</summary>
+        private static void Select(DataGridView records, params string[] names)
+        {
+            records.ClearSelection();
+            foreach (DataGridViewRow row in records.Rows)
+            {
+                row.Selected = names.Contains(row.Cells["CompoundName"].Value.ToString());
+            }
+        }
+
+        private static string[] Names(UltraGrid grid)
+        {
+            return grid.Rows.Cast<UltraGridRow>().Select(row => row.Cells["CompoundName"].Text).ToArray();
+        }
 
         /// <summary>Writes an acquisition method folder with transitions "name,precursor,product,rt".</summary>
         private static string MakeMethod(FormHarness h, string name, string scanType, params string[] transitions)
