@@ -917,12 +917,12 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     }
 
                     tempFilterClause.ClearFilter();
-                    // Compound rows are selected when the compound ID is in the list, OR the
-                    // method ID is in the list, OR the row carries the project name. This catches
-                    // child rows stored under any of the three.
+                    // Compound rows are selected when the compound ID OR the method ID is in the
+                    // list, AND the row carries the project name, so another project holding the
+                    // same compound keeps its rows.
                     tempFilterClause.AddFilter(OPTCMPINFO_COMPOUNDID, OperatorType.IS_IN, compoundIds, ClauseCombinationOperator.NONE);
                     tempFilterClause.AddFilter(OPTCMPINFO_METHODID, OperatorType.IS_IN, methodIds, ClauseCombinationOperator.OR);
-                    tempFilterClause.AddFilter(STATUSBAR_PANEL_PROJECTNAME_KEY, OperatorType.Equal, "'" + EscapeFilterValue(prj) + "'", ClauseCombinationOperator.OR);
+                    tempFilterClause.AddFilter(STATUSBAR_PANEL_PROJECTNAME_KEY, OperatorType.Equal, "'" + EscapeFilterValue(prj) + "'", ClauseCombinationOperator.AND);
                     ITallalorDataSourceManager tempTallalorDataSourceManager = new TallalorDataSourceManager();
                     CompoundInfo tempCompoundInfo = new CompoundInfo(ref m_voyagerAdaptor, ref tempTallalorDataSourceManager);
                     tempCompoundInfo.LoadCompounds(tempFilterClause);

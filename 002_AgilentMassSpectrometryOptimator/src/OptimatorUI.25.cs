@@ -169,7 +169,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 					// "True" selects the row. A null Value throws here, and the catch then returns
 					// "".
 					bool flag = !(this.ultraGrid.Rows[i].Cells["RowSelector"].Value.ToString() != true.ToString());
-					if (!flag)
+					if (flag)
 					{
 						bool flag2 = this.ultraGrid.Rows[i].HasChild();
 						if (flag2)

@@ -656,6 +656,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
             this.txtDataFile.Name = "txtDataFile";
             this.txtDataFile.Size = new System.Drawing.Size(456, 20);
             this.txtDataFile.TabIndex = 17;
+            this.txtDataFile.TextChanged += new System.EventHandler(this.txtDataFile_TextChanged);
             // 
             // grpFrag
             // 

@@ -9,21 +9,17 @@ using System.Xml;
 namespace AGTPICWORKLISTLib
 {
     /// <summary>
-    /// Where the worklist in memory came from.
+    /// Where the worklist in memory came from (the callers read none of it).
     /// </summary>
     public struct SWkl_WorklistExecutionInfo
     {
-        public string m_bstrTemplatePath;
-        public string m_bstrWorklistPath;
     }
 
     /// <summary>
-    /// Summary of the jobs of a loaded worklist.
+    /// Summary of the jobs of a loaded worklist (the callers read none of it).
     /// </summary>
     public struct SWkl_JobInfo
     {
-        public int m_nJobCount;
-        public string m_bstrWorklistPath;
     }
 
     /// <summary>
@@ -84,7 +80,6 @@ namespace AGTPICWORKLISTLib
         #region Fields
 
         private List<SWkl_SampleInfo> m_jobs = new List<SWkl_SampleInfo>();
-        private SWkl_WorklistExecutionInfo m_execInfo;
         private bool m_initialized = false;
 
         #endregion
@@ -97,7 +92,6 @@ namespace AGTPICWORKLISTLib
         public void Initialize()
         {
             m_jobs.Clear();
-            m_execInfo = new SWkl_WorklistExecutionInfo();
             m_initialized = true;
         }
 
@@ -114,9 +108,7 @@ namespace AGTPICWORKLISTLib
             XmlDocument doc = new XmlDocument();
             doc.Load(bstrTemplatePath);
             m_jobs.Clear();
-            m_execInfo.m_bstrTemplatePath = bstrTemplatePath;
-            m_execInfo.m_bstrWorklistPath = string.Empty;
-            execInfo = m_execInfo;
+            execInfo = new SWkl_WorklistExecutionInfo();
         }
 
         /// <summary>
@@ -136,7 +128,6 @@ namespace AGTPICWORKLISTLib
             CheckInitialized();
             XmlDocument doc = new XmlDocument();
             XmlElement root = doc.CreateElement("Worklist");
-            root.SetAttribute("Template", m_execInfo.m_bstrTemplatePath ?? string.Empty);
             doc.AppendChild(root);
             foreach (SWkl_SampleInfo job in m_jobs)
             {
@@ -149,7 +140,6 @@ namespace AGTPICWORKLISTLib
                 root.AppendChild(element);
             }
             doc.Save(bstrWorklistPath);
-            m_execInfo.m_bstrWorklistPath = bstrWorklistPath;
         }
 
         /// <summary>
@@ -178,14 +168,8 @@ namespace AGTPICWORKLISTLib
                 }
                 m_jobs.Add((SWkl_SampleInfo)job);
             }
-            m_execInfo.m_bstrTemplatePath = doc.DocumentElement.GetAttribute("Template");
-            m_execInfo.m_bstrWorklistPath = bstrWorklistPath;
-            execInfo = m_execInfo;
-
-            SWkl_JobInfo jobInfo = new SWkl_JobInfo();
-            jobInfo.m_nJobCount = m_jobs.Count;
-            jobInfo.m_bstrWorklistPath = bstrWorklistPath;
-            return jobInfo;
+            execInfo = new SWkl_WorklistExecutionInfo();
+            return new SWkl_JobInfo();
         }
 
         /// <summary>

@@ -2,7 +2,6 @@
 // and writer). It keeps the study fields and operations and saves them as StudyInfo.xml in the
 // study folder.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Xml;
@@ -31,7 +30,7 @@ namespace Agilent.MassSpectrometry.LCMSAcquisition.AgtStudyInfoRW
         /// <summary>
         /// File name of the study record inside the study folder.
         /// </summary>
-        public const string STUDY_FILE = "StudyInfo.xml";
+        private const string STUDY_FILE = "StudyInfo.xml";
 
         #endregion
 

@@ -2,10 +2,11 @@
 // written from the callers in 002_AgilentMassSpectrometryOptimator (OptimatorUI.9.cs,
 // OptimatorUI.27.cs). Workbooks (.xls, .xlsx) are read through NPOI, a .csv file is one sheet named
 // after the file as the spreadsheet program names it; the print preview window of the spreadsheet
-// program is not there, so PrintPreview shows nothing.
+// program is not there, so PrintPreview shows the first sheet's cells in a plain window.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Windows.Forms;
 using NPOI.SS.UserModel;
 
 namespace Microsoft.Office.Interop.Excel
@@ -210,10 +211,43 @@ namespace Microsoft.Office.Interop.Excel
         }
 
         /// <summary>
-        /// Print preview is a window of the spreadsheet program, which is not there; nothing is shown.
+        /// Shows the print preview of the first sheet (its rows as they would print) in a window and
+        /// returns once the user closes it; changes are not offered.
         /// </summary>
         public void PrintPreview(object EnableChanges)
         {
+            if (m_workbook == null || m_workbook.NumberOfSheets == 0)
+            {
+                return;
+            }
+            ISheet sheet = m_workbook.GetSheetAt(0);
+            DataFormatter formatter = new DataFormatter();
+            ListView page = new ListView();
+            page.Dock = DockStyle.Fill;
+            page.View = View.Details;
+            int columns = 0;
+            for (int index = sheet.FirstRowNum; index <= sheet.LastRowNum; index++)
+            {
+                IRow row = sheet.GetRow(index);
+                ListViewItem line = new ListViewItem(row == null ? "" : formatter.FormatCellValue(row.GetCell(0)));
+                for (int column = 1; row != null && column < row.LastCellNum; column++)
+                {
+                    line.SubItems.Add(formatter.FormatCellValue(row.GetCell(column)));
+                }
+                columns = Math.Max(columns, line.SubItems.Count);
+                page.Items.Add(line);
+            }
+            for (int column = 0; column < columns; column++)
+            {
+                page.Columns.Add(((char)('A' + column % 26)).ToString(), 100);
+            }
+            using (Form preview = new Form())
+            {
+                preview.Text = "Print Preview - " + Path.GetFileName(m_path);
+                preview.Size = new System.Drawing.Size(800, 600);
+                preview.Controls.Add(page);
+                preview.ShowDialog();
+            }
         }
     }
 

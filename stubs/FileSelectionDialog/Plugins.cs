@@ -35,7 +35,7 @@ namespace Agilent.MassSpectrometry.LCMSAcquisition.TallalorVoyFileDialogPlugins
         /// <summary>
         /// Describes the method (or folder) at the path.
         /// </summary>
-        public void ShowMethod(string path)
+        internal void ShowMethod(string path)
         {
             try
             {
@@ -80,7 +80,7 @@ namespace Agilent.MassSpectrometry.LCMSAcquisition.TallalorVoyFileDialogPlugins
         /// <summary>
         /// True when the method folder holds a DaMethod folder.
         /// </summary>
-        public bool IsDAMethod(string methodPath)
+        internal bool IsDAMethod(string methodPath)
         {
             return Directory.Exists(Path.Combine(methodPath, DAMETHOD_FOLDER));
         }

@@ -101,7 +101,6 @@ namespace Agilent.MassSpectrometry.CommonControls.TallalorFolderSelectionDialog
 
         #region Fields
 
-        private DialogMode m_mode = DialogMode.OPEN;
         private string[] m_selectedFilePaths = new string[0];
         private string m_currentDirectory = string.Empty;
         private Form m_form;
@@ -156,11 +155,10 @@ namespace Agilent.MassSpectrometry.CommonControls.TallalorFolderSelectionDialog
         #region Public methods
 
         /// <summary>
-        /// Sets the mode and clears the previous selection.
+        /// Clears the previous selection; OPEN is the only mode.
         /// </summary>
         public void Initialize(DialogMode mode)
         {
-            m_mode = mode;
             m_selectedFilePaths = new string[0];
         }
 

@@ -95,6 +95,7 @@ namespace Infragistics.Win.UltraWinGrid
         {
             if (!m_items.Contains(item))
             {
+                m_grid.ClearOtherSelection(typeof(T));
                 m_items.Add(item);
                 m_grid.OnSelectionChanged(typeof(T));
             }
@@ -133,6 +134,10 @@ namespace Infragistics.Win.UltraWinGrid
         {
             m_items.Clear();
             m_items.AddRange(items);
+            if (m_items.Count > 0)
+            {
+                m_grid.ClearOtherSelection(typeof(T));
+            }
             m_grid.OnSelectionChanged(typeof(T));
         }
 

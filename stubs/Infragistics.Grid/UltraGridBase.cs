@@ -631,6 +631,21 @@ namespace Infragistics.Win.UltraWinGrid
             }
         }
 
+        /// <summary>
+        /// Rows and cells are not selected together: selecting one kind unselects the other.
+        /// </summary>
+        internal void ClearOtherSelection(Type type)
+        {
+            if (type == typeof(UltraGridRow))
+            {
+                m_selected.Cells.Items.Clear();
+            }
+            else if (type == typeof(UltraGridCell))
+            {
+                m_selected.Rows.Items.Clear();
+            }
+        }
+
         /// <summary>True when the cell is selected.</summary>
         internal bool IsCellSelected(UltraGridCell cell)
         {

@@ -1147,6 +1147,12 @@ namespace Infragistics.Win.UltraWinGrid
                 return;
             }
             e.Handled = HandleGridKey(e.KeyData);
+            if (!e.Handled && (e.KeyData & Keys.KeyCode) == Keys.Tab && null != Parent)
+            {
+                // Past the last cell, Tab leaves the grid as it does any control.
+                Parent.SelectNextControl(this, (e.KeyData & Keys.Shift) == 0, true, true, true);
+                e.Handled = true;
+            }
         }
 
         /// <summary>Typing a character into an editable active cell starts editing with it.</summary>

@@ -74,7 +74,7 @@ namespace Infragistics.Win.UltraWinDock
         #region Fields
 
         private readonly PaneSettings m_defaultPaneSettings = new PaneSettings();
-        private readonly DockAreasCollection m_dockAreas = new DockAreasCollection();
+        private readonly SubObjectsCollection<DockAreaPane> m_dockAreas = new SubObjectsCollection<DockAreaPane>(null);
         private readonly ControlPanesCollection m_controlPanes;
 
         #endregion
@@ -119,7 +119,7 @@ namespace Infragistics.Win.UltraWinDock
         /// <summary>
         /// The dock areas.
         /// </summary>
-        public DockAreasCollection DockAreas
+        public SubObjectsCollection<DockAreaPane> DockAreas
         {
             get { return m_dockAreas; }
         }
@@ -275,25 +275,21 @@ namespace Infragistics.Win.UltraWinDock
     {
         #region Fields
 
-        private readonly DockedLocation m_dockedLocation;
-        private readonly Guid m_id;
-        private readonly DockablePanesCollection m_panes = new DockablePanesCollection();
+        private readonly SubObjectsCollection<DockablePaneBase> m_panes = new SubObjectsCollection<DockablePaneBase>(null);
 
         #endregion
 
         /// <summary>
-        /// Creates a dock area at <paramref name="dockedLocation"/> with the designer's id.
+        /// Creates a dock area at <paramref name="dockedLocation"/> with the designer's id (stored only).
         /// </summary>
         public DockAreaPane(DockedLocation dockedLocation, Guid id)
         {
-            m_dockedLocation = dockedLocation;
-            m_id = id;
         }
 
         /// <summary>
         /// The panes in the area.
         /// </summary>
-        public DockablePanesCollection Panes
+        public SubObjectsCollection<DockablePaneBase> Panes
         {
             get { return m_panes; }
         }
@@ -377,64 +373,16 @@ namespace Infragistics.Win.UltraWinDock
     }
 
     /// <summary>
-    /// The panes of a dock area.
-    /// </summary>
-    public class DockablePanesCollection
-    {
-        private readonly List<DockablePaneBase> m_panes = new List<DockablePaneBase>();
-
-        /// <summary>
-        /// Adds the panes at the end.
-        /// </summary>
-        public void AddRange(DockablePaneBase[] panes)
-        {
-            m_panes.AddRange(panes);
-        }
-
-        /// <summary>
-        /// The panes in order.
-        /// </summary>
-        internal IList<DockablePaneBase> Items
-        {
-            get { return m_panes.AsReadOnly(); }
-        }
-    }
-
-    /// <summary>
-    /// The dock areas of a manager.
-    /// </summary>
-    public class DockAreasCollection
-    {
-        private readonly List<DockAreaPane> m_dockAreas = new List<DockAreaPane>();
-
-        /// <summary>
-        /// Adds the dock areas at the end.
-        /// </summary>
-        public void AddRange(DockAreaPane[] dockAreas)
-        {
-            m_dockAreas.AddRange(dockAreas);
-        }
-
-        /// <summary>
-        /// The dock areas in order.
-        /// </summary>
-        internal IList<DockAreaPane> Items
-        {
-            get { return m_dockAreas.AsReadOnly(); }
-        }
-    }
-
-    /// <summary>
     /// The control panes of every dock area of a manager.
     /// </summary>
     public class ControlPanesCollection
     {
-        private readonly DockAreasCollection m_dockAreas;
+        private readonly SubObjectsCollection<DockAreaPane> m_dockAreas;
 
         /// <summary>
         /// Creates the collection over <paramref name="dockAreas"/>.
         /// </summary>
-        internal ControlPanesCollection(DockAreasCollection dockAreas)
+        internal ControlPanesCollection(SubObjectsCollection<DockAreaPane> dockAreas)
         {
             m_dockAreas = dockAreas;
         }
@@ -468,14 +416,15 @@ namespace Infragistics.Win.UltraWinDock
     #region Controls on the form
 
     /// <summary>
-    /// The area of the form that holds the docked windows; it fills itself with them.
+    /// Base of the controls the designer puts on the form for the dock manager: they never take the
+    /// focus themselves and make each child fill them.
     /// </summary>
-    public class WindowDockingArea : Control
+    public abstract class DockControlBase : Control
     {
         /// <summary>
         /// Creates the control; it never takes the focus itself.
         /// </summary>
-        public WindowDockingArea()
+        protected DockControlBase()
         {
             SetStyle(ControlStyles.Selectable, false);
             TabStop = false;
@@ -487,7 +436,7 @@ namespace Infragistics.Win.UltraWinDock
         public UltraDockManager Owner { get; set; }
 
         /// <summary>
-        /// Makes every docked window fill the area.
+        /// Makes every child (a docked window, a pane's control) fill the control.
         /// </summary>
         protected override void OnLayout(LayoutEventArgs levent)
         {
@@ -500,78 +449,46 @@ namespace Infragistics.Win.UltraWinDock
     }
 
     /// <summary>
+    /// The area of the form that holds the docked windows; it fills itself with them.
+    /// </summary>
+    public class WindowDockingArea : DockControlBase
+    {
+    }
+
+    /// <summary>
     /// The window of a docked pane; it fills itself with the pane's control.
     /// </summary>
-    public class DockableWindow : Control
+    public class DockableWindow : DockControlBase
     {
-        /// <summary>
-        /// Creates the control; it never takes the focus itself.
-        /// </summary>
-        public DockableWindow()
-        {
-            SetStyle(ControlStyles.Selectable, false);
-            TabStop = false;
-        }
-
-        /// <summary>
-        /// The dock manager (stored only).
-        /// </summary>
-        public UltraDockManager Owner { get; set; }
-
-        /// <summary>
-        /// Makes the pane's control fill the window.
-        /// </summary>
-        protected override void OnLayout(LayoutEventArgs levent)
-        {
-            base.OnLayout(levent);
-            foreach (Control control in Controls)
-            {
-                control.Bounds = DisplayRectangle;
-            }
-        }
     }
 
     /// <summary>
     /// The strip along a side where unpinned panes show their tabs; empty here, as no pane is
     /// unpinned.
     /// </summary>
-    public class UnpinnedTabArea : Control
+    public class UnpinnedTabArea : DockControlBase
     {
         /// <summary>
-        /// Creates the control, hidden as it holds nothing; it never takes the focus itself.
+        /// Creates the control, hidden as it holds nothing.
         /// </summary>
         public UnpinnedTabArea()
         {
-            SetStyle(ControlStyles.Selectable, false);
-            TabStop = false;
             Visible = false;
         }
-
-        /// <summary>
-        /// The dock manager (stored only).
-        /// </summary>
-        public UltraDockManager Owner { get; set; }
     }
 
     /// <summary>
     /// The control that slides an unpinned pane out; empty here, as no pane is unpinned.
     /// </summary>
-    public class AutoHideControl : Control
+    public class AutoHideControl : DockControlBase
     {
         /// <summary>
-        /// Creates the control, hidden as it holds nothing; it never takes the focus itself.
+        /// Creates the control, hidden as it holds nothing.
         /// </summary>
         public AutoHideControl()
         {
-            SetStyle(ControlStyles.Selectable, false);
-            TabStop = false;
             Visible = false;
         }
-
-        /// <summary>
-        /// The dock manager (stored only).
-        /// </summary>
-        public UltraDockManager Owner { get; set; }
     }
 
     #endregion

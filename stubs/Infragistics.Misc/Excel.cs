@@ -80,12 +80,12 @@ namespace Infragistics.Excel
                     selectedIndex = sheetIndex;
                 }
                 ISheet sheet = workbook.CreateSheet(worksheet.Name);
-                foreach (WorksheetRow worksheetRow in worksheet.Rows.Items)
+                foreach (KeyValuePair<int, WorksheetRow> worksheetRow in worksheet.Rows.Items)
                 {
-                    IRow row = sheet.CreateRow(worksheetRow.Index);
-                    foreach (WorksheetCell worksheetCell in worksheetRow.Cells.Items)
+                    IRow row = sheet.CreateRow(worksheetRow.Key);
+                    foreach (KeyValuePair<int, WorksheetCell> worksheetCell in worksheetRow.Value.Cells.Items)
                     {
-                        WriteValue(row.CreateCell(worksheetCell.ColumnIndex), worksheetCell.Value, dateStyle);
+                        WriteValue(row.CreateCell(worksheetCell.Key), worksheetCell.Value.Value, dateStyle);
                     }
                 }
             }
@@ -185,7 +185,7 @@ namespace Infragistics.Excel
         #region Fields
 
         private readonly string m_name;
-        private readonly WorksheetRowCollection m_rows = new WorksheetRowCollection();
+        private readonly WorksheetItemCollection<WorksheetRow> m_rows = new WorksheetItemCollection<WorksheetRow>();
 
         #endregion
 
@@ -200,7 +200,7 @@ namespace Infragistics.Excel
         /// <summary>
         /// The rows, created when first used.
         /// </summary>
-        public WorksheetRowCollection Rows
+        public WorksheetItemCollection<WorksheetRow> Rows
         {
             get { return m_rows; }
         }
@@ -215,35 +215,35 @@ namespace Infragistics.Excel
     }
 
     /// <summary>
-    /// The rows of a worksheet, created when first used.
+    /// The rows of a worksheet or the cells of a row, by index, created when first used.
     /// </summary>
-    public class WorksheetRowCollection
+    public class WorksheetItemCollection<T> where T : new()
     {
-        private readonly SortedDictionary<int, WorksheetRow> m_rows = new SortedDictionary<int, WorksheetRow>();
+        private readonly SortedDictionary<int, T> m_items = new SortedDictionary<int, T>();
 
         /// <summary>
-        /// The row at <paramref name="index"/>.
+        /// The item at <paramref name="index"/>.
         /// </summary>
-        public WorksheetRow this[int index]
+        public T this[int index]
         {
             get
             {
-                WorksheetRow row;
-                if (!m_rows.TryGetValue(index, out row))
+                T item;
+                if (!m_items.TryGetValue(index, out item))
                 {
-                    row = new WorksheetRow(index);
-                    m_rows.Add(index, row);
+                    item = new T();
+                    m_items.Add(index, item);
                 }
-                return row;
+                return item;
             }
         }
 
         /// <summary>
-        /// The rows used so far, top to bottom.
+        /// The items used so far with their indexes, in index order.
         /// </summary>
-        internal IEnumerable<WorksheetRow> Items
+        internal IEnumerable<KeyValuePair<int, T>> Items
         {
-            get { return m_rows.Values; }
+            get { return m_items; }
         }
     }
 
@@ -252,68 +252,14 @@ namespace Infragistics.Excel
     /// </summary>
     public class WorksheetRow
     {
-        #region Fields
-
-        private readonly int m_index;
-        private readonly WorksheetCellCollection m_cells = new WorksheetCellCollection();
-
-        #endregion
-
-        /// <summary>
-        /// Creates the row at <paramref name="index"/>.
-        /// </summary>
-        internal WorksheetRow(int index)
-        {
-            m_index = index;
-        }
+        private readonly WorksheetItemCollection<WorksheetCell> m_cells = new WorksheetItemCollection<WorksheetCell>();
 
         /// <summary>
         /// The cells, created when first used.
         /// </summary>
-        public WorksheetCellCollection Cells
+        public WorksheetItemCollection<WorksheetCell> Cells
         {
             get { return m_cells; }
-        }
-
-        /// <summary>
-        /// The row's index in the sheet.
-        /// </summary>
-        internal int Index
-        {
-            get { return m_index; }
-        }
-    }
-
-    /// <summary>
-    /// The cells of a worksheet row, created when first used.
-    /// </summary>
-    public class WorksheetCellCollection
-    {
-        private readonly SortedDictionary<int, WorksheetCell> m_cells = new SortedDictionary<int, WorksheetCell>();
-
-        /// <summary>
-        /// The cell in column <paramref name="index"/>.
-        /// </summary>
-        public WorksheetCell this[int index]
-        {
-            get
-            {
-                WorksheetCell cell;
-                if (!m_cells.TryGetValue(index, out cell))
-                {
-                    cell = new WorksheetCell(index);
-                    m_cells.Add(index, cell);
-                }
-                return cell;
-            }
-        }
-
-        /// <summary>
-        /// The cells used so far, left to right.
-        /// </summary>
-        internal IEnumerable<WorksheetCell> Items
-        {
-            get { return m_cells.Values; }
         }
     }
 
@@ -322,35 +268,14 @@ namespace Infragistics.Excel
     /// </summary>
     public class WorksheetCell
     {
-        #region Fields
-
-        private readonly int m_columnIndex;
-        private readonly IWorksheetCellFormat m_cellFormat = new WorksheetCellFormat();
-
-        #endregion
-
-        /// <summary>
-        /// Creates the cell in column <paramref name="columnIndex"/>.
-        /// </summary>
-        internal WorksheetCell(int columnIndex)
-        {
-            m_columnIndex = columnIndex;
-        }
+        private readonly WorksheetCellFormat m_cellFormat = new WorksheetCellFormat();
 
         /// <summary>
         /// The cell's format.
         /// </summary>
-        public IWorksheetCellFormat CellFormat
+        public WorksheetCellFormat CellFormat
         {
             get { return m_cellFormat; }
-        }
-
-        /// <summary>
-        /// The cell's column index.
-        /// </summary>
-        internal int ColumnIndex
-        {
-            get { return m_columnIndex; }
         }
 
         /// <summary>
@@ -362,14 +287,7 @@ namespace Infragistics.Excel
     /// <summary>
     /// The format of a worksheet cell (the callers only read it).
     /// </summary>
-    public interface IWorksheetCellFormat
-    {
-    }
-
-    /// <summary>
-    /// The format of one cell.
-    /// </summary>
-    internal class WorksheetCellFormat : IWorksheetCellFormat
+    public class WorksheetCellFormat
     {
     }
 

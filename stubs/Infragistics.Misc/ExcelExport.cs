@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using Infragistics.Excel;
 
 namespace Infragistics.Win.UltraWinGrid.ExcelExport
@@ -231,26 +232,7 @@ namespace Infragistics.Win.UltraWinGrid.ExcelExport
         /// </summary>
         private static List<UltraGridColumn> GetExportedColumns(UltraGridBand band)
         {
-            List<UltraGridColumn> columns = new List<UltraGridColumn>();
-            foreach (UltraGridColumn column in band.Columns)
-            {
-                if (!column.Hidden)
-                {
-                    columns.Add(column);
-                }
-            }
-            for (int i = 1; i < columns.Count; i++)
-            {
-                UltraGridColumn current = columns[i];
-                int j = i - 1;
-                while (j >= 0 && columns[j].Header.VisiblePosition > current.Header.VisiblePosition)
-                {
-                    columns[j + 1] = columns[j];
-                    j--;
-                }
-                columns[j + 1] = current;
-            }
-            return columns;
+            return band.Columns.Cast<UltraGridColumn>().Where(column => !column.Hidden).OrderBy(column => column.Header.VisiblePosition).ToList();
         }
 
         #endregion

@@ -1,5 +1,6 @@
 // Stands in for the keyed look-up of the Infragistics sub-object collections (tools, toolbars, tabs,
-// status panels, dock panes), written from the callers in 002_AgilentMassSpectrometryOptimator.
+// status panels, dock areas and panes, ribbon tabs and groups), written from the callers in
+// 002_AgilentMassSpectrometryOptimator.
 using System;
 using System.Collections.Generic;
 using Infragistics.Shared;
@@ -38,6 +39,59 @@ namespace Infragistics.Win
                 }
             }
             return null;
+        }
+    }
+
+    /// <summary>
+    /// The keyed sub-objects of a control or manager (status panels, tabs, dock areas and panes, ribbon
+    /// tabs and groups) in the order the designer adds them; the owner is told of each added item.
+    /// </summary>
+    public class SubObjectsCollection<T> where T : KeyedSubObjectBase
+    {
+        #region Fields
+
+        private readonly List<T> m_items = new List<T>();
+        private readonly Action<T> m_added;
+
+        #endregion
+
+        /// <summary>
+        /// Creates the collection; <paramref name="added"/>, when not null, is called with each added item.
+        /// </summary>
+        internal SubObjectsCollection(Action<T> added)
+        {
+            m_added = added;
+        }
+
+        /// <summary>
+        /// The item with <paramref name="key"/>; throws when there is none.
+        /// </summary>
+        public T this[string key]
+        {
+            get { return KeyedItems.Find(m_items, key); }
+        }
+
+        /// <summary>
+        /// Adds the items at the end.
+        /// </summary>
+        public void AddRange(T[] items)
+        {
+            foreach (T item in items)
+            {
+                m_items.Add(item);
+                if (m_added != null)
+                {
+                    m_added(item);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The items in order.
+        /// </summary>
+        internal IList<T> Items
+        {
+            get { return m_items.AsReadOnly(); }
         }
     }
 }

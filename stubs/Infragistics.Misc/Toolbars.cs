@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Shared;
 
@@ -1106,29 +1107,13 @@ namespace Infragistics.Win.UltraWinToolbars
         /// </summary>
         internal void ArrangeToolbars(IList<UltraToolbar> toolbars)
         {
-            List<UltraToolbar> ordered = new List<UltraToolbar>(toolbars);
-            List<Control> strips = new List<Control>();
-            foreach (UltraToolbar toolbar in ordered)
-            {
-                strips.Add(toolbar.Strip);
-            }
-            // Stable sort: toolbars with the same row and column keep the order they were added in.
-            for (int i = 1; i < ordered.Count; i++)
-            {
-                UltraToolbar current = ordered[i];
-                int j = i - 1;
-                while (j >= 0 && Compare(ordered[j], current) > 0)
-                {
-                    ordered[j + 1] = ordered[j];
-                    j--;
-                }
-                ordered[j + 1] = current;
-            }
+            // OrderBy is stable: toolbars with the same row and column keep the order they were added in.
+            List<UltraToolbar> ordered = toolbars.OrderBy(toolbar => toolbar.DockedRow).ThenBy(toolbar => toolbar.DockedColumn).ToList();
 
             SuspendLayout();
-            foreach (Control control in ToArray(Controls))
+            foreach (Control control in Controls.Cast<Control>().ToArray())
             {
-                if (!strips.Contains(control))
+                if (!ordered.Exists(toolbar => toolbar.Strip == control))
                 {
                     Controls.Remove(control);
                 }
@@ -1161,22 +1146,6 @@ namespace Infragistics.Win.UltraWinToolbars
             ResumeLayout(true);
         }
 
-        private static int Compare(UltraToolbar first, UltraToolbar second)
-        {
-            if (first.DockedRow != second.DockedRow)
-            {
-                return first.DockedRow.CompareTo(second.DockedRow);
-            }
-            return first.DockedColumn.CompareTo(second.DockedColumn);
-        }
-
-        private static Control[] ToArray(Control.ControlCollection controls)
-        {
-            Control[] array = new Control[controls.Count];
-            controls.CopyTo(array, 0);
-            return array;
-        }
-
         #endregion
     }
 
@@ -1189,30 +1158,14 @@ namespace Infragistics.Win.UltraWinToolbars
     /// </summary>
     public class Ribbon
     {
-        private readonly RibbonTabsCollection m_nonInheritedRibbonTabs = new RibbonTabsCollection();
+        private readonly SubObjectsCollection<RibbonTab> m_nonInheritedRibbonTabs = new SubObjectsCollection<RibbonTab>(null);
 
         /// <summary>
         /// The ribbon's tabs.
         /// </summary>
-        public RibbonTabsCollection NonInheritedRibbonTabs
+        public SubObjectsCollection<RibbonTab> NonInheritedRibbonTabs
         {
             get { return m_nonInheritedRibbonTabs; }
-        }
-    }
-
-    /// <summary>
-    /// The tabs of a ribbon.
-    /// </summary>
-    public class RibbonTabsCollection
-    {
-        private readonly List<RibbonTab> m_tabs = new List<RibbonTab>();
-
-        /// <summary>
-        /// Adds the tabs.
-        /// </summary>
-        public void AddRange(RibbonTab[] tabs)
-        {
-            m_tabs.AddRange(tabs);
         }
     }
 
@@ -1221,7 +1174,7 @@ namespace Infragistics.Win.UltraWinToolbars
     /// </summary>
     public class RibbonTab : KeyedSubObjectBase
     {
-        private readonly RibbonGroupsCollection m_groups = new RibbonGroupsCollection();
+        private readonly SubObjectsCollection<RibbonGroup> m_groups = new SubObjectsCollection<RibbonGroup>(null);
 
         /// <summary>
         /// Creates the tab <paramref name="key"/>.
@@ -1234,25 +1187,9 @@ namespace Infragistics.Win.UltraWinToolbars
         /// <summary>
         /// The groups of the tab.
         /// </summary>
-        public RibbonGroupsCollection Groups
+        public SubObjectsCollection<RibbonGroup> Groups
         {
             get { return m_groups; }
-        }
-    }
-
-    /// <summary>
-    /// The groups of a ribbon tab.
-    /// </summary>
-    public class RibbonGroupsCollection
-    {
-        private readonly List<RibbonGroup> m_groups = new List<RibbonGroup>();
-
-        /// <summary>
-        /// Adds the groups.
-        /// </summary>
-        public void AddRange(RibbonGroup[] groups)
-        {
-            m_groups.AddRange(groups);
         }
     }
 

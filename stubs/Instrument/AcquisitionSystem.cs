@@ -30,16 +30,10 @@ namespace Instrument
         public const string INSTALL_HOME_SETTING = "INSTRUMENT_INSTALL_HOME";
 
         /// <summary>Name of the method description file inside a method folder.</summary>
-        public const string METHOD_FILE_NAME = "AcqMethod.xml";
+        private const string METHOD_FILE_NAME = "AcqMethod.xml";
 
         /// <summary>Highest vial number of the sample tray.</summary>
         private const int MAX_VIAL = 100;
-
-        #endregion
-
-        #region Member variables
-
-        private bool m_bStandby;
 
         #endregion
 
@@ -194,14 +188,6 @@ namespace Instrument
         #region Connection
 
         /// <summary>
-        /// True after the instrument was sent into standby.
-        /// </summary>
-        public bool IsInStandby
-        {
-            get { return m_bStandby; }
-        }
-
-        /// <summary>
         /// Connects to the acquisition system; its customer home must exist.
         /// </summary>
         public void Connect()
@@ -210,15 +196,13 @@ namespace Instrument
             {
                 throw new DirectoryNotFoundException("The acquisition system home " + CustomerHome + " does not exist.");
             }
-            m_bStandby = false;
         }
 
         /// <summary>
-        /// Sends the instrument into standby.
+        /// Sends the instrument into standby; the stand-in keeps no standby state, as nothing reads it.
         /// </summary>
         public void GoToStandby()
         {
-            m_bStandby = true;
         }
 
         #endregion

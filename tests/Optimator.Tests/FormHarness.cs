@@ -104,6 +104,7 @@ namespace Optimator.Tests
                 }
             });
             thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
             thread.Start();
             Assert.True(thread.Join(TimeSpan.FromMinutes(2)), "the form did not finish (a dialog left open?)");
             if (failure != null)
@@ -232,6 +233,9 @@ namespace Optimator.Tests
             {
                 return false;
             }
+            // Mono's dialog falls back to the desktop folder when the folder it used last (a temporary
+            // home of an earlier test) is gone, and refuses to open a file while that folder is missing.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
             fileName.Text = path;
             return ClickButton(dialog, "Open") || ClickButton(dialog, "Save");
         }

@@ -2,14 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
+using System.Globalization;
+using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Agilent.MassSpectrometry.Optimator.DataSourceManager;
 using Agilent.MassSpectrometry.Optimator.Optimizer;
 using Agilent.MassSpectrometry.Optimator.OptimatorUI;
+using Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties;
+using Agilent.MassSpectrometry.Optimator.Shared;
 using Infragistics.Win.UltraWinGrid;
-using Infragistics.Win.UltraWinStatusBar;
 using Instrument;
 using Xunit;
 
@@ -17,101 +19,233 @@ namespace Optimator.Tests
 {
     /// <summary>
     /// Optimization runs from the running form: a saved project with two compounds and the shipped
-    /// positive method is opened, its compounds ticked, and Start, Stop or the ion breakdown
-    /// profile pressed and confirmed as a user would.
+    /// positive method is opened (as "-s DB PROJ" opens it), its compounds ticked, and Start, Stop or
+    /// the ion breakdown profile pressed and confirmed as a user would.
     /// </summary>
     public class OptimizationTests
     {
         private const string PROJECT = "RunProject";
+        private const double PROTON = 1.0073;
+        private static readonly double[] s_masses = { 194.0804, 180.0634 };
 
+        /// <summary>
+        /// Start with both compounds ticked: each compound's protonated precursor gets the fragmentor
+        /// of its ramp's highest abundance and its product ions the collision energy of theirs, in
+        /// the grid rows and in the database; the tools come back at the end.
+        /// </summary>
         [Fact]
-        public void Explore()
+        public void StartOptimizesCheckedCompoundsIntoGridAndDatabase()
         {
-            using (FormHarness h = new FormHarness())
+            RunOnProject(1, (h, form, grid) =>
             {
-                SeedProject(h.DatabasePath);
-                OptimatorUI.OptimatorProject = PROJECT;
-                FormHarness.RunOnUiThread(() =>
-                {
-                    OptimatorUI form = FormHarness.StartForm();
-                    try
-                    {
-                        UltraGrid grid = (UltraGrid)FormHarness.AllControls(form).First(c => c.Name == "ultraGrid");
-                        Console.WriteLine("rows " + grid.Rows.Count);
-                        foreach (UltraGridRow row in grid.Rows)
-                        {
-                            row.Cells["RowSelector"].Value = true;
-                        }
-                        h.AnswerDialogs(form, d => FormHarness.ClickButton(d, "Yes"), () =>
-                        {
-                            FormHarness.Click(form, "START_OPTIMIZATION");
-                            Stopwatch watch = Stopwatch.StartNew();
-                            while (watch.Elapsed.TotalSeconds < 60 && Status(form) == "Running")
-                            {
-                                FormHarness.Pump();
-                            }
-                        });
-                        Console.WriteLine("status " + Status(form));
-                        foreach (string a in h.Answered) Console.WriteLine("dialog " + a);
-                    }
-                    finally
-                    {
-                        form.Close();
-                    }
-                });
-            }
-        }
+                Tick(grid, 0, 1);
+                Run(h, form, "START_OPTIMIZATION", Resource.MSG_OPTZN_COMPLETE);
+                WaitFor(() => Previews().Count > 0);
+                ClosePreviews();
 
-        private static string Status(Form form)
-        {
-            UltraStatusBar statusBar = FormHarness.AllControls(form).OfType<UltraStatusBar>().First();
-            return statusBar.Panels["OptStatus"].Text;
+                DataTable fragmentorRamp = Table(h, "MSFragmentor");
+                DataTable energyRamp = Table(h, "MSMSCollisionEnergy");
+                DataTable products = Table(h, "MSMSResult");
+                for (int i = 0; i < 2; i++)
+                {
+                    UltraGridRow precursor = Assert.Single(Children(Assert.Single(Children(grid.Rows[i]))));
+                    Assert.Equal(s_masses[i] + PROTON, Number(precursor, "PrecursorIon"), 2);
+                    string compoundID = grid.Rows[i].Cells["CompoundID"].Text;
+                    DataRow best = fragmentorRamp.Select("CompoundID = '" + compoundID + "'", "Abundance DESC")[0];
+                    Assert.Equal((double)best["Fragmentor"], Number(precursor, "Fragmentor"));
+                    Assert.Equal(4, Children(precursor).Count);
+                    foreach (UltraGridRow product in Children(precursor))
+                    {
+                        double mz = Number(product, "ProductIon");
+                        string near = "CompoundID = '" + compoundID + "' AND ProductIon > " + Text(mz - 0.01) + " AND ProductIon < " + Text(mz + 0.01);
+                        DataRow top = energyRamp.Select(near, "Abundance DESC")[0];
+                        Assert.Equal((double)top["CollisionEnergy"], Number(product, "CollisionEnergy"));
+                        Assert.Equal((double)top["CollisionEnergy"], (double)Assert.Single(products.Select(near))["CollisionEnergy"]);
+                    }
+                }
+                Assert.True(Item(form, "START_OPTIMIZATION").Enabled);
+                Assert.False(Item(form, "STOP_OPTIMIZATION").Enabled);
+            });
         }
 
         /// <summary>
-        /// Saves the project with its method and two compounds through the data classes, as the form saves them.
+        /// Stop pressed while the second compound runs (after the tools were locked and closing the
+        /// window was refused): the run ends with the stopped message, the first compound keeps its
+        /// results and the second has none.
         /// </summary>
-        private static void SeedProject(string databasePath)
+        [Fact]
+        public void StopDuringRunKeepsFinishedCompoundsResults()
+        {
+            RunOnProject(30, (h, form, grid) =>
+            {
+                Tick(grid, 0, 1);
+                bool lockedWhileRunning = false;
+                h.AnswerDialogs(form, d => FormHarness.ClickButton(d, "Yes") || FormHarness.ClickButton(d, "OK"), () =>
+                {
+                    FormHarness.Click(form, "START_OPTIMIZATION");
+                    WaitFor(() => Children(grid.Rows[0]).Any(method => Children(method).Count > 0));
+                    lockedWhileRunning = !Item(form, "START_OPTIMIZATION").Enabled;
+                    form.Close();
+                    FormHarness.Click(form, "STOP_OPTIMIZATION");
+                    WaitFor(() => h.Answered.Any(text => text.Contains(Resource.MSG_OPTZN_STOP)));
+                });
+
+                Assert.True(lockedWhileRunning);
+                Assert.False(form.IsDisposed);
+                Assert.Contains(h.Answered, text => text.Contains(Resource.MSG_STOPRUN_BEFORE_CLOSE));
+                Assert.DoesNotContain(h.Answered, text => text.Contains(Resource.MSG_OPTZN_COMPLETE));
+                Assert.NotEmpty(Children(Children(grid.Rows[0])[0]));
+                Assert.Empty(Children(Children(grid.Rows[1])[0]));
+                Assert.Equal(new[] { grid.Rows[0].Cells["CompoundID"].Text },
+                    Table(h, "MSResult").Rows.Cast<DataRow>().Select(row => (string)row["CompoundID"]).Distinct().ToArray());
+            });
+        }
+
+        /// <summary>
+        /// The ion breakdown profile of one ticked compound ramps its precursor's fragmentor and
+        /// picks no product ions.
+        /// </summary>
+        [Fact]
+        public void IonBreakdownProfileRampsOneCompoundsFragmentor()
+        {
+            RunOnProject(1, (h, form, grid) =>
+            {
+                Tick(grid, 1);
+                Run(h, form, "ION_BREAKDOWN_PROFILE", Resource.MSG_OPTZN_COMPLETE);
+                WaitFor(() => Previews().Count > 0);
+                ClosePreviews();
+
+                Assert.Empty(Children(Children(grid.Rows[0])[0]));
+                UltraGridRow precursor = Assert.Single(Children(Children(grid.Rows[1])[0]));
+                Assert.Empty(Children(precursor));
+                DataRow best = Table(h, "MSFragmentor").Select("", "Abundance DESC")[0];
+                Assert.Equal(grid.Rows[1].Cells["CompoundID"].Text, best["CompoundID"]);
+                Assert.Equal((double)best["Fragmentor"], Number(precursor, "Fragmentor"));
+            });
+        }
+
+        /// <summary>
+        /// At the end of a run the engine's report workbook is opened in the spreadsheet's print
+        /// preview, which shows the optimized transitions.
+        /// </summary>
+        [Fact]
+        public void FinishedRunsReportIsShownInPrintPreview()
+        {
+            RunOnProject(1, (h, form, grid) =>
+            {
+                Tick(grid, 0);
+                Run(h, form, "START_OPTIMIZATION", Resource.MSG_OPTZN_COMPLETE);
+                Form preview = null;
+                WaitFor(() => (preview = Previews().FirstOrDefault()) != null);
+                List<string[]> lines = FormHarness.AllControls(preview).OfType<ListView>().Single().Items.Cast<ListViewItem>()
+                    .Select(item => item.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(cell => cell.Text).ToArray()).ToList();
+                string title = preview.Text;
+                ClosePreviews();
+
+                Assert.Contains("MHOptimizer_Report.xlsx", title);
+                UltraGridRow precursor = Children(Children(grid.Rows[0])[0])[0];
+                foreach (UltraGridRow product in Children(precursor))
+                {
+                    Assert.Contains(lines, line => line.Length > 9 && line[0] == "Caffeine" && line[5] == precursor.Cells["Fragmentor"].Text &&
+                        line[7] == product.Cells["CollisionEnergy"].Text && line[9] == product.Cells["Abundance"].Text);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Start with no compound ticked shows its message and starts nothing.
+        /// </summary>
+        [Fact]
+        public void StartWithoutTickedCompoundShowsMessageAndStartsNothing()
+        {
+            RunOnProject(1, (h, form, grid) =>
+            {
+                h.AnswerDialogs(form, d => false, () => FormHarness.Click(form, "START_OPTIMIZATION"));
+
+                Assert.Equal(new[] { Resource.MSG_TITLE_OPTIMATOR + ": " + Resource.MSG_OPTZN_NOCOMP_SELECTED }, h.Answered.ToArray());
+                Assert.True(Item(form, "START_OPTIMIZATION").Enabled);
+                Assert.Empty(Table(h, "MSResult").Rows);
+            });
+        }
+
+        #region Helpers
+
+        /// <summary>
+        /// Saves the project (dwell time in ms) on a temporary home, starts the form on it, runs the
+        /// steps and closes the form without saving.
+        /// </summary>
+        private static void RunOnProject(int dwellTime, Action<FormHarness, OptimatorUI, UltraGrid> steps)
+        {
+            using (FormHarness h = new FormHarness())
+            {
+                SaveProject(h.DatabasePath, dwellTime);
+                OptimatorUI.OptimatorProject = PROJECT;
+                try
+                {
+                    FormHarness.RunOnUiThread(() =>
+                    {
+                        OptimatorUI form = FormHarness.StartForm();
+                        try
+                        {
+                            UltraGrid grid = FormHarness.AllControls(form).OfType<UltraGrid>().First(control => control.Name == "ultraGrid");
+                            Assert.Equal(2, grid.Rows.Count);
+                            steps(h, form, grid);
+                        }
+                        finally
+                        {
+                            ClosePreviews();
+                            h.AnswerDialogs(form, d => FormHarness.ClickButton(d, "No"), () => form.Close());
+                        }
+                    });
+                }
+                finally
+                {
+                    OptimatorUI.OptimatorProject = null;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The project with the shipped positive method and two compounds, saved through the data
+        /// classes as the form saves them; ramps kept short.
+        /// </summary>
+        private static void SaveProject(string databasePath, int dwellTime)
         {
             IOptVoyagerAdapter adapter = new OptVoyagerAdapter(new AcquisitionSystem());
             ITallalorDataSourceManager manager = new TallalorDataSourceManager();
             manager.SetDatabasePath(databasePath);
-            TallalorFilterClause filter = new TallalorFilterClause();
-            filter.AddFilter("ProjectMethodID", OperatorType.Equal, "''", ClauseCombinationOperator.NONE);
+            ITallalorFilterClause none = new TallalorFilterClause();
+            none.AddFilter("ProjectMethodID", OperatorType.Equal, "''", ClauseCombinationOperator.NONE);
             MultipleMethodInfo methods = new MultipleMethodInfo(ref adapter, ref manager);
-            Assert.True(methods.LoadMethodTable(filter, PROJECT));
+            Assert.True(methods.LoadMethodTable(none, PROJECT));
             DataRowView method = methods.AddNewRecord(AcquisitionSystem.MethodHome + "Optimizer_Positive.m");
-            string methodId = method["ProjectMethodID"].ToString();
             Assert.True(methods.Save());
 
             CompoundInfo compounds = new CompoundInfo(ref adapter, ref manager);
-            ITallalorFilterClause none = new TallalorFilterClause();
-            none.AddFilter("CompoundID", OperatorType.IS_IN, "('')", ClauseCombinationOperator.NONE);
             Assert.True(compounds.LoadCompounds(none));
             DataTable compoundTable = compounds.DataView.Table;
             DataTable resultTable = compoundTable.ChildRelations[0].ChildTable;
-            string[,] seeds = { { "c1", "Caffeine", "C8H10N4O2", "194.0804" }, { "c2", "Glucose", "C6H12O6", "180.0634" } };
+            string[] names = { "Caffeine", "Glucose" };
             for (int i = 0; i < 2; i++)
             {
-                compoundTable.Rows.Add(Row(compoundTable, "CompoundID", seeds[i, 0], "CompoundName", seeds[i, 1], "Formula", seeds[i, 2],
-                    "NominalMass", double.Parse(seeds[i, 3], System.Globalization.CultureInfo.InvariantCulture), "ProjectName", PROJECT, "VialNumber", "1"));
-                resultTable.Rows.Add(Row(resultTable, "CompoundID", seeds[i, 0], "ProjectMethodID", methodId, "MethodName", method["MethodName"],
-                    "Polarity", method["Polarity"], "IonSource", method["IonSource"]));
+                compoundTable.Rows.Add(Row(compoundTable, "CompoundID", "c" + i, "CompoundName", names[i], "NominalMass", s_masses[i],
+                    "ProjectName", PROJECT, "VialNumber", "1"));
+                resultTable.Rows.Add(Row(resultTable, "CompoundID", "c" + i, "ProjectMethodID", method["ProjectMethodID"],
+                    "MethodName", method["MethodName"], "Polarity", method["Polarity"], "IonSource", method["IonSource"]));
             }
             Assert.True(compounds.Save());
 
+            AdductInfo.AdductRecord protonated = new AdductInfo.AdductRecord();
+            Assert.True(new AdductInfo().GetRecord("+H", IonPolarity.Positive, ref protonated));
             ProjectInfo project = new ProjectInfo();
             Assert.True(project.NewProject(PROJECT));
-            project.SetValue("ProjectType", "None");
-            project.SetValue("CompoundList", "c1,c2");
-            project.SetValue("MethodList", methodId);
-            project.SetValue("AdductList", "+H");
-            project.SetValue("FragmentorFrom", "100");
-            project.SetValue("FragmentorTo", "140");
-            project.SetValue("CEFrom", "10");
-            project.SetValue("CETo", "30");
-            project.SetValue("CEStep", "10");
-            project.SetValue("OptDwellTime", "1");
+            string[] values = { "ProjectType", "None", "CompoundList", "c0,c1", "MethodList", method["ProjectMethodID"].ToString(),
+                "AdductList", protonated.adductID, "FragmentorFrom", "100", "FragmentorTo", "140", "CEFrom", "10", "CETo", "30",
+                "OptDwellTime", dwellTime.ToString(), "FixedCellAcceleratorVoltage", "4", "MinLowMass", "20", "MinLowMassInPercentage", "10" };
+            for (int i = 0; i < values.Length; i += 2)
+            {
+                Assert.True(project.SetValue(values[i], values[i + 1]));
+            }
             Assert.True(project.Save());
         }
 
@@ -124,5 +258,83 @@ namespace Optimator.Tests
             }
             return row;
         }
+
+        /// <summary>Ticks the compounds' check boxes.</summary>
+        private static void Tick(UltraGrid grid, params int[] rows)
+        {
+            foreach (int row in rows)
+            {
+                grid.Rows[row].Cells["RowSelector"].Value = true;
+            }
+        }
+
+        /// <summary>
+        /// Clicks the tool, answers Yes/OK (leaving the report preview open) and waits for the run's last message.
+        /// </summary>
+        private static void Run(FormHarness h, Form form, string tool, string lastMessage)
+        {
+            h.AnswerDialogs(form, d => Previews().Contains(d) || FormHarness.ClickButton(d, "Yes") || FormHarness.ClickButton(d, "OK"), () =>
+            {
+                FormHarness.Click(form, tool);
+                WaitFor(() => h.Answered.Any(text => text.Contains(lastMessage) || text.Contains(Resource.MSG_OPTZN_ERROR)));
+            });
+            Assert.DoesNotContain(h.Answered, text => text.Contains(Resource.MSG_OPTZN_ERROR));
+        }
+
+        private static void WaitFor(Func<bool> condition)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                Assert.True(watch.Elapsed.TotalSeconds < 60, "timed out");
+                FormHarness.Pump();
+            }
+        }
+
+        private static List<UltraGridRow> Children(UltraGridRow row)
+        {
+            return row.ChildBands[0].Rows.Cast<UltraGridRow>().ToList();
+        }
+
+        private static double Number(UltraGridRow row, string column)
+        {
+            return double.Parse(row.Cells[column].Text, CultureInfo.CurrentCulture);
+        }
+
+        private static string Text(double value)
+        {
+            return value.ToString(CultureInfo.InvariantCulture);
+        }
+
+        private static ToolStripItem Item(Form form, string name)
+        {
+            return FormHarness.AllControls(form).OfType<ToolStrip>().SelectMany(strip => strip.Items.Cast<ToolStripItem>()).First(item => item.Name == name);
+        }
+
+        /// <summary>A table of the project database as saved.</summary>
+        private static DataTable Table(FormHarness h, string name)
+        {
+            DataSet data = new DataSet();
+            data.ReadXml(Path.Combine(h.DatabasePath, name + ".xml"));
+            return data.Tables[0];
+        }
+
+        /// <summary>The open print preview windows of the spreadsheet stand-in.</summary>
+        private static List<Form> Previews()
+        {
+            return Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Text.Contains("MHOptimizer_Report")).ToList();
+        }
+
+        /// <summary>Closes the report previews the finished runs opened.</summary>
+        private static void ClosePreviews()
+        {
+            foreach (Form preview in Previews())
+            {
+                preview.BeginInvoke((Action)preview.Close);
+            }
+            WaitFor(() => Previews().Count == 0);
+        }
+
+        #endregion
     }
 }

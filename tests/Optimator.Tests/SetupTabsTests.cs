@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Agilent.MassSpectrometry.Optimator.OptimatorUI;
+using Infragistics.Win.UltraWinGrid;
 using Xunit;
 
 namespace Optimator.Tests
@@ -11,46 +13,333 @@ namespace Optimator.Tests
     /// <summary>
     /// The methods table, the setup tabs, the cycle times and fill/clear, driven through the running
     /// form on a temporary home with method folders the test makes; values are saved to a project and
-    /// read back after a new start.
+    /// come back when the form starts again.
     /// </summary>
     public class SetupTabsTests
     {
         /// <summary>
-        /// The optimizer setup values typed into the tab reach the project and come back on the next start.
+        /// ADD_NEW_METHOD adds the picked method with what the folder says; renaming it to a folder
+        /// that is no method marks it; deleting a method removes its rows from the compounds; the
+        /// table comes back on the next start.
         /// </summary>
         [Fact]
-        public void OptimizerSetupValuesAreSavedAndReopened()
+        public void MethodsAreAddedEditedDeletedAndSaved()
         {
+            Run((h, form) =>
+            {
+                string pos = MakeMethod(h, "Pos.m", "Positive", "");
+                string neg = MakeMethod(h, "Neg.m", "Negative", "");
+                UltraGrid methods = Field<UltraGrid>(form, "ultraGridMultipleMethod");
+                AddMethod(h, form, pos);
+                AddMethod(h, form, neg);
+                Assert.Equal(pos + "|Positive|ESI|ESI", Cells(methods.Rows[0], "MethodName", "Polarity", "IonSource", "IonMode"));
+
+                Edit(methods, methods.Rows[1].Cells["MethodName"], Path.Combine(h.CustomerHome, "Methods"));
+                Assert.Equal("|", Cells(methods.Rows[1], "Polarity", "IonSource"));
+                Assert.Equal(Globals.COLOR_ERROR, methods.Rows[1].Cells["MethodName"].Appearance.BackColor);
+                Edit(methods, methods.Rows[1].Cells["MethodName"], neg);
+                Assert.Equal("Negative", methods.Rows[1].Cells["Polarity"].Text);
+
+                UltraGrid compounds = Field<UltraGrid>(form, "ultraGrid");
+                AddCompound(form, "Caffeine", "C8H10N4O2");
+                FormHarness.Click(form, "ADD_CHILDROW");
+                UltraGridRow methodRow = compounds.Rows[0].ChildBands[0].Rows[0];
+                Edit(compounds, methodRow.Cells["MethodName"], neg);
+                Assert.Equal("Negative", methodRow.Cells["Polarity"].Text);
+                ShowTab(form, "OptimatorTab");
+                form.ActiveControl = methods;
+                methods.Selected.Rows.Clear();
+                methods.Rows[1].Selected = true;
+                h.AnswerDialogs(form, d => FormHarness.ClickButton(d, "Yes"), () => FormHarness.Click(form, "DELETE_ROW"));
+                Assert.Equal(1, methods.Rows.Count);
+                Assert.Equal(0, compounds.Rows[0].ChildBands[0].Rows.Count);
+                form = SaveAndRestart(h, form);
+                methods = Field<UltraGrid>(form, "ultraGridMultipleMethod");
+                Assert.Equal(pos + "|Positive", Cells(methods.Rows[0], "MethodName", "Polarity"));
+                return form;
+            });
+        }
+
+        /// <summary>
+        /// Adducts are added and reordered, a system default adduct is refused, a charge state is
+        /// added, and the precursor exclusions are checked as typed; all of them come back.
+        /// </summary>
+        [Fact]
+        public void PrecursorIonTabValuesAreSaved()
+        {
+            Run((h, form) =>
+            {
+                ShowTab(form, "PrecursorIonSelTab");
+                Type(form, "txtPositiveIon", "+Li");
+                Field<Button>(form, "btnAddPosIons").PerformClick();
+                Field<Button>(form, "btnUpPosIons").PerformClick();
+                CheckedListBox positive = Field<CheckedListBox>(form, "chklstPositiveIons");
+                positive.SelectedIndex = positive.Items.IndexOf("+H");
+                Assert.False(Field<Button>(form, "btnRemovePosIons").Enabled);
+                Type(form, "txtChargeState", "2");
+                Field<Button>(form, "btnAddChargeState").PerformClick();
+                Field<CheckBox>(form, "ckIgnoreAdductPriority").Checked = true;
+                Field<RadioButton>(form, "rdoExcludePrecIon").Checked = true;
+                Field<CheckBox>(form, "ckPrecursorIonMZVals").Checked = true;
+                Type(form, "txtPrecursorIonMZVals", "100,x");
+                Assert.Equal(Globals.COLOR_ERROR, Field<TextBox>(form, "txtPrecursorIonMZVals").BackColor);
+                Type(form, "txtPrecursorIonMZVals", "100,200-210");
+
+                form = SaveAndRestart(h, form);
+                Assert.Equal("+K|+NH4|+Na|+Li|+H", string.Join("|", Field<CheckedListBox>(form, "chklstPositiveIons").Items.Cast<string>()));
+                Assert.Equal("1|2", string.Join("|", Field<CheckedListBox>(form, "chklstChargeState").Items.Cast<string>()));
+                Assert.True(Field<CheckBox>(form, "ckIgnoreAdductPriority").Checked);
+                Assert.Equal("100,200-210", Field<TextBox>(form, "txtPrecursorIonMZVals").Text);
+                return form;
+            });
+        }
+
+        /// <summary>
+        /// A neutral loss, the product exclusion m/z and the low-mass cut-off in percent come back.
+        /// </summary>
+        [Fact]
+        public void ProductIonTabValuesAreSaved()
+        {
+            Run((h, form) =>
+            {
+                ShowTab(form, "ProductIonSelTab");
+                Field<RadioButton>(form, "rdoExcludeProdIon").Checked = true;
+                Type(form, "txtNeutralLosses", "H2O");
+                Field<Button>(form, "btnAddNeutralLosses").PerformClick();
+                Field<CheckBox>(form, "ckProductIonMZVals").Checked = true;
+                Type(form, "txtProductIonMZVals", "55.5");
+                Field<RadioButton>(form, "rdoLowMassInPercentage").Checked = true;
+                Type(form, "txtLowMassInPercentage", "12");
+
+                form = SaveAndRestart(h, form);
+                Assert.Equal("H2O", string.Join("|", Field<CheckedListBox>(form, "chklstNeutralLosses").Items.Cast<string>()));
+                Assert.Equal("55.5", Field<TextBox>(form, "txtProductIonMZVals").Text);
+                Assert.True(Field<RadioButton>(form, "rdoLowMassInPercentage").Checked);
+                Assert.Equal("12", Field<TextBox>(form, "txtLowMassInPercentage").Text);
+                return form;
+            });
+        }
+
+        /// <summary>
+        /// The optimizer setup values typed into the tab come back; a fragmentor "from" above "to"
+        /// is marked and the save is refused with its message.
+        /// </summary>
+        [Fact]
+        public void OptimizerSetupValuesAreSavedAndWrongRangeRefused()
+        {
+            Run((h, form) =>
+            {
+                Type(form, "txtFragCoarseFrom", "250");
+                Type(form, "txtFragCoarseTo", "190");
+                Assert.Equal(Globals.COLOR_ERROR, Field<TextBox>(form, "txtFragCoarseFrom").BackColor);
+                SaveAs(h, form, "Wrong");
+                Assert.Contains(h.Answered, text => text.Contains(Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties.Resource.ERR_IN_OPTIMATORSETUPTAB));
+                Assert.DoesNotContain(h.Answered, text => text.StartsWith("Save Project As"));
+
+                Type(form, "txtFragCoarseFrom", "90");
+                Type(form, "txtCECoarseFrom", "4");
+                Type(form, "txtCECoarseTo", "44");
+                Type(form, "txtCellAccelV", "5");
+                Field<RadioButton>(form, "rdoInjection").Checked = true;
+                Field<CheckBox>(form, "ckInstStandBy").Checked = true;
+                Field<CheckBox>(form, "ckMultiCompoundMRMRun").Checked = true;
+                Field<RadioButton>(form, "rdoDMRM").Checked = true;
+                Field<CheckBox>(form, "ckFixedFragmentor").Checked = true;
+                Type(form, "txtFixedFrag", "120");
+                Field<CheckBox>(form, "ckCEUseInitialValue").Checked = true;
+                Field<CheckBox>(form, "ckOverWriteCE").Checked = true;
+                Type(form, "txtCESlope", "2.5");
+                Type(form, "txtCEIntercept", "7");
+                Type(form, "txtDwellTime", "40");
+                Type(form, "txtDataFile", Path.Combine(h.Home, "nowhere"));
+                Assert.Equal(Globals.COLOR_ERROR, Field<TextBox>(form, "txtDataFile").BackColor);
+                Type(form, "txtDataFile", h.Home);
+
+                form = SaveAndRestart(h, form);
+                Assert.Equal("90|190|4|44|5", Texts(form, "txtFragCoarseFrom", "txtFragCoarseTo", "txtCECoarseFrom", "txtCECoarseTo", "txtCellAccelV"));
+                Assert.True(Field<RadioButton>(form, "rdoInjection").Checked && Field<CheckBox>(form, "ckInstStandBy").Checked);
+                Assert.True(Field<CheckBox>(form, "ckMultiCompoundMRMRun").Checked && Field<RadioButton>(form, "rdoDMRM").Checked);
+                Assert.Equal("120|2.5|7|40|" + h.Home, Texts(form, "txtFixedFrag", "txtCESlope", "txtCEIntercept", "txtDwellTime", "txtDataFile"));
+                Assert.True(Field<CheckBox>(form, "ckFixedFragmentor").Checked && Field<CheckBox>(form, "ckCEUseInitialValue").Checked && Field<CheckBox>(form, "ckOverWriteCE").Checked);
+                return form;
+            });
+        }
+
+        /// <summary>
+        /// With a method and a compound the engine's cycle times and the recommended peak width
+        /// are shown; a longer dwell time gives longer cycles.
+        /// </summary>
+        [Fact]
+        public void CycleTimesFollowDwellTime()
+        {
+            Run((h, form) =>
+            {
+                AddMethod(h, form, MakeMethod(h, "Pos.m", "Positive", ""));
+                AddCompound(form, "Caffeine", "C8H10N4O2");
+                Type(form, "txtDwellTime", "20");
+                string shortDwell = Texts(form, "txtFragCycleTime", "txtFragFineCycleTime", "txtCECycleTime", "txtRecommendedPeakWidth");
+                Type(form, "txtDwellTime", "200");
+                string longDwell = Texts(form, "txtFragCycleTime", "txtFragFineCycleTime", "txtCECycleTime", "txtRecommendedPeakWidth");
+                Assert.True(float.Parse(longDwell.Split('|')[0]) > float.Parse(shortDwell.Split('|')[0]), shortDwell + " / " + longDwell);
+                Assert.Equal(Math.Round(longDwell.Split('|').Take(3).Max(float.Parse) / 100, 2).ToString(), longDwell.Split('|')[3]);
+                return form;
+            });
+        }
+
+        /// <summary>
+        /// Fill writes the fixed fragmentor and the CE formula into the ticked compounds; Clear
+        /// fragmentor and Clear CE empty them again.
+        /// </summary>
+        [Fact]
+        public void FillAndClearFragmentorAndCE()
+        {
+            Run((h, form) =>
+            {
+                string method = MakeMethod(h, "Mrm.m", "Positive", "<Transition><CompoundName>Caffeine</CompoundName><PrecursorIon>195.1</PrecursorIon><ProductIon>138</ProductIon><Fragmentor>100</Fragmentor><CollisionEnergy>20</CollisionEnergy></Transition>");
+                h.AnswerDialogs(form, d => PickMethod(d, method), () => FormHarness.Click(form, "IMPORT_FR_METHODS"));
+                UltraGrid compounds = Field<UltraGrid>(form, "ultraGrid");
+                compounds.Rows[0].Cells["RowSelector"].Value = true;
+                ShowTab(form, "CompoundTab");
+                Field<CheckBox>(form, "ckFixedFragmentor").Checked = true;
+                Field<CheckBox>(form, "ckOverWriteFrag").Checked = true;
+                Type(form, "txtFixedFrag", "150");
+                Field<CheckBox>(form, "ckCEUseInitialValue").Checked = true;
+                Field<CheckBox>(form, "ckOverWriteCE").Checked = true;
+                Type(form, "txtCESlope", "10");
+                Type(form, "txtCEIntercept", "3");
+                Field<Button>(form, "btnFillValues").PerformClick();
+                UltraGridRow precursor = compounds.Rows[0].ChildBands[0].Rows[0].ChildBands[0].Rows[0];
+                UltraGridRow product = precursor.ChildBands[0].Rows[0];
+                Assert.Equal("150|23", precursor.Cells["Fragmentor"].Text + "|" + product.Cells["CollisionEnergy"].Text);
+
+                form.ActiveControl = compounds;
+                compounds.ActiveRow = compounds.Rows[0];
+                compounds.Rows[0].Selected = true;
+                h.AnswerDialogs(form, d => FormHarness.ClickButton(d, "Yes"), () => FormHarness.Click(form, "CLEAR_FRAGMENTOR"));
+                h.AnswerDialogs(form, d => FormHarness.ClickButton(d, "Yes"), () => FormHarness.Click(form, "CLEAR_CE"));
+                Assert.Equal("|", precursor.Cells["Fragmentor"].Text + "|" + product.Cells["CollisionEnergy"].Text);
+                h.AnswerDialogs(form, d => FormHarness.ClickButton(d, "Yes"), () => FormHarness.Click(form, "CLEAR_RESULT"));
+                Assert.Contains(h.Answered, text => text.Contains(Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties.Resource.MSG_CLEARRESULT_YESNO));
+                Assert.Equal(0, compounds.Rows[0].ChildBands[0].Rows.Count);
+                return form;
+            });
+        }
+
+        #region Helpers
+
+        private class StackWriter : StringWriter
+        {
+            public override void WriteLine(string value)
+            {
+                if (value != null && value.Contains("Object reference")) File.AppendAllText("/tmp/setuptabs/stack.txt", value + Environment.StackTrace + "\n");
+            }
+        }
+
+        /// <summary>Starts the form on a new home, runs the steps and closes the form they return.</summary>
+        private static void Run(Func<FormHarness, OptimatorUI, OptimatorUI> steps)
+        {
+            Console.SetOut(new StackWriter());
             using (FormHarness h = new FormHarness())
             {
                 FormHarness.RunOnUiThread(() =>
                 {
                     OptimatorUI form = FormHarness.StartForm();
-                    Type(form, "txtFragCoarseFrom", "90");
-                    Type(form, "txtFragCoarseTo", "190");
-                    Type(form, "txtCECoarseFrom", "4");
-                    Type(form, "txtCECoarseTo", "44");
-                    SaveAs(h, form, "SetupP");
-                    form.Close();
-
-                    form = FormHarness.StartForm();
                     try
                     {
-                        Assert.Equal("90|190|4|44", string.Join("|", new[] { "txtFragCoarseFrom", "txtFragCoarseTo", "txtCECoarseFrom", "txtCECoarseTo" }.Select(n => Control<TextBox>(form, n).Text)));
+                        form = steps(h, form);
                     }
                     finally
                     {
-                        form.Close();
+                        h.AnswerDialogs(form, d => FormHarness.ClickButton(d, "No"), () => form.Close());
                     }
                 });
-                Console.WriteLine(string.Join("\n", h.Answered));
             }
         }
 
-        #region Helpers
+        /// <summary>Brings a tab of the form to the front, as a click on its header does.</summary>
+        private static void ShowTab(OptimatorUI form, string key)
+        {
+            Field<Infragistics.Win.UltraWinTabControl.UltraTabControl>(form, "ultraTabCtrl").Tabs[key].Selected = true;
+            FormHarness.Pump();
+        }
 
-        /// <summary>A control of the form by its field name.</summary>
-        private static T Control<T>(OptimatorUI form, string name)
+        /// <summary>A method folder in the method home, with its AcqMethod.xml.</summary>
+        private static string MakeMethod(FormHarness h, string name, string polarity, string transitions)
+        {
+            string folder = Path.Combine(h.CustomerHome, "Methods", name);
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "AcqMethod.xml"), "<AcqMethod><Polarity>" + polarity + "</Polarity><IonSource>ESI</IonSource><IonMode>ESI</IonMode><ScanType>MRM</ScanType>" + transitions + "</AcqMethod>");
+            return folder;
+        }
+
+        /// <summary>Picks a method in the method selection dialog.</summary>
+        private static bool PickMethod(Form dialog, string method)
+        {
+            Control name = FormHarness.AllControls(dialog).FirstOrDefault(c => c.Name == "textBoxFileName");
+            if (name == null)
+            {
+                return false;
+            }
+            name.Text = method;
+            return FormHarness.ClickButton(dialog, "OK");
+        }
+
+        /// <summary>Adds a method through the grid's context menu item ADD_NEW_METHOD.</summary>
+        private static void AddMethod(FormHarness h, OptimatorUI form, string method)
+        {
+            Dictionary<string, ToolStripMenuItem> items = Field<Dictionary<string, ToolStripMenuItem>>(form, "m_mapContextMenuItems");
+            h.AnswerDialogs(form, d => PickMethod(d, method), () => items["ADD_NEW_METHOD"].PerformClick());
+        }
+
+        /// <summary>Adds a compound row (Edit, Add Row) and types its name and formula.</summary>
+        private static void AddCompound(OptimatorUI form, string name, string formula)
+        {
+            UltraGrid compounds = Field<UltraGrid>(form, "ultraGrid");
+            ShowTab(form, "CompoundTab");
+            form.ActiveControl = compounds;
+            FormHarness.Click(form, "ADD_ROW");
+            UltraGridRow row = compounds.Rows[compounds.Rows.Count - 1];
+            Edit(compounds, row.Cells["CompoundName"], name);
+            Edit(compounds, row.Cells["Formula"], formula);
+            Edit(compounds, row.Cells["VialNumber"], "1");
+            compounds.ActiveRow = row;
+        }
+
+        /// <summary>Types a new value into a grid cell: edit mode, then the text into the editor shown (text box or list).</summary>
+        private static void Edit(UltraGrid grid, UltraGridCell cell, string text)
+        {
+            grid.PerformAction(UltraGridAction.ExitEditMode);
+            grid.ActiveCell = cell;
+            grid.PerformAction(UltraGridAction.EnterEditMode);
+            Control editor = grid.Controls.Cast<Control>().First(c => c.Visible && (c is TextBoxBase || c is ComboBox));
+            ComboBox list = editor as ComboBox;
+            int item = list == null ? -1 : list.FindStringExact(text);
+            if (item >= 0)
+            {
+                // A pick from the list, as the mouse makes it.
+                list.SelectedIndex = item;
+                typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { EventArgs.Empty });
+            }
+            else
+            {
+                editor.Text = text;
+            }
+            grid.PerformAction(UltraGridAction.ExitEditMode);
+            FormHarness.Pump();
+        }
+
+        private static string Cells(UltraGridRow row, params string[] keys)
+        {
+            return string.Join("|", keys.Select(key => row.Cells[key].Text));
+        }
+
+        private static string Texts(OptimatorUI form, params string[] names)
+        {
+            return string.Join("|", names.Select(name => Field<TextBox>(form, name).Text));
+        }
+
+        /// <summary>A field (control or member) of the form.</summary>
+        private static T Field<T>(OptimatorUI form, string name)
         {
             return (T)typeof(OptimatorUI).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
         }
@@ -58,14 +347,14 @@ namespace Optimator.Tests
         /// <summary>Types the text into a text box of the form and leaves it.</summary>
         private static void Type(OptimatorUI form, string name, string text)
         {
-            TextBox box = Control<TextBox>(form, name);
+            TextBox box = Field<TextBox>(form, name);
             box.Focus();
             box.Text = text;
             form.SelectNextControl(box, true, true, true, true);
             FormHarness.Pump();
         }
 
-        /// <summary>Saves the open project under a new name through the Save As dialog.</summary>
+        /// <summary>Saves the open project under a new name through File, Save Project As.</summary>
         private static void SaveAs(FormHarness h, OptimatorUI form, string name)
         {
             h.AnswerDialogs(form, dialog =>
@@ -74,14 +363,18 @@ namespace Optimator.Tests
                 {
                     return false;
                 }
-                AllText(dialog, "txtProjectName", name);
-                return FormHarness.ClickButton(dialog, "OK");
+                FormHarness.AllControls(dialog).First(c => c.Name == "txtProjectName").Text = name;
+                return FormHarness.ClickButton(dialog, "Save");
             }, () => FormHarness.Click(form, "SAVEAS_PROJECT"));
         }
 
-        private static void AllText(Form dialog, string name, string text)
+        /// <summary>Saves the project as "P", closes the form and starts it again (it opens the last saved project).</summary>
+        private static OptimatorUI SaveAndRestart(FormHarness h, OptimatorUI form)
         {
-            FormHarness.AllControls(dialog).First(c => c.Name == name).Text = text;
+            SaveAs(h, form, "P");
+            Assert.Contains("(P)", form.Text);
+            h.AnswerDialogs(form, d => FormHarness.ClickButton(d, "No"), () => form.Close());
+            return FormHarness.StartForm();
         }
 
         #endregion

@@ -45,6 +45,7 @@ namespace Agilent.MassSpectrometry.Optimator.Shared
             { "CEFormulaOverwriteChecked", "False" },
             { "ChargeState", "1" },
             { "SelectedChargeState", "1" },
+            { "MinLowMass", "50" },
             { "MinLowMassCutOffChecked", "0" },
             { "IgnoreAdductPriority", "False" },
             { "MultiCompoundMRMChecked", "False" },
