@@ -96,7 +96,7 @@ namespace Optimator.Tests
 
         /// <summary>
         /// A formula that is no formula, typed for a new compound, is marked with the error colour
-        /// and gives no mass.
+        /// and gives no mass; saving reports the invalid value and stores nothing of it.
         /// </summary>
         [Fact]
         public void InvalidFormulaIsMarkedAndGivesNoMass()
@@ -109,6 +109,10 @@ namespace Optimator.Tests
                 Type(grid, compound.Cells["Formula"], "Qz2");
                 Assert.Equal(Globals.COLOR_ERROR, compound.Cells["Formula"].Appearance.BackColor);
                 Assert.Equal("-1", compound.Cells["NominalMass"].Text);
+
+                s_harness.AnswerDialogs(grid.FindForm(), dialog => false, () => FormHarness.Click(grid.FindForm(), "SAVE_PROJECT"));
+                Assert.Contains(s_harness.Answered, text => text.Contains("Compound Setup tab has missing or invalid values"));
+                Assert.False(File.ReadAllText(Path.Combine(s_harness.DatabasePath, "Compound.xml")).Contains("Qz2"));
             }, 1);
         }
 

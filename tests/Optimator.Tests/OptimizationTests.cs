@@ -31,7 +31,8 @@ namespace Optimator.Tests
         /// <summary>
         /// Start with both compounds ticked: each compound's protonated precursor gets the fragmentor
         /// of its ramp's highest abundance and its product ions the collision energy of theirs, in
-        /// the grid rows and in the database; the tools come back at the end.
+        /// the grid rows and in the database; at the end the summary view lists the eight transitions
+        /// and the tools come back.
         /// </summary>
         [Fact]
         public void StartOptimizesCheckedCompoundsIntoGridAndDatabase()
@@ -63,6 +64,8 @@ namespace Optimator.Tests
                         Assert.Equal((double)top["CollisionEnergy"], (double)Assert.Single(products.Select(near))["CollisionEnergy"]);
                     }
                 }
+                UltraGrid summary = FormHarness.AllControls(form).OfType<UltraGrid>().First(control => control.Name == "ultraGridSummaryView");
+                Assert.Equal(8, summary.Rows.Count);
                 Assert.True(Item(form, "START_OPTIMIZATION").Enabled);
                 Assert.False(Item(form, "STOP_OPTIMIZATION").Enabled);
             });

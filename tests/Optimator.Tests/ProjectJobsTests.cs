@@ -186,15 +186,16 @@ namespace Optimator.Tests
         }
 
         /// <summary>
-        /// Delete removes the chosen projects with their compound links and configuration entries; the open
-        /// project was among them, so the default project is shown.
+        /// Delete removes the chosen projects with their compound links, methods, results and configuration
+        /// entries, and leaves the other project that holds the same compound; the open project was among
+        /// them, so the default project is shown.
         /// </summary>
         [Fact]
         public void DeleteRemovesChosenProjectsAndOpensDefault()
         {
             Run((h, form) =>
             {
-                AddCompound(form, "Caffeine", "C8H10N4O2");
+                AddCompoundWithResults(h, form);
                 SaveAs(h, form, "Alpha");
                 SaveAs(h, form, "Beta");
                 SaveAs(h, form, "Gamma");
@@ -213,6 +214,12 @@ namespace Optimator.Tests
 
                 Assert.Equal(new[] { "Beta" }, Names(Table(h, "Project"), "ProjectName"));
                 Assert.Equal(new[] { "Beta" }, Names(Table(h, "ProjectCompound"), "ProjectName"));
+                DataTable methods = Table(h, "Method");
+                Assert.Equal(new[] { "Beta" }, Names(methods, "ProjectName"));
+                foreach (string results in new[] { "CompoundResult", "MSResult", "MSMSResult" })
+                {
+                    Assert.Equal(Names(methods, "ProjectMethodID"), Names(Table(h, results), "ProjectMethodID"));
+                }
                 Assert.DoesNotContain("<Name>Gamma</Name>", File.ReadAllText(ConfigPath(h)));
                 Assert.Equal("DefaultProject", ProjectShown(form));
             });

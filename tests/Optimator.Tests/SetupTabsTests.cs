@@ -19,7 +19,7 @@ namespace Optimator.Tests
     {
         /// <summary>
         /// ADD_NEW_METHOD adds the picked method with what the folder says; renaming it to a folder
-        /// that is no method marks it; deleting a method removes its rows from the compounds; the
+        /// that is no method marks it, the cell button picks another one; deleting a method removes its rows from the compounds; the
         /// table comes back on the next start.
         /// </summary>
         [Fact]
@@ -37,8 +37,8 @@ namespace Optimator.Tests
                 Edit(methods, methods.Rows[1].Cells["MethodName"], Path.Combine(h.CustomerHome, "Methods"));
                 Assert.Equal("|", Cells(methods.Rows[1], "Polarity", "IonSource"));
                 Assert.Equal(Globals.COLOR_ERROR, methods.Rows[1].Cells["MethodName"].Appearance.BackColor);
-                Edit(methods, methods.Rows[1].Cells["MethodName"], neg);
-                Assert.Equal("Negative", methods.Rows[1].Cells["Polarity"].Text);
+                h.AnswerDialogs(form, d => PickMethod(d, neg), () => ClickCellButton(methods, methods.Rows[1].Cells["MethodName"]));
+                Assert.Equal(neg + "|Negative", Cells(methods.Rows[1], "MethodName", "Polarity"));
 
                 UltraGrid compounds = Field<UltraGrid>(form, "ultraGrid");
                 AddCompound(form, "Caffeine", "C8H10N4O2");
@@ -61,8 +61,9 @@ namespace Optimator.Tests
         }
 
         /// <summary>
-        /// Adducts are added and reordered, a system default adduct is refused, a charge state is
-        /// added, and the precursor exclusions are checked as typed; all of them come back.
+        /// Adducts are added, ticked and reordered, charge states added and removed, the precursor
+        /// exclusions checked as typed, and all of them come back; a system default adduct or charge
+        /// state cannot be removed, nor an adduct another project uses.
         /// </summary>
         [Fact]
         public void PrecursorIonTabValuesAreSaved()
@@ -73,29 +74,51 @@ namespace Optimator.Tests
                 Type(form, "txtPositiveIon", "+Li");
                 Field<Button>(form, "btnAddPosIons").PerformClick();
                 Field<Button>(form, "btnUpPosIons").PerformClick();
+                Field<CheckedListBox>(form, "chklstPositiveIons").SetItemChecked(0, false);
+                Field<CheckedListBox>(form, "chklstPositiveIons").SetItemChecked(3, true);
                 CheckedListBox positive = Field<CheckedListBox>(form, "chklstPositiveIons");
                 positive.SelectedIndex = positive.Items.IndexOf("+H");
                 Assert.False(Field<Button>(form, "btnRemovePosIons").Enabled);
-                Type(form, "txtChargeState", "2");
-                Field<Button>(form, "btnAddChargeState").PerformClick();
+                CheckedListBox charges = Field<CheckedListBox>(form, "chklstChargeState");
+                foreach (string charge in new[] { "2", "3" })
+                {
+                    Type(form, "txtChargeState", charge);
+                    Field<Button>(form, "btnAddChargeState").PerformClick();
+                }
+                h.AnswerDialogs(form, d => FormHarness.ClickButton(d, "Yes"), () => Field<Button>(form, "btnRemoveChargeState").PerformClick());
+                charges.SelectedIndex = 0;
+                Assert.False(Field<Button>(form, "btnRemoveChargeState").Enabled);
                 Field<CheckBox>(form, "ckIgnoreAdductPriority").Checked = true;
                 Field<RadioButton>(form, "rdoExcludePrecIon").Checked = true;
                 Field<CheckBox>(form, "ckPrecursorIonMZVals").Checked = true;
                 Type(form, "txtPrecursorIonMZVals", "100,x");
                 Assert.Equal(Globals.COLOR_ERROR, Field<TextBox>(form, "txtPrecursorIonMZVals").BackColor);
                 Type(form, "txtPrecursorIonMZVals", "100,200-210");
+                Field<CheckBox>(form, "ckPrecursorIonMinAbund").Checked = true;
+                Type(form, "txtPrecursorIonMinAbund", "500");
 
                 form = SaveAndRestart(h, form);
                 Assert.Equal("+K|+NH4|+Na|+Li|+H", string.Join("|", Field<CheckedListBox>(form, "chklstPositiveIons").Items.Cast<string>()));
+                Assert.Equal("+NH4|+Na|+Li|+H", string.Join("|", Field<CheckedListBox>(form, "chklstPositiveIons").CheckedItems.Cast<string>()));
                 Assert.Equal("1|2", string.Join("|", Field<CheckedListBox>(form, "chklstChargeState").Items.Cast<string>()));
                 Assert.True(Field<CheckBox>(form, "ckIgnoreAdductPriority").Checked);
-                Assert.Equal("100,200-210", Field<TextBox>(form, "txtPrecursorIonMZVals").Text);
+                Assert.Equal("100,200-210|500", Texts(form, "txtPrecursorIonMZVals", "txtPrecursorIonMinAbund"));
+
+                // A new project may not delete the adduct that project P uses.
+                h.AnswerDialogs(form, d => FormHarness.ClickButton(d, "No"), () => FormHarness.Click(form, "NEW_PROJECT"));
+                ShowTab(form, "PrecursorIonSelTab");
+                positive = Field<CheckedListBox>(form, "chklstPositiveIons");
+                positive.SelectedIndex = positive.Items.IndexOf("+Li");
+                h.AnswerDialogs(form, d => FormHarness.ClickButton(d, "Yes"), () => Field<Button>(form, "btnRemovePosIons").PerformClick());
+                Assert.Contains(h.Answered, text => text.Contains(Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties.Resource.MSG_ADDUCT_USED));
+                Assert.Contains("+Li", positive.Items.Cast<string>());
                 return form;
             });
         }
 
         /// <summary>
-        /// A neutral loss, the product exclusion m/z and the low-mass cut-off in percent come back.
+        /// A neutral loss, the product exclusion m/z and the low-mass cut-off in percent come back;
+        /// a neutral loss another project uses cannot be removed.
         /// </summary>
         [Fact]
         public void ProductIonTabValuesAreSaved()
@@ -106,6 +129,7 @@ namespace Optimator.Tests
                 Field<RadioButton>(form, "rdoExcludeProdIon").Checked = true;
                 Type(form, "txtNeutralLosses", "H2O");
                 Field<Button>(form, "btnAddNeutralLosses").PerformClick();
+                Field<CheckedListBox>(form, "chklstNeutralLosses").SetItemChecked(0, true);
                 Field<CheckBox>(form, "ckProductIonMZVals").Checked = true;
                 Type(form, "txtProductIonMZVals", "55.5");
                 Field<RadioButton>(form, "rdoLowMassInPercentage").Checked = true;
@@ -116,6 +140,15 @@ namespace Optimator.Tests
                 Assert.Equal("55.5", Field<TextBox>(form, "txtProductIonMZVals").Text);
                 Assert.True(Field<RadioButton>(form, "rdoLowMassInPercentage").Checked);
                 Assert.Equal("12", Field<TextBox>(form, "txtLowMassInPercentage").Text);
+
+                // Its copy Q may not delete the neutral loss that project P uses.
+                SaveAs(h, form, "Q");
+                ShowTab(form, "ProductIonSelTab");
+                CheckedListBox losses = Field<CheckedListBox>(form, "chklstNeutralLosses");
+                losses.SelectedIndex = losses.Items.IndexOf("H2O");
+                h.AnswerDialogs(form, d => FormHarness.ClickButton(d, "Yes"), () => Field<Button>(form, "btnRemoveNeutralLosses").PerformClick());
+                Assert.Contains(h.Answered, text => text.Contains(Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties.Resource.MSG_EXCLUSION_USED));
+                Assert.Contains("H2O", losses.Items.Cast<string>());
                 return form;
             });
         }
@@ -227,18 +260,9 @@ namespace Optimator.Tests
 
         #region Helpers
 
-        private class StackWriter : StringWriter
-        {
-            public override void WriteLine(string value)
-            {
-                if (value != null && value.Contains("Object reference")) File.AppendAllText("/tmp/setuptabs/stack.txt", value + Environment.StackTrace + "\n");
-            }
-        }
-
         /// <summary>Starts the form on a new home, runs the steps and closes the form they return.</summary>
         private static void Run(Func<FormHarness, OptimatorUI, OptimatorUI> steps)
         {
-            Console.SetOut(new StackWriter());
             using (FormHarness h = new FormHarness())
             {
                 FormHarness.RunOnUiThread(() =>
@@ -326,6 +350,15 @@ namespace Optimator.Tests
             }
             grid.PerformAction(UltraGridAction.ExitEditMode);
             FormHarness.Pump();
+        }
+
+        /// <summary>Narrows the cell's column so its button is in view and clicks the button with the mouse.</summary>
+        private static void ClickCellButton(UltraGrid grid, UltraGridCell cell)
+        {
+            cell.Column.Width = 150;
+            Infragistics.Win.UIElement button = cell.GetUIElement().ChildElements.OfType<CellButtonUIElement>().First();
+            MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, button.Rect.X + button.Rect.Width / 2, button.Rect.Y + button.Rect.Height / 2, 0);
+            typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { click });
         }
 
         private static string Cells(UltraGridRow row, params string[] keys)
