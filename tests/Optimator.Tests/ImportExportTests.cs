@@ -60,7 +60,8 @@ namespace Optimator.Tests
 
         /// <summary>
         /// Export to Excel: the compounds go flattened, one row per transition, under a caption header
-        /// on the sheet named Compounds, into the file picked in the save dialog.
+        /// (summary-view columns first) on the sheet named Compounds, into the file picked in the save
+        /// dialog.
         /// </summary>
         [Fact]
         public void ExportWritesOneRowPerTransition()
@@ -87,6 +88,7 @@ namespace Optimator.Tests
                     NPOI.SS.UserModel.ISheet sheet = new NPOI.HSSF.UserModel.HSSFWorkbook(stream).GetSheet("Compounds");
                     List<string> header = sheet.GetRow(0).Cells.Select(cell => cell.ToString()).ToList();
                     Assert.Equal(new[] { "Compound Name", "Formula", "Nominal Mass" }, header.Take(3).ToArray());
+                    Assert.Equal(new[] { 13, 14 }, new[] { header.IndexOf("Abundance"), header.IndexOf("Chemical Class") });
                     Assert.DoesNotContain("Product Ion Name", header);
                     Assert.Equal(3, sheet.LastRowNum);
                     Func<int, string, string> cell = (row, caption) => sheet.GetRow(row).GetCell(header.IndexOf(caption)).ToString();
@@ -98,8 +100,9 @@ namespace Optimator.Tests
         }
 
         /// <summary>
-        /// Import from the compounds browser: the records picked are added with their four levels,
-        /// rounded and once only; the record of the open project deleted in the browser leaves the grid.
+        /// Import from the compounds browser: the records picked are added with their four levels, a
+        /// level shared by two records once; the record of the open project deleted in the browser
+        /// leaves the grid.
         /// </summary>
         [Fact]
         public void BrowserImportAddsPickedAndDropsDeleted()

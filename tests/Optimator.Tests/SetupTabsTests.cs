@@ -74,9 +74,9 @@ namespace Optimator.Tests
                 Type(form, "txtPositiveIon", "+Li");
                 Field<Button>(form, "btnAddPosIons").PerformClick();
                 Field<Button>(form, "btnUpPosIons").PerformClick();
-                Field<CheckedListBox>(form, "chklstPositiveIons").SetItemChecked(0, false);
-                Field<CheckedListBox>(form, "chklstPositiveIons").SetItemChecked(3, true);
                 CheckedListBox positive = Field<CheckedListBox>(form, "chklstPositiveIons");
+                positive.SetItemChecked(0, false);
+                positive.SetItemChecked(3, true);
                 positive.SelectedIndex = positive.Items.IndexOf("+H");
                 Assert.False(Field<Button>(form, "btnRemovePosIons").Enabled);
                 CheckedListBox charges = Field<CheckedListBox>(form, "chklstChargeState");
@@ -98,8 +98,9 @@ namespace Optimator.Tests
                 Type(form, "txtPrecursorIonMinAbund", "500");
 
                 form = SaveAndRestart(h, form);
-                Assert.Equal("+K|+NH4|+Na|+Li|+H", string.Join("|", Field<CheckedListBox>(form, "chklstPositiveIons").Items.Cast<string>()));
-                Assert.Equal("+NH4|+Na|+Li|+H", string.Join("|", Field<CheckedListBox>(form, "chklstPositiveIons").CheckedItems.Cast<string>()));
+                positive = Field<CheckedListBox>(form, "chklstPositiveIons");
+                Assert.Equal("+K|+NH4|+Na|+Li|+H", string.Join("|", positive.Items.Cast<string>()));
+                Assert.Equal("+NH4|+Na|+Li|+H", string.Join("|", positive.CheckedItems.Cast<string>()));
                 Assert.Equal("1|2", string.Join("|", Field<CheckedListBox>(form, "chklstChargeState").Items.Cast<string>()));
                 Assert.True(Field<CheckBox>(form, "ckIgnoreAdductPriority").Checked);
                 Assert.Equal("100,200-210|500", Texts(form, "txtPrecursorIonMZVals", "txtPrecursorIonMinAbund"));
@@ -221,7 +222,7 @@ namespace Optimator.Tests
 
         /// <summary>
         /// Fill writes the fixed fragmentor and the CE formula into the ticked compounds; Clear
-        /// fragmentor and Clear CE empty them again.
+        /// fragmentor and Clear CE empty them again, Clear results (confirmed) drops the results.
         /// </summary>
         [Fact]
         public void FillAndClearFragmentorAndCE()
