@@ -370,14 +370,14 @@ namespace Optimator.Tests
             DataTable precursor = result.ChildRelations[0].ChildTable;
             DataTable product = precursor.ChildRelations[0].ChildTable;
             // A compound of another project, which a typed name finds in the database.
-            compound.Rows.Add(Row(compound, "CompoundID", "lib", "CompoundName", "Caffeine", "ProjectName", "Library", "Formula", "C8H10N4O2", "NominalMass", 194.0804, "GroupName", "Stimulant;Alkaloid"));
+            compound.Rows.Add(FormHarness.Row(compound, "CompoundID", "lib", "CompoundName", "Caffeine", "ProjectName", "Library", "Formula", "C8H10N4O2", "NominalMass", 194.0804, "GroupName", "Stimulant;Alkaloid"));
             for (int i = 0; i < compoundNames.Length; i++)
             {
                 string id = "c" + i;
-                compound.Rows.Add(Row(compound, "CompoundID", id, "CompoundName", compoundNames[i], "ProjectName", "P1", "VialNumber", "Vial 1"));
-                result.Rows.Add(Row(result, "CompoundID", id, "ProjectMethodID", methodId, "ProjectName", "P1"));
-                precursor.Rows.Add(Row(precursor, "CompoundID", id, "ProjectMethodID", methodId, "PrecursorIon", 100.0 + i, "Fragmentor", 110.0));
-                product.Rows.Add(Row(product, "CompoundID", id, "ProjectMethodID", methodId, "PrecursorIon", 100.0 + i, "ProductIon", 50.0 + i, "CollisionEnergy", 20.0));
+                compound.Rows.Add(FormHarness.Row(compound, "CompoundID", id, "CompoundName", compoundNames[i], "ProjectName", "P1", "VialNumber", "Vial 1"));
+                result.Rows.Add(FormHarness.Row(result, "CompoundID", id, "ProjectMethodID", methodId, "ProjectName", "P1"));
+                precursor.Rows.Add(FormHarness.Row(precursor, "CompoundID", id, "ProjectMethodID", methodId, "PrecursorIon", 100.0 + i, "Fragmentor", 110.0));
+                product.Rows.Add(FormHarness.Row(product, "CompoundID", id, "ProjectMethodID", methodId, "PrecursorIon", 100.0 + i, "ProductIon", 50.0 + i, "CollisionEnergy", 20.0));
             }
             compounds.Save();
 
@@ -389,15 +389,6 @@ namespace Optimator.Tests
             project.Save();
         }
 
-        private static DataRow Row(DataTable table, params object[] values)
-        {
-            DataRow row = table.NewRow();
-            for (int i = 0; i < values.Length; i += 2)
-            {
-                row[(string)values[i]] = values[i + 1];
-            }
-            return row;
-        }
 
         #endregion
 

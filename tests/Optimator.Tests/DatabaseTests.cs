@@ -76,14 +76,14 @@ namespace Optimator.Tests
             CompoundInfo compounds = new CompoundInfo(ref adapter, ref m_manager);
             Assert.True(compounds.LoadCompounds(ProjectFilter("P1", methodId)));
             DataTable compoundTable = compounds.DataView.Table;
-            compoundTable.Rows.Add(Row(compoundTable, "CompoundID", "c1", "CompoundName", "Caffeine", "ProjectName", "P1", "VialNumber", "P1-A-01"));
-            compoundTable.Rows.Add(Row(compoundTable, "CompoundID", "c2", "CompoundName", "Glucose", "ProjectName", "P2"));
+            compoundTable.Rows.Add(FormHarness.Row(compoundTable, "CompoundID", "c1", "CompoundName", "Caffeine", "ProjectName", "P1", "VialNumber", "P1-A-01"));
+            compoundTable.Rows.Add(FormHarness.Row(compoundTable, "CompoundID", "c2", "CompoundName", "Glucose", "ProjectName", "P2"));
             DataTable resultTable = compoundTable.ChildRelations[0].ChildTable;
-            resultTable.Rows.Add(Row(resultTable, "CompoundID", "c1", "ProjectMethodID", methodId, "RetentionTime", 1.5));
+            resultTable.Rows.Add(FormHarness.Row(resultTable, "CompoundID", "c1", "ProjectMethodID", methodId, "RetentionTime", 1.5));
             DataTable precursorTable = resultTable.ChildRelations[0].ChildTable;
-            precursorTable.Rows.Add(Row(precursorTable, "CompoundID", "c1", "ProjectMethodID", methodId, "PrecursorIon", 195.0877, "Fragmentor", 110.0));
+            precursorTable.Rows.Add(FormHarness.Row(precursorTable, "CompoundID", "c1", "ProjectMethodID", methodId, "PrecursorIon", 195.0877, "Fragmentor", 110.0));
             DataTable productTable = precursorTable.ChildRelations[0].ChildTable;
-            productTable.Rows.Add(Row(productTable, "CompoundID", "c1", "ProjectMethodID", methodId, "PrecursorIon", 195.0877, "ProductIon", 138.066, "CollisionEnergy", 20.0));
+            productTable.Rows.Add(FormHarness.Row(productTable, "CompoundID", "c1", "ProjectMethodID", methodId, "PrecursorIon", 195.0877, "ProductIon", 138.066, "CollisionEnergy", 20.0));
             Assert.True(compounds.IsCompoundViewChanged);
             Assert.True(compounds.Save());
             Assert.False(compounds.IsCompoundViewChanged);
@@ -178,19 +178,6 @@ namespace Optimator.Tests
             filter.AddFilter("ProjectMethodID", OperatorType.IS_IN, "('" + methodId + "')", ClauseCombinationOperator.NONE);
             filter.AddFilter("ProjectName", OperatorType.Equal, "'" + project + "'", ClauseCombinationOperator.NONE);
             return filter;
-        }
-
-        /// <summary>
-        /// A new row of the table with the given column, value pairs.
-        /// </summary>
-        private static DataRow Row(DataTable table, params object[] values)
-        {
-            DataRow row = table.NewRow();
-            for (int i = 0; i < values.Length; i += 2)
-            {
-                row[(string)values[i]] = values[i + 1];
-            }
-            return row;
         }
 
         #endregion

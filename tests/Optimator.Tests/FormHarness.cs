@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -241,6 +242,17 @@ namespace Optimator.Tests
         }
 
         #endregion
+
+        /// <summary>A new row of the table with the given column, value pairs.</summary>
+        public static DataRow Row(DataTable table, params object[] values)
+        {
+            DataRow row = table.NewRow();
+            for (int i = 0; i < values.Length; i += 2)
+            {
+                row[(string)values[i]] = values[i + 1];
+            }
+            return row;
+        }
 
         private static void CopyFolder(string from, string to)
         {

@@ -434,12 +434,12 @@ namespace Optimator.Tests
                 if (!ids.ContainsKey(f[0]))
                 {
                     ids[f[0]] = Guid.NewGuid().ToString();
-                    levels[0].Rows.Add(Row(levels[0], "CompoundID", ids[f[0]], "CompoundName", f[0], "ProjectName", projectName, "VialNumber", "1"));
-                    levels[1].Rows.Add(Row(levels[1], "CompoundID", ids[f[0]], "ProjectMethodID", methodId, "MethodName", method["MethodName"],
+                    levels[0].Rows.Add(FormHarness.Row(levels[0], "CompoundID", ids[f[0]], "CompoundName", f[0], "ProjectName", projectName, "VialNumber", "1"));
+                    levels[1].Rows.Add(FormHarness.Row(levels[1], "CompoundID", ids[f[0]], "ProjectMethodID", methodId, "MethodName", method["MethodName"],
                         "Polarity", method["Polarity"], "IonSource", method["IonSource"], "ProjectName", projectName));
-                    levels[2].Rows.Add(Row(levels[2], "CompoundID", ids[f[0]], "ProjectMethodID", methodId, "PrecursorIon", Number(f[1]), "Fragmentor", 120));
+                    levels[2].Rows.Add(FormHarness.Row(levels[2], "CompoundID", ids[f[0]], "ProjectMethodID", methodId, "PrecursorIon", Number(f[1]), "Fragmentor", 120));
                 }
-                levels[3].Rows.Add(Row(levels[3], "CompoundID", ids[f[0]], "ProjectMethodID", methodId, "PrecursorIon", Number(f[1]),
+                levels[3].Rows.Add(FormHarness.Row(levels[3], "CompoundID", ids[f[0]], "ProjectMethodID", methodId, "PrecursorIon", Number(f[1]),
                     "ProductIon", Number(f[2]), "CollisionEnergy", 20));
             }
             Assert.True(compounds.Save());
@@ -458,15 +458,6 @@ namespace Optimator.Tests
             return decimal.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
         }
 
-        private static DataRow Row(DataTable table, params object[] values)
-        {
-            DataRow row = table.NewRow();
-            for (int i = 0; i < values.Length; i += 2)
-            {
-                row[(string)values[i]] = values[i + 1];
-            }
-            return row;
-        }
 
         /// <summary>Selects the browser's records of the named compounds only.</summary>
         private static void Select(DataGridView records, params string[] names)

@@ -231,9 +231,9 @@ namespace Optimator.Tests
             string[] names = { "Caffeine", "Glucose" };
             for (int i = 0; i < 2; i++)
             {
-                compoundTable.Rows.Add(Row(compoundTable, "CompoundID", "c" + i, "CompoundName", names[i], "NominalMass", s_masses[i],
+                compoundTable.Rows.Add(FormHarness.Row(compoundTable, "CompoundID", "c" + i, "CompoundName", names[i], "NominalMass", s_masses[i],
                     "ProjectName", PROJECT, "VialNumber", "1"));
-                resultTable.Rows.Add(Row(resultTable, "CompoundID", "c" + i, "ProjectMethodID", method["ProjectMethodID"],
+                resultTable.Rows.Add(FormHarness.Row(resultTable, "CompoundID", "c" + i, "ProjectMethodID", method["ProjectMethodID"],
                     "MethodName", method["MethodName"], "Polarity", method["Polarity"], "IonSource", method["IonSource"]));
             }
             Assert.True(compounds.Save());
@@ -252,15 +252,6 @@ namespace Optimator.Tests
             Assert.True(project.Save());
         }
 
-        private static DataRow Row(DataTable table, params object[] values)
-        {
-            DataRow row = table.NewRow();
-            for (int i = 0; i < values.Length; i += 2)
-            {
-                row[(string)values[i]] = values[i + 1];
-            }
-            return row;
-        }
 
         /// <summary>Ticks the compounds' check boxes.</summary>
         private static void Tick(UltraGrid grid, params int[] rows)
