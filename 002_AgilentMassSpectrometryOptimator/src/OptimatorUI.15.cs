@@ -143,7 +143,11 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     // below throws.
                     currentRow = GetMethodTableGridRowFromMethodID(tableRow[OPTCMPINFO_METHODID].ToString());
                     methodGridRow.Cells[OPTCMPINFO_METHODID].Value = currentRow.Cells[OPTCMPINFO_METHODID].Value;
+                    // The method-pick logic of AfterCellUpdate reads the drop-down's ActiveRow,
+                    // which a value set here does not move; the method's own values follow below.
+                    m_bRaiseEvent_ultraGridAfterCellUpdate = false;
                     methodGridRow.Cells["MethodName"].Value = currentRow.Cells["MethodName"].Value;
+                    m_bRaiseEvent_ultraGridAfterCellUpdate = true;
                     optimizedMethodName = currentRow.Cells["MethodName"].Text;
                     methodGridRow.Cells["Polarity"].Value = currentRow.Cells["Polarity"].Value;
                     methodGridRow.Cells["IonSource"].Value = currentRow.Cells["IonSource"].Value;

@@ -561,7 +561,11 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                                 }
 
                                 newGridRow.Cells[OPTCMPINFO_METHODID].Value = this.ultraGridMultipleMethod.Rows[index].Cells[OPTCMPINFO_METHODID].Value;
+                                // Not a pick from the drop-down, so the pick logic of AfterCellUpdate
+                                // stays out; the method's own values are copied here.
+                                m_bRaiseEvent_ultraGridAfterCellUpdate = false;
                                 newGridRow.Cells["MethodName"].Value = this.ultraGridMultipleMethod.Rows[index].Cells["MethodName"].Value;
+                                m_bRaiseEvent_ultraGridAfterCellUpdate = true;
                                 newGridRow.Cells["Polarity"].Value = this.ultraGridMultipleMethod.Rows[index].Cells["Polarity"].Value;
                                 newGridRow.Cells["IonSource"].Value = this.ultraGridMultipleMethod.Rows[index].Cells["IonSource"].Value;
                                 // Add method name as project name

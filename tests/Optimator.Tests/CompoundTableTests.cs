@@ -58,6 +58,32 @@ namespace Optimator.Tests
         }
 
         /// <summary>
+        /// "Add Method" sets the method name by code, which is no pick from the drop-down: the
+        /// cell-update logic must not read the drop-down's row (it has none) and fail.
+        /// </summary>
+        [Fact]
+        public void AddMethodRowDoesNotFailInCellUpdate()
+        {
+            Run(grid =>
+            {
+                ContextClick(grid, new Point(grid.Width / 2, grid.Height - 20), "ADD_ROW");
+                TextWriter console = Console.Out;
+                StringWriter output = new StringWriter();
+                Console.SetOut(output);
+                try
+                {
+                    ContextClick(grid, Center(grid, grid.Rows[0].Cells["CompoundName"]), "ADD_CHILDROW");
+                }
+                finally
+                {
+                    Console.SetOut(console);
+                }
+                Assert.Equal(METHOD, grid.Rows[0].ChildBands[0].Rows[0].Cells["MethodName"].Text);
+                Assert.DoesNotContain("Object reference", output.ToString());
+            }, 1);
+        }
+
+        /// <summary>
         /// A name the database knows fills the compound's formula and mass; a typed formula fills
         /// the mass; a bad vial position is marked; choosing the other method copies its polarity
         /// and ion source; a mass beyond the instrument's range is marked.

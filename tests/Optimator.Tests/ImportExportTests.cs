@@ -434,7 +434,7 @@ namespace Optimator.Tests
                 if (!ids.ContainsKey(f[0]))
                 {
                     ids[f[0]] = Guid.NewGuid().ToString();
-                    levels[0].Rows.Add(FormHarness.Row(levels[0], "CompoundID", ids[f[0]], "CompoundName", f[0], "ProjectName", projectName, "VialNumber", "1"));
+                    levels[0].Rows.Add(FormHarness.Row(levels[0], "CompoundID", ids[f[0]], "CompoundName", f[0], "ProjectName", projectName, "VialNumber", "Vial 1"));
                     levels[1].Rows.Add(FormHarness.Row(levels[1], "CompoundID", ids[f[0]], "ProjectMethodID", methodId, "MethodName", method["MethodName"],
                         "Polarity", method["Polarity"], "IonSource", method["IonSource"], "ProjectName", projectName));
                     levels[2].Rows.Add(FormHarness.Row(levels[2], "CompoundID", ids[f[0]], "ProjectMethodID", methodId, "PrecursorIon", Number(f[1]), "Fragmentor", 120));

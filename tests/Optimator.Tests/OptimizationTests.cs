@@ -232,7 +232,7 @@ namespace Optimator.Tests
             for (int i = 0; i < 2; i++)
             {
                 compoundTable.Rows.Add(FormHarness.Row(compoundTable, "CompoundID", "c" + i, "CompoundName", names[i], "NominalMass", s_masses[i],
-                    "ProjectName", PROJECT, "VialNumber", "1"));
+                    "ProjectName", PROJECT, "VialNumber", "Vial 1"));
                 resultTable.Rows.Add(FormHarness.Row(resultTable, "CompoundID", "c" + i, "ProjectMethodID", method["ProjectMethodID"],
                     "MethodName", method["MethodName"], "Polarity", method["Polarity"], "IonSource", method["IonSource"]));
             }

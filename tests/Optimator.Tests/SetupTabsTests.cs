@@ -200,6 +200,25 @@ namespace Optimator.Tests
         }
 
         /// <summary>
+        /// In the default (online) start a fragmentor range above the instrument's highest
+        /// fragmentor (400) is marked and the save is refused with its message.
+        /// </summary>
+        [Fact]
+        public void FragmentorBeyondInstrumentRangeRefused()
+        {
+            Run((h, form) =>
+            {
+                Type(form, "txtFragCoarseFrom", "10");
+                Type(form, "txtFragCoarseTo", "500");
+                Assert.Equal(Globals.COLOR_ERROR, Field<TextBox>(form, "txtFragCoarseTo").BackColor);
+                SaveAs(h, form, "Wrong");
+                Assert.Contains(h.Answered, text => text.Contains(Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties.Resource.ERR_IN_OPTIMATORSETUPTAB));
+                Assert.DoesNotContain("(Wrong)", form.Text);
+                return form;
+            });
+        }
+
+        /// <summary>
         /// With a method and a compound the engine's cycle times and the recommended peak width
         /// are shown; a longer dwell time gives longer cycles.
         /// </summary>
