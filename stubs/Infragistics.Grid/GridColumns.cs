@@ -370,12 +370,6 @@ namespace Infragistics.Win.UltraWinGrid
             get { return m_header; }
         }
 
-        /// <summary>True when the column is bound to a table column.</summary>
-        public bool IsBound
-        {
-            get { return null != m_dataColumn; }
-        }
-
         /// <summary>Whether the column is hidden.</summary>
         public bool Hidden
         {

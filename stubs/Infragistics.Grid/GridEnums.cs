@@ -10,7 +10,6 @@ namespace Infragistics.Win.UltraWinGrid
     public enum Activation
     {
         AllowEdit,
-        ActivateOnly,
         NoEdit,
         Disabled
     }
@@ -35,12 +34,9 @@ namespace Infragistics.Win.UltraWinGrid
         ExitEditMode,
         ToggleCheckbox,
         Copy,
-        Cut,
         Paste,
         DeleteCellContents,
-        DeleteRows,
-        Undo,
-        Redo
+        DeleteRows
     }
 
     /// <summary>Clipboard operations a user may do on several cells.</summary>
@@ -50,14 +46,9 @@ namespace Infragistics.Win.UltraWinGrid
         None = 0,
         Copy = 1,
         CopyWithHeaders = 2,
-        Cut = 4,
         Delete = 8,
         Paste = 16,
-        Undo = 32,
-        Redo = 64,
-        Reserved = 128,
-        Default = 256,
-        All = Copy | CopyWithHeaders | Cut | Delete | Paste | Undo | Redo
+        Undo = 32
     }
 
     /// <summary>What a click on a cell does.</summary>
@@ -74,8 +65,6 @@ namespace Infragistics.Win.UltraWinGrid
     public enum ColumnSizingArea
     {
         Default,
-        HeadersOnly,
-        CellsOnly,
         EntireColumn
     }
 
@@ -83,11 +72,8 @@ namespace Infragistics.Win.UltraWinGrid
     public enum HeaderClickAction
     {
         Default,
-        Select,
         SortSingle,
-        SortMulti,
-        ExternalSortSingle,
-        ExternalSortMulti
+        SortMulti
     }
 
     /// <summary>How many items may be selected.</summary>
@@ -97,7 +83,6 @@ namespace Infragistics.Win.UltraWinGrid
         None,
         Single,
         Extended,
-        SingleAutoDrag,
         ExtendedAutoDrag
     }
 
@@ -118,10 +103,7 @@ namespace Infragistics.Win.UltraWinGrid
         TriStateCheckBox,
         DropDown,
         DropDownList,
-        DropDownValidate,
-        Button,
-        Date,
-        DateTime
+        DropDownValidate
     }
 
     /// <summary>What a row refresh does.</summary>
@@ -136,19 +118,13 @@ namespace Infragistics.Win.UltraWinGrid
     public enum Nullable
     {
         Automatic,
-        Null,
-        EmptyString,
-        Nothing,
-        Disallow
+        Nothing
     }
 
     /// <summary>Whether data error info is shown.</summary>
     public enum SupportDataErrorInfo
     {
         Default,
-        None,
-        RowsOnly,
-        CellsOnly,
         RowsAndCells
     }
 
@@ -157,21 +133,15 @@ namespace Infragistics.Win.UltraWinGrid
     {
         Generic,
         Data,
-        Display,
-        Print,
-        MultiCellOperation,
-        Export
+        MultiCellOperation
     }
 
     /// <summary>The multi-cell operation that failed.</summary>
     public enum MultiCellOperation
     {
         Copy,
-        Cut,
         Delete,
-        Paste,
-        Undo,
-        Redo
+        Paste
     }
 
     /// <summary>Whether columns may be moved.</summary>
@@ -187,26 +157,20 @@ namespace Infragistics.Win.UltraWinGrid
     public enum AllowColSizing
     {
         Default,
-        None,
-        Free,
-        Synchronized
+        Free
     }
 
     /// <summary>How columns fill the grid width.</summary>
     public enum AutoFitStyle
     {
         None,
-        ResizeAllColumns,
-        ExtendLastColumn
+        ResizeAllColumns
     }
 
     /// <summary>Which rows a column's auto size measures.</summary>
     public enum ColumnAutoSizeMode
     {
         Default,
-        None,
-        VisibleRows,
-        SiblingRowsOnly,
         AllRowsInBand
     }
 
@@ -214,7 +178,6 @@ namespace Infragistics.Win.UltraWinGrid
     public enum MergedCellStyle
     {
         Default,
-        Never,
         Always,
         OnlyWhenSorted
     }
@@ -223,10 +186,7 @@ namespace Infragistics.Win.UltraWinGrid
     public enum ButtonDisplayStyle
     {
         Default,
-        Always,
-        OnMouseEnter,
-        OnCellActivate,
-        OnRowActivate
+        Always
     }
 
     /// <summary>When edits are written to the data source.</summary>
@@ -235,16 +195,7 @@ namespace Infragistics.Win.UltraWinGrid
         OnRowChange,
         OnCellChange,
         OnUpdate,
-        OnRowChangeOrLostFocus,
         OnCellChangeOrLostFocus
-    }
-
-    /// <summary>What kind of items changed selection.</summary>
-    public enum SelectChangeType
-    {
-        Row,
-        Cell,
-        Column
     }
 
     #endregion

@@ -62,14 +62,6 @@ namespace Infragistics.Win.UltraWinGrid
     /// <summary>Arguments of AfterSelectChange.</summary>
     public class AfterSelectChangeEventArgs : EventArgs
     {
-        /// <summary>Creates the arguments.</summary>
-        public AfterSelectChangeEventArgs(Type type)
-        {
-            Type = type;
-        }
-
-        /// <summary>The type of item whose selection changed.</summary>
-        public Type Type { get; private set; }
     }
 
     /// <summary>Arguments naming a band.</summary>
@@ -88,27 +80,11 @@ namespace Infragistics.Win.UltraWinGrid
     /// <summary>Arguments of AfterColPosChanged.</summary>
     public class AfterColPosChangedEventArgs : EventArgs
     {
-        /// <summary>Creates the arguments.</summary>
-        public AfterColPosChangedEventArgs(UltraGridColumn[] columns)
-        {
-            ColumnHeaders = columns;
-        }
-
-        /// <summary>The moved columns.</summary>
-        public UltraGridColumn[] ColumnHeaders { get; private set; }
     }
 
     /// <summary>Arguments of BeforeExitEditMode.</summary>
     public class BeforeExitEditModeEventArgs : CancelEventArgs
     {
-        /// <summary>Creates the arguments.</summary>
-        public BeforeExitEditModeEventArgs(bool cancellingEditOperation)
-        {
-            CancellingEditOperation = cancellingEditOperation;
-        }
-
-        /// <summary>True when the edit is being cancelled.</summary>
-        public bool CancellingEditOperation { get; private set; }
     }
 
     /// <summary>Arguments of BeforeRowsDeleted.</summary>
@@ -135,25 +111,20 @@ namespace Infragistics.Win.UltraWinGrid
         public enum ErrorAction
         {
             Default,
-            Stop,
             Continue,
             Revert,
             ClearCellAndContinue
         }
 
         /// <summary>Creates the details.</summary>
-        public MultiCellOperationErrorInfo(MultiCellOperation operation, UltraGridCell cell)
+        public MultiCellOperationErrorInfo(MultiCellOperation operation)
         {
             Operation = operation;
-            ErrorCell = cell;
             Action = ErrorAction.Default;
         }
 
         /// <summary>The operation that failed.</summary>
         public MultiCellOperation Operation { get; private set; }
-
-        /// <summary>The cell where it failed.</summary>
-        public UltraGridCell ErrorCell { get; private set; }
 
         /// <summary>What the grid does next.</summary>
         public ErrorAction Action { get; set; }
@@ -189,13 +160,9 @@ namespace Infragistics.Win.UltraWinGrid
         /// <summary>Creates the arguments.</summary>
         public CellDataErrorEventArgs(bool forceExit)
         {
-            ForceExit = forceExit;
             RaiseErrorEvent = true;
             StayInEditMode = !forceExit;
         }
-
-        /// <summary>True when edit mode ends regardless.</summary>
-        public bool ForceExit { get; private set; }
 
         /// <summary>True puts the old value back.</summary>
         public bool RestoreOriginalValue { get; set; }
@@ -237,17 +204,13 @@ namespace Infragistics.Win.UltraWinGrid
     public class InitializeRowEventArgs : EventArgs
     {
         /// <summary>Creates the arguments.</summary>
-        public InitializeRowEventArgs(UltraGridRow row, bool reInitialize)
+        public InitializeRowEventArgs(UltraGridRow row)
         {
             Row = row;
-            ReInitialize = reInitialize;
         }
 
         /// <summary>The row.</summary>
         public UltraGridRow Row { get; private set; }
-
-        /// <summary>True when the row was initialised before.</summary>
-        public bool ReInitialize { get; private set; }
     }
 
     #endregion

@@ -377,16 +377,6 @@ namespace Infragistics.Win.UltraWinGrid
         }
 
         /// <summary>
-        /// The row object of a data row if one was made.
-        /// </summary>
-        internal UltraGridRow FindRow(DataRow dataRow)
-        {
-            UltraGridRow row;
-            m_rowMap.TryGetValue(dataRow, out row);
-            return row;
-        }
-
-        /// <summary>
         /// The child row views of a parent data row, in the order of the band's view.
         /// </summary>
         internal List<DataRowView> GetChildRowViews(DataRow parentRow)

@@ -322,12 +322,6 @@ namespace Infragistics.Win.UltraWinGrid
             }
         }
 
-        /// <summary>Position among the visible rows of the grid.</summary>
-        public int VisibleIndex
-        {
-            get { return m_band.Grid.GetVisibleRowIndex(this); }
-        }
-
         /// <summary>Whether the row is hidden.</summary>
         public bool Hidden
         {
@@ -385,12 +379,6 @@ namespace Infragistics.Win.UltraWinGrid
         public bool IsExpanded
         {
             get { return m_expanded; }
-        }
-
-        /// <summary>True while the row is a new row not yet in its table.</summary>
-        public bool IsAddRow
-        {
-            get { return IsPendingNew; }
         }
 
         /// <summary>The data row.</summary>
@@ -481,7 +469,7 @@ namespace Infragistics.Win.UltraWinGrid
             }
             if (action == RefreshRow.FireInitializeRow || action == RefreshRow.ReloadData)
             {
-                m_band.Grid.RaiseInitializeRow(this, true);
+                m_band.Grid.RaiseInitializeRow(this);
             }
             if (refreshDescendantRows)
             {
@@ -691,12 +679,6 @@ namespace Infragistics.Win.UltraWinGrid
                 }
                 return cell;
             }
-        }
-
-        /// <summary>True when the cell of the column was made.</summary>
-        public bool HasCell(string key)
-        {
-            return m_row.Band.Columns.Exists(key) && m_cells.ContainsKey(m_row.Band.Columns[key]);
         }
 
         /// <summary>Enumerates the cells in column order.</summary>

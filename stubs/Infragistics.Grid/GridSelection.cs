@@ -86,7 +86,7 @@ namespace Infragistics.Win.UltraWinGrid
             if (m_items.Count > 0)
             {
                 m_items.Clear();
-                m_grid.OnSelectionChanged(typeof(T));
+                m_grid.OnSelectionChanged();
             }
         }
 
@@ -97,7 +97,7 @@ namespace Infragistics.Win.UltraWinGrid
             {
                 m_grid.ClearOtherSelection(typeof(T));
                 m_items.Add(item);
-                m_grid.OnSelectionChanged(typeof(T));
+                m_grid.OnSelectionChanged();
             }
         }
 
@@ -106,7 +106,7 @@ namespace Infragistics.Win.UltraWinGrid
         {
             if (m_items.Remove(item))
             {
-                m_grid.OnSelectionChanged(typeof(T));
+                m_grid.OnSelectionChanged();
             }
         }
 
@@ -138,7 +138,7 @@ namespace Infragistics.Win.UltraWinGrid
             {
                 m_grid.ClearOtherSelection(typeof(T));
             }
-            m_grid.OnSelectionChanged(typeof(T));
+            m_grid.OnSelectionChanged();
         }
 
         /// <summary>Drops items whose rows are gone from the data.</summary>

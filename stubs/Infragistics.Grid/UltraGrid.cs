@@ -235,12 +235,6 @@ namespace Infragistics.Win.UltraWinGrid
             }
         }
 
-        /// <summary>Paints again after BeginUpdate.</summary>
-        public void EndUpdate()
-        {
-            EndUpdate(true);
-        }
-
         /// <summary>Starts designer initialisation.</summary>
         public void BeginInit()
         {
@@ -380,7 +374,7 @@ namespace Infragistics.Win.UltraWinGrid
             {
                 return true;
             }
-            BeforeExitEditModeEventArgs args = new BeforeExitEditModeEventArgs(cancel);
+            BeforeExitEditModeEventArgs args = new BeforeExitEditModeEventArgs();
             BeforeExitEditMode?.Invoke(this, args);
             if (args.Cancel && !cancel)
             {
@@ -843,7 +837,7 @@ namespace Infragistics.Win.UltraWinGrid
                     continue;
                 }
                 allWritten = false;
-                MultiCellOperationErrorInfo info = new MultiCellOperationErrorInfo(operation, cell);
+                MultiCellOperationErrorInfo info = new MultiCellOperationErrorInfo(operation);
                 RaiseError(ErrorType.MultiCellOperation, failure, info, false);
                 if (info.Action == MultiCellOperationErrorInfo.ErrorAction.Revert)
                 {
@@ -905,16 +899,16 @@ namespace Infragistics.Win.UltraWinGrid
         }
 
         /// <summary>Raises InitializeRow.</summary>
-        internal override void RaiseInitializeRow(UltraGridRow row, bool reInitialize)
+        internal override void RaiseInitializeRow(UltraGridRow row)
         {
-            InitializeRow?.Invoke(this, new InitializeRowEventArgs(row, reInitialize));
+            InitializeRow?.Invoke(this, new InitializeRowEventArgs(row));
         }
 
         /// <summary>Raises AfterSelectChange.</summary>
-        internal override void OnSelectionChanged(Type type)
+        internal override void OnSelectionChanged()
         {
             Invalidate();
-            AfterSelectChange?.Invoke(this, new AfterSelectChangeEventArgs(type));
+            AfterSelectChange?.Invoke(this, new AfterSelectChangeEventArgs());
         }
 
         /// <summary>Raises BeforeCellUpdate.</summary>

@@ -506,7 +506,7 @@ namespace Infragistics.Win.UltraWinGrid
         /// <summary>Called when a row object is made for a data row.</summary>
         internal void OnRowCreated(UltraGridRow row)
         {
-            RaiseInitializeRow(row, false);
+            RaiseInitializeRow(row);
         }
 
         #endregion
@@ -687,12 +687,6 @@ namespace Infragistics.Win.UltraWinGrid
             return new UIElement(null, Rectangle.Empty, cell, this);
         }
 
-        /// <summary>Position of a row among the shown rows, -1 when not shown.</summary>
-        internal virtual int GetVisibleRowIndex(UltraGridRow row)
-        {
-            return -1;
-        }
-
         /// <summary>Scrolls so that a row shows.</summary>
         internal virtual void ScrollRowIntoView(UltraGridRow row)
         {
@@ -714,12 +708,12 @@ namespace Infragistics.Win.UltraWinGrid
         }
 
         /// <summary>Raises InitializeRow.</summary>
-        internal virtual void RaiseInitializeRow(UltraGridRow row, bool reInitialize)
+        internal virtual void RaiseInitializeRow(UltraGridRow row)
         {
         }
 
         /// <summary>Raises the selection change event.</summary>
-        internal virtual void OnSelectionChanged(Type type)
+        internal virtual void OnSelectionChanged()
         {
             Invalidate();
         }

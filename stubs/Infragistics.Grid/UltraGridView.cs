@@ -459,12 +459,6 @@ namespace Infragistics.Win.UltraWinGrid
             }
         }
 
-        /// <summary>Position of a row among the shown rows.</summary>
-        internal override int GetVisibleRowIndex(UltraGridRow row)
-        {
-            return GetShownRows().IndexOf(row);
-        }
-
         /// <summary>Scrolls so that a row shows, when the lines are next laid out.</summary>
         internal override void ScrollRowIntoView(UltraGridRow row)
         {

@@ -29,14 +29,7 @@ namespace Infragistics.Win
         None,
         Solid,
         Dotted,
-        Dashed,
-        Etched,
-        Raised,
-        Inset,
-        RaisedSoft,
-        InsetSoft,
-        Rounded1,
-        Rounded4
+        Etched
     }
 
     /// <summary>
@@ -45,13 +38,7 @@ namespace Infragistics.Win
     public enum UIElementButtonStyle
     {
         Default,
-        Flat,
-        Button,
-        Button3D,
-        PopupBorderless,
-        Borderless,
-        WindowsXPCommandButton,
-        Office2003ToolbarButton
+        Button3D
     }
 
     /// <summary>
@@ -60,9 +47,7 @@ namespace Infragistics.Win
     public enum HeaderStyle
     {
         Default,
-        Standard,
-        WindowsXPCommand,
-        XPThemed
+        WindowsXPCommand
     }
 
     /// <summary>
@@ -71,7 +56,6 @@ namespace Infragistics.Win
     public enum HAlign
     {
         Default,
-        Left,
         Center,
         Right
     }
@@ -82,9 +66,7 @@ namespace Infragistics.Win
     public enum VAlign
     {
         Default,
-        Top,
-        Middle,
-        Bottom
+        Middle
     }
 
     #endregion
@@ -374,11 +356,6 @@ namespace Infragistics.Win
         /// Called after the child elements of an element were made.
         /// </summary>
         void AfterCreateChildElements(UIElement parent);
-
-        /// <summary>
-        /// Called before the child elements of an element are made; true skips the default ones.
-        /// </summary>
-        bool BeforeCreateChildElements(UIElement parent);
     }
 
     #endregion

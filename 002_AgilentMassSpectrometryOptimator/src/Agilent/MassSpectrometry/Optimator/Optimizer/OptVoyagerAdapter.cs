@@ -117,13 +117,5 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
         }
 
         #endregion
-
-        /// <summary>
-        /// The acquisition system behind the adapter.
-        /// </summary>
-        internal AcquisitionSystem Acquisition
-        {
-            get { return m_acquisition; }
-        }
     }
 }

@@ -76,14 +76,6 @@ namespace Agilent.MassSpectrometry.Optimator.Shared
             }
         }
 
-        /// <summary>
-        /// The header keeps its own child elements.
-        /// </summary>
-        public bool BeforeCreateChildElements(UIElement parent)
-        {
-            return false;
-        }
-
         #endregion
 
         #region Event handlers
