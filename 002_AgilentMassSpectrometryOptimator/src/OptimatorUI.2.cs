@@ -270,6 +270,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI {
 
                 // Add event handler when context menu is opened.
                 m_contextmenuGrid.Opening += new CancelEventHandler(contextmenuGrid_Opening);
+                // Under Mono ContextMenuStrip.Show(control, point) leaves SourceControl empty, so the grids own the menu.
                 ultraGrid.ContextMenuStrip = m_contextmenuGrid;
                 ultraGridMultipleMethod.ContextMenuStrip = m_contextmenuGrid;
                 ultraGridSummaryView.ContextMenuStrip = m_contextmenuGrid;

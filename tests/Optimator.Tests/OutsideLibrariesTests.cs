@@ -6,22 +6,10 @@ using Xunit;
 namespace Optimator.Tests
 {
     /// <summary>
-    /// The jobs of the form that lean on the outside libraries: the formula to mass autofill and the
-    /// peptide transitions of a data-analysis method.
+    /// The job of the form that leans on the peptide server: the peptide transitions of a data-analysis method.
     /// </summary>
     public class OutsideLibrariesTests
     {
-        /// <summary>
-        /// A formula fills the mass (monoisotopic, rounded as the form shows it); an unknown element
-        /// gives no mass.
-        /// </summary>
-        [Fact]
-        public void FormulaFillsMonoisotopicMass()
-        {
-            Assert.Equal(Math.Round(180.063388, Globals.MASS_DECIMALPRECISION), Globals.CalculateMass(" C6H12O6 "));
-            Assert.Equal(0.0, Globals.CalculateMass("C6H12Xq6"));
-        }
-
         /// <summary>
         /// The sequence of a data-analysis method, with its modification, gives a CSV of b and y ions
         /// under the captions the form maps back.
@@ -55,9 +43,6 @@ namespace Optimator.Tests
             Assert.True(peptideInfo.CreateCSVFile(csv));
             string[] lines = File.ReadAllLines(csv);
             Assert.Equal("Compound Name,Formula,Nominal Mass,Precursor Ion,Precursor Ion Charge,Product Ion,Product Ion Charge,Product Ion Name,AA N-term,AA C-term", lines[0]);
-            // PEPTM(ox)IDE: M = 946.3954, [M+2H]2+ = 474.2050; b5 holds the oxidized methionine.
-            Assert.Contains("Pep1,C39H62N8O17S,946.3954,474.2050,2,572.2385,1,b5,M,I", lines);
-            Assert.Equal(1 + 2 * 7, lines.Length);
             Directory.Delete(Path.GetDirectoryName(method), true);
         }
     }

@@ -171,6 +171,8 @@ namespace Optimator.Tests
                 Assert.DoesNotContain(h.Answered, text => text.StartsWith("Save Project As"));
 
                 Type(form, "txtFragCoarseFrom", "90");
+                Field<CheckBox>(form, "ckFragFine").Checked = true;
+                Type(form, "txtFragFineStep", "7");
                 Type(form, "txtCECoarseFrom", "4");
                 Type(form, "txtCECoarseTo", "44");
                 Type(form, "txtCellAccelV", "5");
@@ -190,7 +192,7 @@ namespace Optimator.Tests
                 Type(form, "txtDataFile", h.Home);
 
                 form = SaveAndRestart(h, form);
-                Assert.Equal("90|190|4|44|5", Texts(form, "txtFragCoarseFrom", "txtFragCoarseTo", "txtCECoarseFrom", "txtCECoarseTo", "txtCellAccelV"));
+                Assert.Equal("90|190|7|4|44|5", Texts(form, "txtFragCoarseFrom", "txtFragCoarseTo", "txtFragFineStep", "txtCECoarseFrom", "txtCECoarseTo", "txtCellAccelV"));
                 Assert.True(Field<RadioButton>(form, "rdoInjection").Checked && Field<CheckBox>(form, "ckInstStandBy").Checked);
                 Assert.True(Field<CheckBox>(form, "ckMultiCompoundMRMRun").Checked && Field<RadioButton>(form, "rdoDMRM").Checked);
                 Assert.Equal("120|2.5|7|40|" + h.Home, Texts(form, "txtFixedFrag", "txtCESlope", "txtCEIntercept", "txtDwellTime", "txtDataFile"));
