@@ -70,7 +70,6 @@ namespace Agilent.TallalorSKMethodPane
             AddRow(panel, "Top as primary:", m_primaryBox);
             panel.Children.Add(m_ignoreProteinBox);
             this.Content = panel;
-            UpdateLayoutFromSettings(false);
             m_nameBox.TextChanged += delegate { ExpFileName = m_nameBox.Text; };
         }
 
@@ -95,37 +94,65 @@ namespace Agilent.TallalorSKMethodPane
         /// <summary>
         /// Standard, Scheduled or Triggered.
         /// </summary>
-        public string MethodType { get; set; }
+        public string MethodType
+        {
+            get { return m_methodTypeBox.SelectedItem as string; }
+            set { m_methodTypeBox.SelectedItem = value; }
+        }
 
         /// <summary>
         /// None or Collision Energy.
         /// </summary>
-        public string OptimizeType { get; set; }
+        public string OptimizeType
+        {
+            get { return m_optimizeBox.SelectedItem as string; }
+            set { m_optimizeBox.SelectedItem = value; }
+        }
 
         /// <summary>
         /// Format of the exported method.
         /// </summary>
-        public EXPMETHODFORMAT eMethodFormat { get; set; }
+        public EXPMETHODFORMAT eMethodFormat
+        {
+            get { return (EXPMETHODFORMAT)m_formatBox.SelectedIndex; }
+            set { m_formatBox.SelectedIndex = (int)value; }
+        }
 
         /// <summary>
         /// Dwell time of a standard method, ms.
         /// </summary>
-        public int Dwelltime { get; set; }
+        public int Dwelltime
+        {
+            get { return ReadNumber(m_dwellBox); }
+            set { m_dwellBox.Text = value.ToString(); }
+        }
 
         /// <summary>
         /// Maximum concurrent transitions.
         /// </summary>
-        public int MaxTrans { get; set; }
+        public int MaxTrans
+        {
+            get { return ReadNumber(m_maxTransBox); }
+            set { m_maxTransBox.Text = value.ToString(); }
+        }
 
         /// <summary>
         /// Number of transitions used as primary in a triggered method.
         /// </summary>
-        public int NumTopasPrimary { get; set; }
+        public int NumTopasPrimary
+        {
+            get { return ReadNumber(m_primaryBox); }
+            set { m_primaryBox.Text = value.ToString(); }
+        }
 
         /// <summary>
         /// Whether proteins are ignored when bucketing.
         /// </summary>
-        public bool IgnoreProtein { get; set; }
+        public bool IgnoreProtein
+        {
+            get { return m_ignoreProteinBox.IsChecked == true; }
+            set { m_ignoreProteinBox.IsChecked = value; }
+        }
 
         /// <summary>
         /// Name of the exported method; a change is announced through PropertyChanged.
@@ -160,7 +187,6 @@ namespace Agilent.TallalorSKMethodPane
         /// </summary>
         public bool ValidateSettings(ref string msg)
         {
-            UpdateLayoutFromSettings(true);
             if (string.IsNullOrEmpty(ExpFileName.Trim()))
             {
                 msg = m_stitle + ": the method name cannot be empty.";
@@ -185,36 +211,10 @@ namespace Agilent.TallalorSKMethodPane
         }
 
         /// <summary>
-        /// toSettings: read the controls into the properties; otherwise show the properties.
+        /// The properties read and write the controls, so there is nothing to copy either way.
         /// </summary>
         public void UpdateLayoutFromSettings(bool toSettings)
         {
-            int value;
-            if (toSettings)
-            {
-                MethodType = (m_methodTypeBox.SelectedItem as string) ?? MethodType;
-                if (m_formatBox.SelectedItem != null)
-                {
-                    eMethodFormat = (EXPMETHODFORMAT)m_formatBox.SelectedItem;
-                }
-                OptimizeType = (m_optimizeBox.SelectedItem as string) ?? OptimizeType;
-                ExpFileName = m_nameBox.Text;
-                Dwelltime = int.TryParse(m_dwellBox.Text, out value) ? value : 0;
-                MaxTrans = int.TryParse(m_maxTransBox.Text, out value) ? value : 0;
-                NumTopasPrimary = int.TryParse(m_primaryBox.Text, out value) ? value : 0;
-                IgnoreProtein = m_ignoreProteinBox.IsChecked == true;
-            }
-            else
-            {
-                m_methodTypeBox.SelectedItem = MethodType;
-                m_formatBox.SelectedItem = eMethodFormat;
-                m_optimizeBox.SelectedItem = OptimizeType;
-                m_nameBox.Text = ExpFileName;
-                m_dwellBox.Text = Dwelltime.ToString();
-                m_maxTransBox.Text = MaxTrans.ToString();
-                m_primaryBox.Text = NumTopasPrimary.ToString();
-                m_ignoreProteinBox.IsChecked = IgnoreProtein;
-            }
         }
 
         #endregion
@@ -223,6 +223,12 @@ namespace Agilent.TallalorSKMethodPane
         {
             panel.Children.Add(new Label() { Content = label });
             panel.Children.Add(control);
+        }
+
+        private static int ReadNumber(TextBox box)
+        {
+            int value;
+            return int.TryParse(box.Text, out value) ? value : 0;
         }
     }
 }
