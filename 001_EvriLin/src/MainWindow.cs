@@ -492,7 +492,7 @@ namespace EvriLin
             bool bresult = true;
             string sProjectPath = string.Empty;
             string sMsg = string.Empty;
-            string timeStr = "yyyyMMdd_HHmmss";
+            string timeStr = "yyyyMd_hhmmss";
             string timeCode = string.Empty;
             string[] subDirs;
 
@@ -709,8 +709,8 @@ namespace EvriLin
                 // exporting skyline methods for other steps
                 if ((bool)SelcheckBox2.IsChecked && workDone)
                 {
-                    workDone = cmdManager.ExportSkylineMethod1(SK2Param);
-                    workDone = workDone && cmdManager.CreateWorklist1();
+                    cmdManager.ExportSkylineMethod1(SK2Param);
+                    workDone = cmdManager.CreateWorklist1();
                     cmdManager.CreateSkylineAutomationInfo(SK2Param);
 
                     if (workDone)
@@ -734,8 +734,8 @@ namespace EvriLin
 
                 if ((bool)SelcheckBox3.IsChecked && workDone)
                 {
-                    workDone = cmdManager.ExportSkylineMethod1(SK3Param);
-                    workDone = workDone && cmdManager.CreateWorklist1();
+                    cmdManager.ExportSkylineMethod1(SK3Param);
+                    workDone = cmdManager.CreateWorklist1();
                     if (workDone)
                     {
                         wkFile = System.IO.Path.Combine(SK3Param.projectPath, "system");
@@ -1481,9 +1481,8 @@ namespace EvriLin
                 string file = System.IO.Path.Combine(qqqhome, @"Help\acq.chm");
                 if (!System.IO.File.Exists(file))
                 {
-                    string err = string.Format("cannot find help file at {0}.", file);
+                    string err = string.Format("cannot fine help file at {0}.", file);
                     MessageBox.Show(err, "Open Help error.");
-                    return;
                 }
                 
                 System.Windows.Forms.Help.ShowHelp(null, file,
