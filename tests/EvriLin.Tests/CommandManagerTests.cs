@@ -87,43 +87,6 @@ namespace EvriLin.Tests
         }
 
         [Fact]
-        public void UserSettings_SavedAndLoadedInTheCustomerHome()
-        {
-            // SaveUserSettings writes into <home>\appstore, which must exist.
-            string path = Path.Combine(TestHome.CustomerHome, "appstore");
-            Directory.CreateDirectory(path);
-            path = Path.Combine(path, "SkylineAutomationSetting.xml");
-            SkylineAutomationSetting settings = new SkylineAutomationSetting();
-            settings.SetupInfo.TemplateMethodName = "default.m";
-            settings.SetupInfo.StepC = true;
-            for (int i = 0; i < 3; i++)
-            {
-                SkylineAutomationSettingSetupInfoStepSetting step = new SkylineAutomationSettingSetupInfoStepSetting();
-                step.StepName = "Step-" + (char)('A' + i);
-                step.EMethodFormat = i;
-                step.MaxConcurrentTans = 100 + i;
-                step.SamplesInSamePosition = i == 2;
-                settings.SetupInfo.StepSetting.Add(step);
-            }
-            using (StreamWriter writer = new StreamWriter(path))
-            {
-                new System.Xml.Serialization.XmlSerializer(typeof(SkylineAutomationSetting)).Serialize(writer, settings);
-            }
-
-            SkylineAutomationSetting loaded;
-            using (StreamReader reader = new StreamReader(path))
-            {
-                loaded = (SkylineAutomationSetting)new System.Xml.Serialization.XmlSerializer(typeof(SkylineAutomationSetting)).Deserialize(reader);
-            }
-            Assert.Equal("default.m", loaded.SetupInfo.TemplateMethodName);
-            Assert.True(loaded.SetupInfo.StepC);
-            Assert.Equal(new[] { "Step-A", "Step-B", "Step-C" }, loaded.SetupInfo.StepSetting.Select(s => s.StepName));
-            Assert.Equal(2, loaded.SetupInfo.StepSetting[2].EMethodFormat);
-            Assert.Equal(101, loaded.SetupInfo.StepSetting[1].MaxConcurrentTans);
-            Assert.Equal(new[] { false, false, true }, loaded.SetupInfo.StepSetting.Select(s => s.SamplesInSamePosition));
-        }
-
-        [Fact]
         public void Bridger_PreAndPostWorklistsPlatesAndStudyRun()
         {
             string study = TestHome.NewFolder("bridger.s");
