@@ -2,10 +2,12 @@
 // written from the callers in 002_AgilentMassSpectrometryOptimator (OptimatorUI.9.cs,
 // OptimatorUI.27.cs). Workbooks (.xls, .xlsx) are read through NPOI, a .csv file is one sheet named
 // after the file as the spreadsheet program names it; the print preview window of the spreadsheet
-// program is not there, so PrintPreview shows the first sheet's cells in a plain window.
+// program is not there, so PrintPreview shows the first sheet's cells in a plain window on the
+// program's UI thread.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using NPOI.SS.UserModel;
 
@@ -211,8 +213,9 @@ namespace Microsoft.Office.Interop.Excel
         }
 
         /// <summary>
-        /// Shows the print preview of the first sheet (its rows as they would print) in a window and
-        /// returns once the user closes it; changes are not offered.
+        /// Shows the print preview of the first sheet (its rows as they would print) in a window on
+        /// the program's UI thread (the thread of its first open form) and returns once the user
+        /// closes it (Escape closes it too) or the program's first form goes; changes are not offered.
         /// </summary>
         public void PrintPreview(object EnableChanges)
         {
@@ -220,6 +223,29 @@ namespace Microsoft.Office.Interop.Excel
             {
                 return;
             }
+            Form owner = Application.OpenForms.Count > 0 ? Application.OpenForms[0] : null;
+            if (owner == null || !owner.InvokeRequired)
+            {
+                using (Form preview = CreatePreview())
+                {
+                    preview.ShowDialog();
+                }
+                return;
+            }
+            ManualResetEvent closed = new ManualResetEvent(false);
+            EventHandler setClosed = delegate { closed.Set(); };
+            owner.BeginInvoke((MethodInvoker)delegate
+            {
+                Form preview = CreatePreview();
+                preview.Disposed += setClosed;
+                owner.Disposed += setClosed;
+                preview.Show(owner);
+            });
+            closed.WaitOne();
+        }
+
+        private Form CreatePreview()
+        {
             ISheet sheet = m_workbook.GetSheetAt(0);
             DataFormatter formatter = new DataFormatter();
             ListView page = new ListView();
@@ -241,13 +267,19 @@ namespace Microsoft.Office.Interop.Excel
             {
                 page.Columns.Add(((char)('A' + column % 26)).ToString(), 100);
             }
-            using (Form preview = new Form())
+            Form preview = new Form();
+            preview.Text = "Print Preview - " + Path.GetFileName(m_path);
+            preview.Size = new System.Drawing.Size(800, 600);
+            preview.Controls.Add(page);
+            preview.KeyPreview = true;
+            preview.KeyDown += delegate(object sender, KeyEventArgs e)
             {
-                preview.Text = "Print Preview - " + Path.GetFileName(m_path);
-                preview.Size = new System.Drawing.Size(800, 600);
-                preview.Controls.Add(page);
-                preview.ShowDialog();
-            }
+                if (e.KeyCode == Keys.Escape)
+                {
+                    preview.Close();
+                }
+            };
+            return preview;
         }
     }
 

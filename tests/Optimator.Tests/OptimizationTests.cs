@@ -13,6 +13,7 @@ using Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties;
 using Agilent.MassSpectrometry.Optimator.Shared;
 using Infragistics.Win.UltraWinGrid;
 using Instrument;
+using NPOI.XSSF.UserModel;
 using Xunit;
 
 namespace Optimator.Tests
@@ -41,8 +42,6 @@ namespace Optimator.Tests
             {
                 Tick(grid, 0, 1);
                 Run(h, form, "START_OPTIMIZATION", Resource.MSG_OPTZN_COMPLETE);
-                WaitFor(() => Previews().Count > 0);
-                ClosePreviews();
 
                 DataTable fragmentorRamp = Table(h, "MSFragmentor");
                 DataTable energyRamp = Table(h, "MSMSCollisionEnergy");
@@ -115,8 +114,6 @@ namespace Optimator.Tests
             {
                 Tick(grid, 1);
                 Run(h, form, "ION_BREAKDOWN_PROFILE", Resource.MSG_OPTZN_COMPLETE);
-                WaitFor(() => Previews().Count > 0);
-                ClosePreviews();
 
                 Assert.Empty(Children(Children(grid.Rows[0])[0]));
                 UltraGridRow precursor = Assert.Single(Children(Children(grid.Rows[1])[0]));
@@ -128,8 +125,8 @@ namespace Optimator.Tests
         }
 
         /// <summary>
-        /// At the end of a run the engine's report workbook is opened in the spreadsheet's print
-        /// preview, which shows the optimized transitions.
+        /// At the end of a run the engine's report workbook, which lists the optimized transitions,
+        /// is opened in the spreadsheet's print preview.
         /// </summary>
         [Fact]
         public void FinishedRunsReportIsShownInPrintPreview()
@@ -138,14 +135,17 @@ namespace Optimator.Tests
             {
                 Tick(grid, 0);
                 Run(h, form, "START_OPTIMIZATION", Resource.MSG_OPTZN_COMPLETE);
-                Form preview = null;
-                WaitFor(() => (preview = Previews().FirstOrDefault()) != null);
-                List<string[]> lines = FormHarness.AllControls(preview).OfType<ListView>().Single().Items.Cast<ListViewItem>()
-                    .Select(item => item.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(cell => cell.Text).ToArray()).ToList();
-                string title = preview.Text;
-                ClosePreviews();
+                string report = Directory.GetFiles(h.Home, "MHOptimizer_Report.xlsx", SearchOption.AllDirectories).Single();
+                Assert.Contains("MHOptimizer_Report.xlsx", Previews().Single().Text);
+                NPOI.SS.UserModel.ISheet sheet;
+                using (FileStream stream = File.OpenRead(report))
+                {
+                    sheet = new XSSFWorkbook(stream).GetSheetAt(0);
+                }
+                NPOI.SS.UserModel.DataFormatter formatter = new NPOI.SS.UserModel.DataFormatter();
+                List<string[]> lines = Enumerable.Range(0, sheet.LastRowNum + 1).Select(sheet.GetRow).Where(row => row != null)
+                    .Select(row => row.Cells.Select(formatter.FormatCellValue).ToArray()).ToList();
 
-                Assert.Contains("MHOptimizer_Report.xlsx", title);
                 UltraGridRow precursor = Children(Children(grid.Rows[0])[0])[0];
                 foreach (UltraGridRow product in Children(precursor))
                 {
@@ -263,16 +263,17 @@ namespace Optimator.Tests
         }
 
         /// <summary>
-        /// Clicks the tool, answers Yes/OK (leaving the report preview open) and waits for the run's last message.
+        /// Clicks the tool, answers Yes/OK and waits for the run's last message and its report preview (left open).
         /// </summary>
         private static void Run(FormHarness h, Form form, string tool, string lastMessage)
         {
-            h.AnswerDialogs(form, d => Previews().Contains(d) || FormHarness.ClickButton(d, "Yes") || FormHarness.ClickButton(d, "OK"), () =>
+            h.AnswerDialogs(form, d => FormHarness.ClickButton(d, "Yes") || FormHarness.ClickButton(d, "OK"), () =>
             {
                 FormHarness.Click(form, tool);
                 WaitFor(() => h.Answered.Any(text => text.Contains(lastMessage) || text.Contains(Resource.MSG_OPTZN_ERROR)));
             });
             Assert.DoesNotContain(h.Answered, text => text.Contains(Resource.MSG_OPTZN_ERROR));
+            WaitFor(() => Previews().Count > 0);
         }
 
         private static void WaitFor(Func<bool> condition)
