@@ -31,9 +31,9 @@ namespace Optimator.Tests
 
         /// <summary>
         /// Start with both compounds ticked: each compound's protonated precursor gets the fragmentor
-        /// of its ramp's highest abundance and its product ions the collision energy of theirs, in
-        /// the grid rows and in the database; at the end the summary view lists the eight transitions
-        /// and the tools come back.
+        /// of its ramp's highest abundance and its product ions the collision energy of theirs (every
+        /// ramp point measured), in the grid rows and in the database; at the end the summary view
+        /// lists the eight transitions and the tools come back.
         /// </summary>
         [Fact]
         public void StartOptimizesCheckedCompoundsIntoGridAndDatabase()
@@ -58,11 +58,13 @@ namespace Optimator.Tests
                     {
                         double mz = Number(product, "ProductIon");
                         string near = "CompoundID = '" + compoundID + "' AND ProductIon > " + Text(mz - 0.01) + " AND ProductIon < " + Text(mz + 0.01);
-                        DataRow top = energyRamp.Select(near, "Abundance DESC")[0];
-                        Assert.Equal((double)top["CollisionEnergy"], Number(product, "CollisionEnergy"));
-                        Assert.Equal((double)top["CollisionEnergy"], (double)Assert.Single(products.Select(near))["CollisionEnergy"]);
+                        double energy = Number(product, "CollisionEnergy");
+                        double top = (double)energyRamp.Select(near, "Abundance DESC")[0]["Abundance"];
+                        Assert.Equal(top, (double)Assert.Single(energyRamp.Select(near + " AND CollisionEnergy = " + Text(energy)))["Abundance"]);
+                        Assert.Equal(energy, (double)Assert.Single(products.Select(near))["CollisionEnergy"]);
                     }
                 }
+                Assert.DoesNotContain(energyRamp.Rows.Cast<DataRow>(), row => (double)row["Abundance"] == 0);
                 UltraGrid summary = FormHarness.AllControls(form).OfType<UltraGrid>().First(control => control.Name == "ultraGridSummaryView");
                 Assert.Equal(8, summary.Rows.Count);
                 Assert.True(Item(form, "START_OPTIMIZATION").Enabled);
@@ -156,6 +158,45 @@ namespace Optimator.Tests
         }
 
         /// <summary>
+        /// A compound with an entered transition is optimized on it: its precursor row gets the
+        /// fragmentor and its product row the collision energy and abundance of their ramps' best,
+        /// and no other ion row is added.
+        /// </summary>
+        [Fact]
+        public void StartOptimizesEnteredTransitionInItsRows()
+        {
+            RunOnProject(1, (h, form, grid) =>
+            {
+                Tick(grid, 0);
+                Run(h, form, "START_OPTIMIZATION", Resource.MSG_OPTZN_COMPLETE);
+
+                UltraGridRow precursor = Assert.Single(Children(Assert.Single(Children(grid.Rows[0]))));
+                UltraGridRow product = Assert.Single(Children(precursor));
+                Assert.Equal((double)Table(h, "MSFragmentor").Select("", "Abundance DESC")[0]["Fragmentor"], Number(precursor, "Fragmentor"));
+                DataRow top = Table(h, "MSMSCollisionEnergy").Select("", "Abundance DESC")[0];
+                Assert.Equal((double)top["CollisionEnergy"], Number(product, "CollisionEnergy"));
+                Assert.Equal((double)top["Abundance"], Number(product, "Abundance"));
+            }, 20.0);
+        }
+
+        /// <summary>
+        /// With "Start from predicted value" and no CE range, the entered product's missing CE is
+        /// predicted from the precursor (slope 10, intercept 0: 20) and its ramp stays near it.
+        /// </summary>
+        [Fact]
+        public void StartFromPredictedValueRampsAroundPredictedEnergy()
+        {
+            RunOnProject(1, (h, form, grid) =>
+            {
+                Tick(grid, 0);
+                Run(h, form, "START_OPTIMIZATION", Resource.MSG_OPTZN_COMPLETE);
+
+                UltraGridRow product = Assert.Single(Children(Assert.Single(Children(Assert.Single(Children(grid.Rows[0]))))));
+                Assert.InRange(Number(product, "CollisionEnergy"), 16, 24);
+            }, DBNull.Value, "CEFrom", "", "CETo", "", "CEFormulaChecked", "True", "CESlope", "10", "CEIntercept", "0");
+        }
+
+        /// <summary>
         /// Start with no compound ticked shows its message and starts nothing.
         /// </summary>
         [Fact]
@@ -174,14 +215,15 @@ namespace Optimator.Tests
         #region Helpers
 
         /// <summary>
-        /// Saves the project (dwell time in ms) on a temporary home, starts the form on it, runs the
-        /// steps and closes the form without saving.
+        /// Saves the project (dwell time in ms, the first compound's entered transition and setting
+        /// pairs as in SaveProject) on a temporary home, starts the form on it, runs the steps and
+        /// closes the form without saving.
         /// </summary>
-        private static void RunOnProject(int dwellTime, Action<FormHarness, OptimatorUI, UltraGrid> steps)
+        private static void RunOnProject(int dwellTime, Action<FormHarness, OptimatorUI, UltraGrid> steps, object enteredEnergy = null, params string[] settings)
         {
             using (FormHarness h = new FormHarness())
             {
-                SaveProject(h.DatabasePath, dwellTime);
+                SaveProject(h.DatabasePath, dwellTime, enteredEnergy, settings);
                 OptimatorUI.OptimatorProject = PROJECT;
                 try
                 {
@@ -210,9 +252,11 @@ namespace Optimator.Tests
 
         /// <summary>
         /// The project with the shipped positive method and two compounds, saved through the data
-        /// classes as the form saves them; ramps kept short.
+        /// classes as the form saves them; ramps kept short. With an entered energy (a value or
+        /// DBNull) the first compound has the transition of its protonated precursor to its water
+        /// loss; the settings are project value pairs that replace the defaults.
         /// </summary>
-        private static void SaveProject(string databasePath, int dwellTime)
+        private static void SaveProject(string databasePath, int dwellTime, object enteredEnergy, string[] settings)
         {
             IOptVoyagerAdapter adapter = new OptVoyagerAdapter(new AcquisitionSystem());
             ITallalorDataSourceManager manager = new TallalorDataSourceManager();
@@ -236,6 +280,15 @@ namespace Optimator.Tests
                 resultTable.Rows.Add(FormHarness.Row(resultTable, "CompoundID", "c" + i, "ProjectMethodID", method["ProjectMethodID"],
                     "MethodName", method["MethodName"], "Polarity", method["Polarity"], "IonSource", method["IonSource"]));
             }
+            if (enteredEnergy != null)
+            {
+                DataTable precursors = resultTable.ChildRelations[0].ChildTable;
+                DataTable products = precursors.ChildRelations[0].ChildTable;
+                double mz = Math.Round(s_masses[0] + PROTON, 4);
+                precursors.Rows.Add(FormHarness.Row(precursors, "CompoundID", "c0", "ProjectMethodID", method["ProjectMethodID"], "PrecursorIon", mz, "Fragmentor", 110.0));
+                products.Rows.Add(FormHarness.Row(products, "CompoundID", "c0", "ProjectMethodID", method["ProjectMethodID"], "PrecursorIon", mz,
+                    "ProductIon", Math.Round(mz - 18.0106, 4), "CollisionEnergy", enteredEnergy));
+            }
             Assert.True(compounds.Save());
 
             AdductInfo.AdductRecord protonated = new AdductInfo.AdductRecord();
@@ -245,6 +298,7 @@ namespace Optimator.Tests
             string[] values = { "ProjectType", "None", "CompoundList", "c0,c1", "MethodList", method["ProjectMethodID"].ToString(),
                 "AdductList", protonated.adductID, "FragmentorFrom", "100", "FragmentorTo", "140", "CEFrom", "10", "CETo", "30",
                 "OptDwellTime", dwellTime.ToString(), "FixedCellAcceleratorVoltage", "4", "MinLowMass", "20", "MinLowMassInPercentage", "10" };
+            values = values.Concat(settings).ToArray();
             for (int i = 0; i < values.Length; i += 2)
             {
                 Assert.True(project.SetValue(values[i], values[i + 1]));

@@ -110,7 +110,7 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
         /// <summary>The cell accelerator voltage of the results.</summary>
         void SetFixedCellAccelV(float cellAccelVoltage);
 
-        /// <summary>Collision energy from the precursor m/z (slope per 100 m/z, intercept) instead of the ramp.</summary>
+        /// <summary>Start the collision energy ramp of each entered product ion from the energy in its row.</summary>
         void SetCEFormula(float slope, float intercept, bool enabled);
 
         /// <summary>The compounds (CompoundList.xsd) and methods (MethodInfo.xsd) of the run.</summary>

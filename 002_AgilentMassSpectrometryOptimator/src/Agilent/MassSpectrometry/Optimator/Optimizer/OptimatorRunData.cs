@@ -21,6 +21,8 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
             public string CompoundName;
             public string Formula;
             public double Mass;
+            /// <summary>The ions entered for the compound (known ions), each with its method; empty for unknown ions.</summary>
+            public List<PrecursorResult> Ions = new List<PrecursorResult>();
         }
 
         /// <summary>An acquisition method of the run.</summary>
@@ -85,8 +87,6 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
         private float m_fixedFragmentor;
         private bool m_bFixedFragmentorEnabled;
         private float m_fixedCellAccelV = -1;
-        private float m_ceSlope;
-        private float m_ceIntercept;
         private bool m_bCEFormulaEnabled;
         private float m_minimumScanMassAbsolute;
         private int m_minimumScanMassPercent;
@@ -272,17 +272,19 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
             m_fixedCellAccelV = cellAccelVoltage;
         }
 
-        /// <summary>Collision energy = precursor m/z x slope / 100 + intercept, instead of the ramp.</summary>
+        /// <summary>
+        /// Starts the collision energy ramp of each entered product ion from the energy in its row,
+        /// which the form fills from its own formula; slope and intercept are not used.
+        /// </summary>
         public void SetCEFormula(float slope, float intercept, bool enabled)
         {
-            m_ceSlope = slope;
-            m_ceIntercept = intercept;
             m_bCEFormulaEnabled = enabled;
         }
 
         /// <summary>
         /// The compounds (rows of CompoundList.xsd, one compound may have several rows) and the
-        /// methods (rows of MethodInfo.xsd) of the run.
+        /// methods (rows of MethodInfo.xsd) of the run. A row with a method and a precursor ion
+        /// (and a product ion) gives an entered ion of its compound.
         /// </summary>
         public void SetCompoundsInfo(string compoundsXml, string methodsXml)
         {
@@ -292,16 +294,21 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
             foreach (XmlNode row in doc.SelectNodes("//Compound"))
             {
                 string compoundID = Field(row, "CompoundID");
-                if (string.IsNullOrEmpty(compoundID) || compounds.Exists(delegate(RunCompound c) { return c.CompoundID == compoundID; }))
+                if (string.IsNullOrEmpty(compoundID))
                 {
                     continue;
                 }
-                RunCompound compound = new RunCompound();
-                compound.CompoundID = compoundID;
-                compound.CompoundName = Field(row, "CompoundName");
-                compound.Formula = Field(row, "Formula");
-                double.TryParse(Field(row, "NominalMass"), NumberStyles.Float, CultureInfo.InvariantCulture, out compound.Mass);
-                compounds.Add(compound);
+                RunCompound compound = compounds.Find(delegate(RunCompound c) { return c.CompoundID == compoundID; });
+                if (compound == null)
+                {
+                    compound = new RunCompound();
+                    compound.CompoundID = compoundID;
+                    compound.CompoundName = Field(row, "CompoundName");
+                    compound.Formula = Field(row, "Formula");
+                    double.TryParse(Field(row, "NominalMass"), NumberStyles.Float, CultureInfo.InvariantCulture, out compound.Mass);
+                    compounds.Add(compound);
+                }
+                AddEnteredIon(compound, row);
             }
 
             List<RunMethod> methods = new List<RunMethod>();
@@ -320,6 +327,36 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
             }
             m_compounds = compounds;
             m_methods = methods;
+        }
+
+        /// <summary>Keeps the precursor ion of a row with a method, and its product ion with the entered energy (-1 for none).</summary>
+        private static void AddEnteredIon(RunCompound compound, XmlNode row)
+        {
+            string methodID = Field(row, "ProjectMethodID");
+            double mz;
+            int charge;
+            if (methodID.Length == 0 || !double.TryParse(Field(row, "PrecursorIon"), NumberStyles.Float, CultureInfo.InvariantCulture, out mz) || mz <= 0)
+            {
+                return;
+            }
+            PrecursorResult precursor = compound.Ions.Find(delegate(PrecursorResult p) { return p.ProjectMethodID == methodID && p.Mz == mz; });
+            if (precursor == null)
+            {
+                precursor = new PrecursorResult();
+                precursor.ProjectMethodID = methodID;
+                precursor.Mz = mz;
+                precursor.Charge = int.TryParse(Field(row, "PrecursorIonCharge"), out charge) && charge > 0 ? charge : 1;
+                compound.Ions.Add(precursor);
+            }
+            ProductResult product = new ProductResult();
+            if (double.TryParse(Field(row, "ProductIon"), NumberStyles.Float, CultureInfo.InvariantCulture, out product.Mz) && product.Mz > 0)
+            {
+                if (!float.TryParse(Field(row, "CollisionEnergy"), NumberStyles.Float, CultureInfo.InvariantCulture, out product.CollisionEnergy))
+                {
+                    product.CollisionEnergy = -1;
+                }
+                precursor.Products.Add(product);
+            }
         }
 
         private static string Field(XmlNode row, string name)
@@ -346,6 +383,15 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
                 return m_methods.FindAll(delegate(RunMethod m) { return string.Equals(m.ProjectMethodID, MultiCompoundMethodId, StringComparison.OrdinalIgnoreCase); });
             }
             return new List<RunMethod>(m_methods);
+        }
+
+        /// <summary>Methods a compound runs with: those of its entered ions, or all the run's methods when it has none.</summary>
+        internal List<RunMethod> GetRunMethods(RunCompound compound)
+        {
+            return GetRunMethods().FindAll(delegate(RunMethod m)
+            {
+                return compound.Ions.Count == 0 || compound.Ions.Exists(delegate(PrecursorResult ion) { return string.Equals(ion.ProjectMethodID, m.ProjectMethodID, StringComparison.OrdinalIgnoreCase); });
+            });
         }
 
         /// <summary>The m/z values of the precursor ions a compound forms with a polarity, in adduct priority order, grouped by charge.</summary>
@@ -497,11 +543,17 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
             return GetFineSteps(best, m_collisionEnergyRange);
         }
 
-        /// <summary>True when the collision energy comes from the formula; gives that energy.</summary>
-        internal bool GetFormulaCollisionEnergy(double precursorMz, out float collisionEnergy)
+        /// <summary>
+        /// Collision energies one fine step apart around an entered energy when the run starts from
+        /// the entered values; empty when it does not or no energy was entered (below 0).
+        /// </summary>
+        internal List<float> GetInitialCollisionEnergies(float entered)
         {
-            collisionEnergy = (float)Math.Round(precursorMz * m_ceSlope / 100 + m_ceIntercept);
-            return m_bCEFormulaEnabled;
+            if (!m_bCEFormulaEnabled || entered < 0)
+            {
+                return new List<float>();
+            }
+            return GetFineSteps(entered, m_collisionEnergyRange);
         }
 
         /// <summary>Cell accelerator voltage of the results.</summary>
@@ -628,8 +680,8 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
         }
 
         /// <summary>
-        /// Lays ramps out as a matrix: row 0 holds the voltages, column 0 the ions, and a voltage an
-        /// ion was not measured at has abundance 0.
+        /// Lays ramps out as a matrix: row 0 holds the voltages, column 0 the ions. The engine
+        /// measures the ions of a compound with a method at the same voltages.
         /// </summary>
         private static float[,] MakeRampMatrix(List<KeyValuePair<double, SortedDictionary<float, float>>> rows)
         {

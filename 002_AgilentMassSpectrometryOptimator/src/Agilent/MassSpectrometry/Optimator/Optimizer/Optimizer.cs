@@ -261,7 +261,7 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
         #region Run
 
         /// <summary>
-        /// The run: every compound with every method, then the report. The run counts as ended
+        /// The run: every compound with its methods, then the report. The run counts as ended
         /// before its last status is raised, so a handler may start the next run.
         /// </summary>
         private void Run(bool bProfileOnly)
@@ -276,11 +276,16 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
                 {
                     throw new OptimizerException("There is no acquisition method to optimize with.");
                 }
-                int total = compounds.Count * methods.Count;
+                int total = 0;
+                foreach (OptimatorRunData.RunCompound compound in compounds)
+                {
+                    total += m_runData.GetRunMethods(compound).Count;
+                }
                 int done = 0;
                 foreach (OptimatorRunData.RunCompound compound in compounds)
                 {
                     string methodID = "";
+                    methods = m_runData.GetRunMethods(compound);
                     for (int i = 0; i < methods.Count; i++)
                     {
                         methodID = methods[i].ProjectMethodID;
@@ -293,7 +298,7 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
                         }
                         done++;
                     }
-                    RaiseStatus(OPTIMATOR_STATUS_TYPE.OPTIMATORPROC_COMPOUND_DONE, compound.CompoundID, methodID, 100, done * 100 / total, -1, "");
+                    RaiseStatus(OPTIMATOR_STATUS_TYPE.OPTIMATORPROC_COMPOUND_DONE, compound.CompoundID, methodID, 100, done * 100 / Math.Max(total, 1), -1, "");
                 }
                 if (m_runData.PrintPreviewReport)
                 {
@@ -319,12 +324,64 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
         }
 
         /// <summary>
-        /// Optimizes one compound with one method. For each charge state the precursor ions of the
-        /// adducts are ramped in priority order and the first one with a signal is kept, or the
-        /// most abundant one when adduct priority is ignored; excluded precursors are left out.
+        /// Optimizes one compound with one method: its entered precursor ions with their entered
+        /// product ions, or the ions it finds. Every ion is measured at every voltage of the
+        /// compound's ramps.
         /// </summary>
         private List<OptimatorRunData.PrecursorResult> OptimizeCompound(OptimatorRunData.RunCompound compound,
             OptimatorRunData.RunMethod method, bool bProfileOnly)
+        {
+            List<OptimatorRunData.PrecursorResult> entered = compound.Ions.FindAll(delegate(OptimatorRunData.PrecursorResult ion)
+            {
+                return string.Equals(ion.ProjectMethodID, method.ProjectMethodID, StringComparison.OrdinalIgnoreCase);
+            });
+            List<OptimatorRunData.PrecursorResult> results = entered.Count == 0 ? FindPrecursorIons(compound, method) : new List<OptimatorRunData.PrecursorResult>();
+            List<float> fragmentors = new List<float>();
+            foreach (OptimatorRunData.PrecursorResult ion in entered)
+            {
+                results.Add(RampFragmentor(compound, method, ion.Mz, ion.Charge));
+            }
+            foreach (OptimatorRunData.PrecursorResult precursor in results)
+            {
+                fragmentors.AddRange(precursor.FragmentorRamp.Keys);
+            }
+            foreach (OptimatorRunData.PrecursorResult precursor in results)
+            {
+                MeasureFragmentors(precursor, method.Polarity, fragmentors);
+            }
+            if (bProfileOnly)
+            {
+                return results;
+            }
+
+            for (int i = 0; i < results.Count; i++)
+            {
+                List<OptimatorRunData.ProductResult> products = entered.Count > 0 && entered[i].Products.Count > 0 ?
+                    entered[i].Products : FindProductIons(results[i], method.Polarity);
+                foreach (OptimatorRunData.ProductResult product in products)
+                {
+                    RampCollisionEnergy(results[i], product.Mz, product.CollisionEnergy, method.Polarity);
+                }
+            }
+            List<float> energies = new List<float>();
+            foreach (OptimatorRunData.PrecursorResult precursor in results)
+            {
+                precursor.Products.ForEach(delegate(OptimatorRunData.ProductResult p) { energies.AddRange(p.CollisionEnergyRamp.Keys); });
+            }
+            foreach (OptimatorRunData.PrecursorResult precursor in results)
+            {
+                precursor.Products.ForEach(delegate(OptimatorRunData.ProductResult p) { MeasureEnergies(precursor, p, method.Polarity, energies); });
+            }
+            return results;
+        }
+
+        /// <summary>
+        /// Finds the precursor ions of a compound with a method. For each charge state the
+        /// precursor ions of the adducts are ramped in priority order and the first one with a
+        /// signal is kept, or the most abundant one when adduct priority is ignored; excluded
+        /// precursors are left out.
+        /// </summary>
+        private List<OptimatorRunData.PrecursorResult> FindPrecursorIons(OptimatorRunData.RunCompound compound, OptimatorRunData.RunMethod method)
         {
             List<OptimatorRunData.PrecursorResult> results = new List<OptimatorRunData.PrecursorResult>();
             OptimatorRunData.PrecursorResult chosen = null;
@@ -349,14 +406,6 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
                 }
             }
             AddChosen(results, chosen);
-
-            if (!bProfileOnly)
-            {
-                foreach (OptimatorRunData.PrecursorResult precursor in results)
-                {
-                    OptimizeProductIons(precursor, method.Polarity);
-                }
-            }
             return results;
         }
 
@@ -409,17 +458,13 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
 
         /// <summary>
         /// Takes product ion scans of a precursor at its fragmentor over the coarse collision
-        /// energies, leaves out the excluded product ions, keeps the most abundant ones and finds
-        /// the best collision energy of each (ramp, or the CE formula).
+        /// energies, leaves out the excluded product ions and gives the most abundant ones,
+        /// without an energy (-1).
         /// </summary>
-        private void OptimizeProductIons(OptimatorRunData.PrecursorResult precursor, string polarity)
+        private List<OptimatorRunData.ProductResult> FindProductIons(OptimatorRunData.PrecursorResult precursor, string polarity)
         {
-            float formulaEnergy;
-            bool bFormula = m_runData.GetFormulaCollisionEnergy(precursor.Mz, out formulaEnergy);
-            List<float> energies = bFormula ? new List<float>(new float[] { formulaEnergy }) : m_runData.GetCoarseCollisionEnergies();
-
             Dictionary<double, float> spectrum = new Dictionary<double, float>();
-            foreach (float energy in energies)
+            foreach (float energy in m_runData.GetCoarseCollisionEnergies())
             {
                 WaitForNextStep();
                 foreach (KeyValuePair<double, double> peak in m_acquisition.ProductIonScan(polarity, precursor.Mz, precursor.Fragmentor, energy, m_runData.GetDwellTime()))
@@ -446,18 +491,33 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
                 kept.RemoveRange(pConfig.maxProductIons, kept.Count - pConfig.maxProductIons);
             }
 
+            List<OptimatorRunData.ProductResult> products = new List<OptimatorRunData.ProductResult>();
             foreach (KeyValuePair<double, float> peak in kept)
             {
                 OptimatorRunData.ProductResult product = new OptimatorRunData.ProductResult();
                 product.Mz = peak.Key;
-                product.CellAccelVoltage = m_runData.GetCellAccelVoltage(m_appMode);
-                MeasureEnergies(precursor, product, polarity, energies);
-                if (!bFormula)
-                {
-                    MeasureEnergies(precursor, product, polarity, m_runData.GetFineCollisionEnergies(product.CollisionEnergy));
-                }
-                precursor.Products.Add(product);
+                product.CollisionEnergy = -1;
+                products.Add(product);
             }
+            return products;
+        }
+
+        /// <summary>
+        /// Ramps the collision energy of a product ion of a precursor: around its entered energy
+        /// when the run starts from the entered values, else coarse and then fine around the best.
+        /// </summary>
+        private void RampCollisionEnergy(OptimatorRunData.PrecursorResult precursor, double mz, float enteredEnergy, string polarity)
+        {
+            OptimatorRunData.ProductResult product = new OptimatorRunData.ProductResult();
+            product.Mz = mz;
+            product.CellAccelVoltage = m_runData.GetCellAccelVoltage(m_appMode);
+            List<float> initial = m_runData.GetInitialCollisionEnergies(enteredEnergy);
+            MeasureEnergies(precursor, product, polarity, initial.Count > 0 ? initial : m_runData.GetCoarseCollisionEnergies());
+            if (initial.Count == 0)
+            {
+                MeasureEnergies(precursor, product, polarity, m_runData.GetFineCollisionEnergies(product.CollisionEnergy));
+            }
+            precursor.Products.Add(product);
         }
 
         private void MeasureEnergies(OptimatorRunData.PrecursorResult precursor, OptimatorRunData.ProductResult product, string polarity, List<float> energies)
