@@ -1132,6 +1132,12 @@ namespace Infragistics.Win.UltraWinGrid
             }
         }
 
+        /// <summary>A printable character typed on the active cell is the grid's, not a menu mnemonic.</summary>
+        protected override bool IsInputChar(char charCode)
+        {
+            return (null != ActiveCell && !char.IsControl(charCode)) || base.IsInputChar(charCode);
+        }
+
         /// <summary>Raises KeyDown, then moves, edits, copies, pastes or deletes.</summary>
         protected override void OnKeyDown(KeyEventArgs e)
         {

@@ -333,6 +333,21 @@ namespace Optimator.Tests
             }, 1, "Glucose");
         }
 
+        /// <summary>A letter typed on a selected cell goes into the cell, not to a menu's access key.</summary>
+        [Fact]
+        public void TypingOnSelectedCellEditsIt()
+        {
+            Run(grid =>
+            {
+                grid.ActiveCell = grid.Rows[0].Cells["VialNumber"];
+                // As the message loop does: pre-processing (access keys), then the grid's own handling.
+                Message message = Message.Create(grid.Handle, 0x0102, (IntPtr)'H', IntPtr.Zero);
+                Assert.Equal(PreProcessControlState.MessageNeeded, grid.PreProcessControlMessage(ref message));
+                typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { message });
+                Assert.Equal("H", grid.ActiveCell.Text);
+            }, 1, "Glucose");
+        }
+
         #region Project and form
 
         /// <summary>
