@@ -22,6 +22,7 @@ namespace Infragistics.Win.UltraWinGrid
         private string m_checkEditorText;
         private UltraGridRow m_pickedListRow;
         private bool m_settingEditorText;
+        private bool m_writingEdit;
         private int m_updateCount;
 
         #endregion
@@ -370,8 +371,9 @@ namespace Infragistics.Win.UltraWinGrid
         internal override bool ExitEditModeCore(bool cancel)
         {
             UltraGridCell cell = m_editCell;
-            if (null == cell)
+            if (null == cell || m_writingEdit)
             {
+                // No edit, or one whose value is being written (a handler ending it again).
                 return true;
             }
             BeforeExitEditModeEventArgs args = new BeforeExitEditModeEventArgs();
@@ -443,7 +445,8 @@ namespace Infragistics.Win.UltraWinGrid
                 return false;
             }
 
-            CloseEditors();
+            // The update events are raised while the cell is still in edit mode.
+            m_writingEdit = true;
             object oldValue = cell.GetRawValue();
             bool same = Equals(oldValue, converted) ||
                 ((null == oldValue || oldValue is DBNull) && converted is DBNull);
@@ -458,6 +461,8 @@ namespace Infragistics.Win.UltraWinGrid
                     RaiseError(ErrorType.Data, "Unable to update the data value: " + ex.Message, null, true);
                 }
             }
+            m_writingEdit = false;
+            CloseEditors();
             return true;
         }
 

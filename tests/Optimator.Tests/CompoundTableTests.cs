@@ -95,6 +95,7 @@ namespace Optimator.Tests
             {
                 UltraGridRow compound = grid.Rows[0];
                 Type(grid, compound.Cells["CompoundName"], "caffeine");
+                Assert.Contains(s_harness.Answered, text => text.Contains("saved in the database"));
                 Assert.Equal("C8H10N4O2", compound.Cells["Formula"].Text);
                 Assert.Equal(194.08, Convert.ToDouble(compound.Cells["NominalMass"].Value), 2);
 
@@ -501,7 +502,7 @@ namespace Optimator.Tests
 
         /// <summary>
         /// Clicks the cell, types the text into its editor (or picks it from the drop-down) and
-        /// presses Enter.
+        /// presses Enter, answering Yes when asked.
         /// </summary>
         private static void Type(UltraGrid grid, UltraGridCell cell, string text)
         {
@@ -520,8 +521,8 @@ namespace Optimator.Tests
             {
                 editor.Text = text;
             }
-            typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new KeyEventArgs(Keys.Enter) });
-            FormHarness.Pump();
+            s_harness.AnswerDialogs(grid.FindForm(), dialog => FormHarness.ClickButton(dialog, "Yes"), () =>
+                typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new KeyEventArgs(Keys.Enter) }));
         }
 
         /// <summary>Every element below the parent element.</summary>
