@@ -374,7 +374,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                             {
                             }
                             m_bBlockEvent_GridSummaryViewAfterCellUpdate = false;
-                            e.Cell.Value = null;
+                            e.Cell.Tag = null;
                         }
                         break;
                     case OPTCMPINFO_FRAGMENTOR:

@@ -349,6 +349,27 @@ namespace Optimator.Tests
             }, 1, "Glucose");
         }
 
+        /// <summary>
+        /// A precursor typed in the summary view reaches the other line of the same precursor and
+        /// keeps the typed value.
+        /// </summary>
+        [Fact]
+        public void SummaryViewPrecursorEditReachesSiblingLines()
+        {
+            Run(grid =>
+            {
+                grid.Rows[0].ExpandAll();
+                UltraGridRow precursor = grid.Rows[0].ChildBands[0].Rows[0].ChildBands[0].Rows[0];
+                ContextClick(grid, Center(grid, precursor.Cells["PrecursorIon"]), "ADD_CHILDROW");
+                Type(grid, precursor.ChildBands[0].Rows[1].Cells["ProductIon"], "60");
+                SummaryView(grid.FindForm()).Checked = true;
+                FormHarness.Pump();
+                UltraGrid summary = Grid(grid.FindForm(), "ultraGridSummaryView");
+                Type(summary, summary.Rows[0].Cells["PrecursorIon"], "100.5");
+                Assert.Equal(new[] { "100.5", "100.5" }, summary.Rows.Cast<UltraGridRow>().Select(row => row.Cells["PrecursorIon"].Text).ToArray());
+            }, 1, "Glucose");
+        }
+
         #region Project and form
 
         /// <summary>
