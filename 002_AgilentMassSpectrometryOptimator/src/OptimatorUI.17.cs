@@ -470,13 +470,13 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 
                 ValidatePrecursorIonSelTab();
                 ValidateProductIonSelTab();
-                if (OptimizerApplicationMode == OPTIMIZER_APPMODE.SMALLMOL)
+                if (OptimizerApplicationMode == OPTIMIZER_APPMODE.PEPTIDE)
                 {
                     ultraGrid.DisplayLayout.Bands[0].Columns[OPTCMPINFO_COMPOUND_NAME].Header.Caption = Properties.Resource.HDR_SEQUENCENAME;
                     ultraGrid.DisplayLayout.Bands[0].Columns[OPTCMPINFO_FORMULA].Header.Caption = Properties.Resource.HDR_SEQUENCE;
                 }
                 //Hide the Columns
-                if (OptimizerApplicationMode != OPTIMIZER_APPMODE.SMALLMOL)
+                if (OptimizerApplicationMode != OPTIMIZER_APPMODE.PEPTIDE)
                 {
                     ultraGrid.DisplayLayout.Bands[2].Columns["PrecursorIonCharge"].Hidden = true;
                     ultraGrid.DisplayLayout.Bands[3].Columns["ProductIonName"].Hidden = true;
@@ -524,15 +524,14 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     rdoMRM.Checked = true;
                     rdoDMRM.Checked = false;
                 }
-                // An empty dwell time defaults to 5 in small-molecule mode and to 20 in the other
-                // mode.
+                // An empty dwell time defaults to 5 in peptide mode and to 20 in the other mode.
                 if (!string.IsNullOrEmpty(m_projectInfo.GetValue("OptDwellTime").ToString()))
                 {
                     txtDwellTime.Text = m_projectInfo.GetValue("OptDwellTime").ToString();
                 }
                 else
                 {
-                    if (OptimizerApplicationMode == OPTIMIZER_APPMODE.SMALLMOL)
+                    if (OptimizerApplicationMode == OPTIMIZER_APPMODE.PEPTIDE)
                     {
                         txtDwellTime.Text = "5";
                     }
@@ -564,7 +563,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     {
                         rdoInjection.Checked = true;
                     }
-                    else if ((string.Compare(m_projectName, "DefaultProject", true) == 0) && (OptimizerApplicationMode == OPTIMIZER_APPMODE.SMALLMOL))
+                    else if ((string.Compare(m_projectName, "DefaultProject", true) == 0) && (OptimizerApplicationMode == OPTIMIZER_APPMODE.PEPTIDE))
                     {
                         rdoInjection.Checked = true;
                     }
@@ -632,12 +631,12 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 {
                     ckInstStandBy.Checked = false;
                 }
-                // Default projects take cell accelerator voltage from the optimizer config. The
-                // peptide value is chosen in small-molecule mode, as written. Saved projects leave
-                // the box unchanged when the value is null.
+                // Default projects take cell accelerator voltage from the optimizer config (the
+                // peptide value in peptide mode). Saved projects leave the box unchanged when the
+                // value is null.
                 if (m_bIsDefaultProject)
                 {
-                    if (OptimizerApplicationMode == OPTIMIZER_APPMODE.SMALLMOL)
+                    if (OptimizerApplicationMode == OPTIMIZER_APPMODE.PEPTIDE)
                     {
                         txtCellAccelV.Text = Optimizer.Optimizer.pConfig.cellAccelVoltageForPeptide.ToString();
                     }

@@ -173,11 +173,11 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                         }
 
                         // OptDwellTime has no XML source. A project without one gets a mode-based
-                        // default: 5 for FIA projects, 20 for all others.
+                        // default: 5 for peptide projects, 20 for all others.
                         if ((projectInfo.GetValue("OptDwellTime") == null) || (projectInfo.GetValue("OptDwellTime") == System.DBNull.Value))
                         {
                             if (projectInfo.GetValue("ProjectType").ToString() ==
-                                SharedGlobals.GetProjectType(OPTIMIZER_APPMODE.SMALLMOL))
+                                SharedGlobals.GetProjectType(OPTIMIZER_APPMODE.PEPTIDE))
                             {
                                 projectInfo.SetValue("OptDwellTime", 5);
                             }

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Agilent.MassSpectrometry.Optimator.DataSourceManager;
 using Agilent.MassSpectrometry.Optimator.OptimatorUI;
 using Agilent.MassSpectrometry.Optimator.Shared;
+using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinStatusBar;
 using Xunit;
 
@@ -42,6 +43,9 @@ namespace Optimator.Tests
                     Assert.NotEqual("", BoxText(form, "txtFragCoarseFrom"));
                     Assert.NotEqual("", BoxText(form, "txtFragCoarseTo"));
                     Assert.NotEqual("", BoxText(form, "txtCECoarseTo"));
+                    // A plain start is in small-molecule mode: the compound grid names compounds.
+                    ColumnsCollection columns = FormHarness.AllControls(form).OfType<UltraGrid>().First(grid => grid.Name == "ultraGrid").DisplayLayout.Bands[0].Columns;
+                    Assert.Equal("Compound Name|Formula", columns["CompoundName"].Header.Caption + "|" + columns["Formula"].Header.Caption);
 
                     HashSet<string> offered = new HashSet<string>();
                     foreach (ToolStrip strip in FormHarness.AllControls(form).OfType<ToolStrip>())
