@@ -95,6 +95,7 @@ namespace Optimator.Tests
             {
                 UltraGridRow compound = grid.Rows[0];
                 Type(grid, compound.Cells["CompoundName"], "caffeine");
+                Assert.Contains(s_harness.Answered, text => text.Contains("saved in the database"));
                 Assert.Equal("C8H10N4O2", compound.Cells["Formula"].Text);
                 Assert.Equal(194.08, Convert.ToDouble(compound.Cells["NominalMass"].Value), 2);
 
@@ -333,6 +334,42 @@ namespace Optimator.Tests
             }, 1, "Glucose");
         }
 
+        /// <summary>A letter typed on a selected cell goes into the cell, not to a menu's access key.</summary>
+        [Fact]
+        public void TypingOnSelectedCellEditsIt()
+        {
+            Run(grid =>
+            {
+                grid.ActiveCell = grid.Rows[0].Cells["VialNumber"];
+                // As the message loop does: pre-processing (access keys), then the grid's own handling.
+                Message message = Message.Create(grid.Handle, 0x0102, (IntPtr)'H', IntPtr.Zero);
+                Assert.Equal(PreProcessControlState.MessageNeeded, grid.PreProcessControlMessage(ref message));
+                typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { message });
+                Assert.Equal("H", grid.ActiveCell.Text);
+            }, 1, "Glucose");
+        }
+
+        /// <summary>
+        /// A precursor typed in the summary view reaches the other line of the same precursor and
+        /// keeps the typed value.
+        /// </summary>
+        [Fact]
+        public void SummaryViewPrecursorEditReachesSiblingLines()
+        {
+            Run(grid =>
+            {
+                grid.Rows[0].ExpandAll();
+                UltraGridRow precursor = grid.Rows[0].ChildBands[0].Rows[0].ChildBands[0].Rows[0];
+                ContextClick(grid, Center(grid, precursor.Cells["PrecursorIon"]), "ADD_CHILDROW");
+                Type(grid, precursor.ChildBands[0].Rows[1].Cells["ProductIon"], "60");
+                SummaryView(grid.FindForm()).Checked = true;
+                FormHarness.Pump();
+                UltraGrid summary = Grid(grid.FindForm(), "ultraGridSummaryView");
+                Type(summary, summary.Rows[0].Cells["PrecursorIon"], "100.5");
+                Assert.Equal(new[] { "100.5", "100.5" }, summary.Rows.Cast<UltraGridRow>().Select(row => row.Cells["PrecursorIon"].Text).ToArray());
+            }, 1, "Glucose");
+        }
+
         #region Project and form
 
         /// <summary>
@@ -486,7 +523,7 @@ namespace Optimator.Tests
 
         /// <summary>
         /// Clicks the cell, types the text into its editor (or picks it from the drop-down) and
-        /// presses Enter.
+        /// presses Enter, answering Yes when asked.
         /// </summary>
         private static void Type(UltraGrid grid, UltraGridCell cell, string text)
         {
@@ -505,8 +542,8 @@ namespace Optimator.Tests
             {
                 editor.Text = text;
             }
-            typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new KeyEventArgs(Keys.Enter) });
-            FormHarness.Pump();
+            s_harness.AnswerDialogs(grid.FindForm(), dialog => FormHarness.ClickButton(dialog, "Yes"), () =>
+                typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new KeyEventArgs(Keys.Enter) }));
         }
 
         /// <summary>Every element below the parent element.</summary>
