@@ -28,7 +28,7 @@ namespace TallalorNetWKCtrl
         #endregion
 
         /// <summary>
-        /// Raised when the shown sample list changes.
+        /// Raised when a worklist is displayed.
         /// </summary>
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -109,12 +109,11 @@ namespace TallalorNetWKCtrl
         }
 
         /// <summary>
-        /// Empties the grid.
+        /// Empties the grid. Raises no PropertyChanged: the totals are updated when a worklist is displayed.
         /// </summary>
         public void ClearSampleList()
         {
             m_grid.Rows.Clear();
-            OnPropertyChanged("Worklist");
         }
 
         /// <summary>
