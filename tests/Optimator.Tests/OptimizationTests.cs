@@ -181,7 +181,8 @@ namespace Optimator.Tests
 
         /// <summary>
         /// With "Start from predicted value" and no CE range, the entered product's missing CE is
-        /// predicted from the precursor (slope 10, intercept 0: 20) and its ramp stays near it.
+        /// predicted from the precursor (slope 20, intercept 0: 39), far from the transition's peak;
+        /// its ramp goes on from there to the energy of the instrument's highest signal.
         /// </summary>
         [Fact]
         public void StartFromPredictedValueRampsAroundPredictedEnergy()
@@ -191,9 +192,32 @@ namespace Optimator.Tests
                 Tick(grid, 0);
                 Run(h, form, "START_OPTIMIZATION", Resource.MSG_OPTZN_COMPLETE);
 
-                UltraGridRow product = Assert.Single(Children(Assert.Single(Children(Assert.Single(Children(grid.Rows[0]))))));
-                Assert.InRange(Number(product, "CollisionEnergy"), 16, 24);
-            }, DBNull.Value, "CEFrom", "", "CETo", "", "CEFormulaChecked", "True", "CESlope", "10", "CEIntercept", "0");
+                UltraGridRow precursor = Assert.Single(Children(Assert.Single(Children(grid.Rows[0]))));
+                UltraGridRow product = Assert.Single(Children(precursor));
+                AcquisitionSystem instrument = new AcquisitionSystem();
+                double peak = Enumerable.Range(0, 131).OrderByDescending(energy => instrument.MeasureTransition("Positive",
+                    Number(precursor, "PrecursorIon"), Number(precursor, "Fragmentor"), Number(product, "ProductIon"), energy, 0)).First();
+                Assert.Equal(peak, Number(product, "CollisionEnergy"));
+            }, DBNull.Value, false, "CEFrom", "", "CETo", "", "CEFormulaChecked", "True", "CESlope", "20", "CEIntercept", "0");
+        }
+
+        /// <summary>
+        /// A compound with an entered transition on the first method and a method row without ions
+        /// on a second one is optimized with both: the entered transition, and the ions found with the second.
+        /// </summary>
+        [Fact]
+        public void StartOptimizesBareMethodRowBesideEnteredTransition()
+        {
+            RunOnProject(1, (h, form, grid) =>
+            {
+                Tick(grid, 0);
+                Run(h, form, "START_OPTIMIZATION", Resource.MSG_OPTZN_COMPLETE);
+
+                List<UltraGridRow> methods = Children(grid.Rows[0]);
+                Assert.Equal(2, methods.Count);
+                Assert.Single(Children(Assert.Single(Children(methods[0]))));
+                Assert.Equal(4, Children(Assert.Single(Children(methods[1]))).Count);
+            }, 20.0, true);
         }
 
         /// <summary>
@@ -215,15 +239,15 @@ namespace Optimator.Tests
         #region Helpers
 
         /// <summary>
-        /// Saves the project (dwell time in ms, the first compound's entered transition and setting
-        /// pairs as in SaveProject) on a temporary home, starts the form on it, runs the steps and
-        /// closes the form without saving.
+        /// Saves the project (dwell time in ms, the first compound's entered transition, second method
+        /// and setting pairs as in SaveProject) on a temporary home, starts the form on it, runs the
+        /// steps and closes the form without saving.
         /// </summary>
-        private static void RunOnProject(int dwellTime, Action<FormHarness, OptimatorUI, UltraGrid> steps, object enteredEnergy = null, params string[] settings)
+        private static void RunOnProject(int dwellTime, Action<FormHarness, OptimatorUI, UltraGrid> steps, object enteredEnergy = null, bool secondMethod = false, params string[] settings)
         {
             using (FormHarness h = new FormHarness())
             {
-                SaveProject(h.DatabasePath, dwellTime, enteredEnergy, settings);
+                SaveProject(h.DatabasePath, dwellTime, enteredEnergy, secondMethod, settings);
                 OptimatorUI.OptimatorProject = PROJECT;
                 try
                 {
@@ -254,9 +278,10 @@ namespace Optimator.Tests
         /// The project with the shipped positive method and two compounds, saved through the data
         /// classes as the form saves them; ramps kept short. With an entered energy (a value or
         /// DBNull) the first compound has the transition of its protonated precursor to its water
-        /// loss; the settings are project value pairs that replace the defaults.
+        /// loss; with secondMethod a copy of the method is the project's second one, and the first
+        /// compound has a row of it without ions; the settings are project value pairs that replace the defaults.
         /// </summary>
-        private static void SaveProject(string databasePath, int dwellTime, object enteredEnergy, string[] settings)
+        private static void SaveProject(string databasePath, int dwellTime, object enteredEnergy, bool secondMethod, string[] settings)
         {
             IOptVoyagerAdapter adapter = new OptVoyagerAdapter(new AcquisitionSystem());
             ITallalorDataSourceManager manager = new TallalorDataSourceManager();
@@ -266,6 +291,15 @@ namespace Optimator.Tests
             MultipleMethodInfo methods = new MultipleMethodInfo(ref adapter, ref manager);
             Assert.True(methods.LoadMethodTable(none, PROJECT));
             DataRowView method = methods.AddNewRecord(AcquisitionSystem.MethodHome + "Optimizer_Positive.m");
+            string methodList = method["ProjectMethodID"].ToString();
+            DataRowView second = null;
+            if (secondMethod)
+            {
+                Directory.CreateDirectory(AcquisitionSystem.MethodHome + "Second.m");
+                File.Copy(AcquisitionSystem.MethodHome + @"Optimizer_Positive.m\AcqMethod.xml", AcquisitionSystem.MethodHome + @"Second.m\AcqMethod.xml");
+                second = methods.AddNewRecord(AcquisitionSystem.MethodHome + "Second.m");
+                methodList += "," + second["ProjectMethodID"];
+            }
             Assert.True(methods.Save());
 
             CompoundInfo compounds = new CompoundInfo(ref adapter, ref manager);
@@ -279,6 +313,11 @@ namespace Optimator.Tests
                     "ProjectName", PROJECT, "VialNumber", "Vial 1"));
                 resultTable.Rows.Add(FormHarness.Row(resultTable, "CompoundID", "c" + i, "ProjectMethodID", method["ProjectMethodID"],
                     "MethodName", method["MethodName"], "Polarity", method["Polarity"], "IonSource", method["IonSource"]));
+            }
+            if (second != null)
+            {
+                resultTable.Rows.Add(FormHarness.Row(resultTable, "CompoundID", "c0", "ProjectMethodID", second["ProjectMethodID"],
+                    "MethodName", second["MethodName"], "Polarity", second["Polarity"], "IonSource", second["IonSource"]));
             }
             if (enteredEnergy != null)
             {
@@ -295,7 +334,7 @@ namespace Optimator.Tests
             Assert.True(new AdductInfo().GetRecord("+H", IonPolarity.Positive, ref protonated));
             ProjectInfo project = new ProjectInfo();
             Assert.True(project.NewProject(PROJECT));
-            string[] values = { "ProjectType", "None", "CompoundList", "c0,c1", "MethodList", method["ProjectMethodID"].ToString(),
+            string[] values = { "ProjectType", "None", "CompoundList", "c0,c1", "MethodList", methodList,
                 "AdductList", protonated.adductID, "FragmentorFrom", "100", "FragmentorTo", "140", "CEFrom", "10", "CETo", "30",
                 "OptDwellTime", dwellTime.ToString(), "FixedCellAcceleratorVoltage", "4", "MinLowMass", "20", "MinLowMassInPercentage", "10" };
             values = values.Concat(settings).ToArray();

@@ -17,6 +17,8 @@ namespace Optimator.Tests
     /// </summary>
     public class SetupTabsTests
     {
+        private const string TRANSITION = "<Transition><CompoundName>Caffeine</CompoundName><PrecursorIon>195.1</PrecursorIon><ProductIon>138</ProductIon><Fragmentor>100</Fragmentor><CollisionEnergy>20</CollisionEnergy></Transition>";
+
         /// <summary>
         /// ADD_NEW_METHOD adds the picked method with what the folder says; renaming it to a folder
         /// that is no method marks it, the cell button picks another one; deleting a method removes its rows from the compounds; the
@@ -222,14 +224,16 @@ namespace Optimator.Tests
 
         /// <summary>
         /// With a method and a compound the engine's cycle times and the recommended peak width
-        /// are shown; a longer dwell time gives longer cycles.
+        /// are shown; a longer dwell time gives longer cycles. With the method's transition imported
+        /// into it, the compound counts its one precursor and product (205 ms scans at 5 fragmentors, 7 energies).
         /// </summary>
         [Fact]
         public void CycleTimesFollowDwellTime()
         {
             Run((h, form) =>
             {
-                AddMethod(h, form, MakeMethod(h, "Pos.m", "Positive", ""));
+                string pos = MakeMethod(h, "Pos.m", "Positive", TRANSITION);
+                AddMethod(h, form, pos);
                 AddCompound(form, "Caffeine", "C8H10N4O2");
                 Type(form, "txtDwellTime", "20");
                 string shortDwell = Texts(form, "txtFragCycleTime", "txtFragFineCycleTime", "txtCECycleTime", "txtRecommendedPeakWidth");
@@ -237,6 +241,9 @@ namespace Optimator.Tests
                 string longDwell = Texts(form, "txtFragCycleTime", "txtFragFineCycleTime", "txtCECycleTime", "txtRecommendedPeakWidth");
                 Assert.True(float.Parse(longDwell.Split('|')[0]) > float.Parse(shortDwell.Split('|')[0]), shortDwell + " / " + longDwell);
                 Assert.Equal(Math.Round(longDwell.Split('|').Take(3).Max(float.Parse) / 100, 2).ToString(), longDwell.Split('|')[3]);
+                h.AnswerDialogs(form, d => PickMethod(d, pos), () => FormHarness.Click(form, "IMPORT_FR_METHODS"));
+                Field<UltraGrid>(form, "ultraGrid").ActiveRow = Field<UltraGrid>(form, "ultraGrid").Rows[0];
+                Assert.Equal("1025|0|1435|14.35", Texts(form, "txtFragCycleTime", "txtFragFineCycleTime", "txtCECycleTime", "txtRecommendedPeakWidth"));
                 return form;
             });
         }
@@ -250,7 +257,7 @@ namespace Optimator.Tests
         {
             Run((h, form) =>
             {
-                string method = MakeMethod(h, "Mrm.m", "Positive", "<Transition><CompoundName>Caffeine</CompoundName><PrecursorIon>195.1</PrecursorIon><ProductIon>138</ProductIon><Fragmentor>100</Fragmentor><CollisionEnergy>20</CollisionEnergy></Transition>");
+                string method = MakeMethod(h, "Mrm.m", "Positive", TRANSITION);
                 h.AnswerDialogs(form, d => PickMethod(d, method), () => FormHarness.Click(form, "IMPORT_FR_METHODS"));
                 UltraGrid compounds = Field<UltraGrid>(form, "ultraGrid");
                 compounds.Rows[0].Cells["RowSelector"].Value = true;

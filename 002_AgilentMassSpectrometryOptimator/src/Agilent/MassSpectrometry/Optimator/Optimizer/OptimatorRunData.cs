@@ -21,7 +21,7 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
             public string CompoundName;
             public string Formula;
             public double Mass;
-            /// <summary>The ions entered for the compound (known ions), each with its method; empty for unknown ions.</summary>
+            /// <summary>The ions entered for the compound (known ions), each with its method; empty for unknown ions. One at m/z 0 marks a method row without ions.</summary>
             public List<PrecursorResult> Ions = new List<PrecursorResult>();
         }
 
@@ -243,8 +243,8 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
         }
 
         /// <summary>
-        /// Fragmentor ramp. The fine window runs from best + fineFrom to best + fineTo; when both
-        /// are 0 it is one coarse step on each side of the best coarse value.
+        /// Fragmentor ramp. The fine steps, whole fine steps from the best value, run from best + fineFrom
+        /// to best + fineTo; when both are 0 it is one coarse step on each side of the best coarse value.
         /// </summary>
         public void SetFragmentorRange(float from, float to, float step, float fineFrom, float fineTo, float fineStep, bool enabled)
         {
@@ -284,7 +284,7 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
         /// <summary>
         /// The compounds (rows of CompoundList.xsd, one compound may have several rows) and the
         /// methods (rows of MethodInfo.xsd) of the run. A row with a method and a precursor ion
-        /// (and a product ion) gives an entered ion of its compound.
+        /// (and a product ion) gives an entered ion of its compound; a row with a method only, one at m/z 0.
         /// </summary>
         public void SetCompoundsInfo(string compoundsXml, string methodsXml)
         {
@@ -329,16 +329,17 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
             m_methods = methods;
         }
 
-        /// <summary>Keeps the precursor ion of a row with a method, and its product ion with the entered energy (-1 for none).</summary>
+        /// <summary>Keeps the precursor ion of a row with a method (m/z 0 for none), and its product ion with the entered energy (-1 for none).</summary>
         private static void AddEnteredIon(RunCompound compound, XmlNode row)
         {
             string methodID = Field(row, "ProjectMethodID");
             double mz;
             int charge;
-            if (methodID.Length == 0 || !double.TryParse(Field(row, "PrecursorIon"), NumberStyles.Float, CultureInfo.InvariantCulture, out mz) || mz <= 0)
+            if (methodID.Length == 0)
             {
                 return;
             }
+            double.TryParse(Field(row, "PrecursorIon"), NumberStyles.Float, CultureInfo.InvariantCulture, out mz);
             PrecursorResult precursor = compound.Ions.Find(delegate(PrecursorResult p) { return p.ProjectMethodID == methodID && p.Mz == mz; });
             if (precursor == null)
             {
@@ -385,12 +386,12 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
             return new List<RunMethod>(m_methods);
         }
 
-        /// <summary>Methods a compound runs with: those of its entered ions, or all the run's methods when it has none.</summary>
+        /// <summary>Methods a compound runs with: those of its rows, or all the run's methods when it has no entered ion.</summary>
         internal List<RunMethod> GetRunMethods(RunCompound compound)
         {
             return GetRunMethods().FindAll(delegate(RunMethod m)
             {
-                return compound.Ions.Count == 0 || compound.Ions.Exists(delegate(PrecursorResult ion) { return string.Equals(ion.ProjectMethodID, m.ProjectMethodID, StringComparison.OrdinalIgnoreCase); });
+                return !compound.Ions.Exists(delegate(PrecursorResult ion) { return ion.Mz > 0; }) || compound.Ions.Exists(delegate(PrecursorResult ion) { return string.Equals(ion.ProjectMethodID, m.ProjectMethodID, StringComparison.OrdinalIgnoreCase); });
             });
         }
 
@@ -544,8 +545,8 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
         }
 
         /// <summary>
-        /// Collision energies one fine step apart around an entered energy when the run starts from
-        /// the entered values; empty when it does not or no energy was entered (below 0).
+        /// Collision energies one fine step apart around an entered energy (one of them) when the run
+        /// starts from the entered values; empty when it does not or no energy was entered (below 0).
         /// </summary>
         internal List<float> GetInitialCollisionEnergies(float entered)
         {
@@ -606,6 +607,7 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
                 low = best - Math.Max(range[2], fineStep);
                 high = best + Math.Max(range[2], fineStep);
             }
+            low = best - (float)Math.Floor((best - low) / fineStep + 0.0001f) * fineStep;
             for (int i = 0; low + i * fineStep <= high + 0.0001f; i++)
             {
                 steps.Add(low + i * fineStep);
@@ -796,14 +798,14 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
         /// </summary>
         public float GetFragCycleTime(string methodName, ref int usedSpectra)
         {
-            usedSpectra = CountPrecursorIons(methodName) * GetCoarseFragmentors().Count;
+            usedSpectra = CountPrecursorIons(methodName, out _) * GetCoarseFragmentors().Count;
             return usedSpectra * GetScanTime();
         }
 
         /// <summary>Cycle time in ms of the fine fragmentor ramp with a method.</summary>
         public float GetFineFragCycleTime(string methodName, ref int usedSpectra)
         {
-            usedSpectra = CountPrecursorIons(methodName) * GetFineFragmentors(0).Count;
+            usedSpectra = CountPrecursorIons(methodName, out _) * GetFineFragmentors(0).Count;
             return usedSpectra * GetScanTime();
         }
 
@@ -813,7 +815,8 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
         /// </summary>
         public float GetCECycleTime(string methodName, ref int allSpectra, ref int usedSpectra)
         {
-            int ions = CountPrecursorIons(methodName) * Optimizer.pConfig.maxProductIons;
+            int ions;
+            CountPrecursorIons(methodName, out ions);
             usedSpectra = ions * GetCoarseCollisionEnergies().Count;
             allSpectra = usedSpectra + ions * GetFineCollisionEnergies(0).Count;
             return usedSpectra * GetScanTime();
@@ -824,14 +827,23 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
             return GetDwellTime() + Optimizer.pConfig.interScanDelay;
         }
 
-        private int CountPrecursorIons(string methodName)
+        /// <summary>Precursor and product ions of a method: a compound's entered ones for it, else the adducts' with maxProductIons each.</summary>
+        private int CountPrecursorIons(string methodName, out int productIons)
         {
             RunMethod method = m_methods.Find(delegate(RunMethod m) { return string.Equals(m.MethodName, methodName, StringComparison.OrdinalIgnoreCase); });
             string polarity = method == null ? "Positive" : method.Polarity;
             int count = 0;
+            productIons = 0;
             foreach (RunCompound compound in m_compounds)
             {
-                count += GetPrecursorIons(compound, polarity).Count;
+                List<PrecursorResult> entered = compound.Ions.FindAll(delegate(PrecursorResult ion) { return ion.Mz > 0 && method != null && string.Equals(ion.ProjectMethodID, method.ProjectMethodID, StringComparison.OrdinalIgnoreCase); });
+                int precursors = entered.Count > 0 ? entered.Count : GetPrecursorIons(compound, polarity).Count;
+                count += precursors;
+                productIons += entered.Count > 0 ? 0 : precursors * Optimizer.pConfig.maxProductIons;
+                foreach (PrecursorResult ion in entered)
+                {
+                    productIons += ion.Products.Count > 0 ? ion.Products.Count : Optimizer.pConfig.maxProductIons;
+                }
             }
             return count;
         }

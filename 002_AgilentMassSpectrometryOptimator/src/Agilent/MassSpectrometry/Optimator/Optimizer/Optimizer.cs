@@ -333,7 +333,7 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
         {
             List<OptimatorRunData.PrecursorResult> entered = compound.Ions.FindAll(delegate(OptimatorRunData.PrecursorResult ion)
             {
-                return string.Equals(ion.ProjectMethodID, method.ProjectMethodID, StringComparison.OrdinalIgnoreCase);
+                return ion.Mz > 0 && string.Equals(ion.ProjectMethodID, method.ProjectMethodID, StringComparison.OrdinalIgnoreCase);
             });
             List<OptimatorRunData.PrecursorResult> results = entered.Count == 0 ? FindPrecursorIons(compound, method) : new List<OptimatorRunData.PrecursorResult>();
             List<float> fragmentors = new List<float>();
@@ -504,7 +504,8 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
 
         /// <summary>
         /// Ramps the collision energy of a product ion of a precursor: around its entered energy
-        /// when the run starts from the entered values, else coarse and then fine around the best.
+        /// when the run starts from the entered values, one fine step further out while the best is
+        /// at the edge of the measured ones; else coarse and then fine around the best.
         /// </summary>
         private void RampCollisionEnergy(OptimatorRunData.PrecursorResult precursor, double mz, float enteredEnergy, string polarity)
         {
@@ -516,6 +517,12 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
             if (initial.Count == 0)
             {
                 MeasureEnergies(precursor, product, polarity, m_runData.GetFineCollisionEnergies(product.CollisionEnergy));
+            }
+            for (int measured = 0; initial.Count > 1 && measured < product.CollisionEnergyRamp.Count; )
+            {
+                measured = product.CollisionEnergyRamp.Count;
+                float step = initial[1] - initial[0];
+                MeasureEnergies(precursor, product, polarity, new List<float>(new float[] { product.CollisionEnergy - step, product.CollisionEnergy + step }));
             }
             precursor.Products.Add(product);
         }
