@@ -76,41 +76,10 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
             {
                 try
                 {
-                    // Unsaved edits are looked for in four tables in turn: the compound table,
-                    // then its first child table, that table's first child, and that one's first
-                    // child. Any pending row in any of them counts as a change.
-                    System.Data.DataTable changesTable = m_dataViewCompounds.Table.GetChanges();
-                    if(null != changesTable && changesTable.Rows.Count > 0)
-                    {
-                        return true;
-                    }
-
-                    // Each level is reached through ChildRelations[0], so the first relation on
-                    // every table has to lead to the next level down. A table with no child
-                    // relation throws here, and the catch below then reports no changes.
-                    DataView methodView = m_dataViewCompounds.Table.ChildRelations[0].ChildTable.DefaultView;
-                    DataView precursorView = methodView.Table.ChildRelations[0].ChildTable.DefaultView;
-                    DataView productView = precursorView.Table.ChildRelations[0].ChildTable.DefaultView;
-
-                    changesTable = m_dataViewCompounds.Table.ChildRelations[0].ChildTable.DefaultView.Table.GetChanges();
-                    if (null != changesTable && changesTable.Rows.Count > 0)
-                    {
-                        return true;
-                    }
-
-                    changesTable = methodView.Table.ChildRelations[0].ChildTable.DefaultView.Table.GetChanges();
-                    if (null != changesTable && changesTable.Rows.Count > 0)
-                    {
-                        return true;
-                    }
-
-                    changesTable = precursorView.Table.ChildRelations[0].ChildTable.DefaultView.Table.GetChanges();
-                    if (null != changesTable && changesTable.Rows.Count > 0)
-                    {
-                        return true;
-                    }
-
-                    return false;
+                    // Any pending row in the four tables of the compound view counts as a change.
+                    // GetChanges is not used: it copies a table's unique keys (those of its
+                    // relations), which fail on rows that share a key, such as two new precursors.
+                    return m_dataViewCompounds.Table.DataSet.HasChanges();
                 }
                 catch (Exception e)
                 {

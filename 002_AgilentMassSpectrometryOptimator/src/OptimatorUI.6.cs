@@ -364,7 +364,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                                     if (ultraGridSummaryView.Rows[i] != e.Cell.Row &&
                                         ultraGridSummaryView.Rows[i].Cells[OPTCMPINFO_COMPOUNDID].Text == e.Cell.Row.Cells[OPTCMPINFO_COMPOUNDID].Text &&
                                         ultraGridSummaryView.Rows[i].Cells[OPTCMPINFO_METHODID].Text == e.Cell.Row.Cells[OPTCMPINFO_METHODID].Text &&
-                                        ultraGridSummaryView.Rows[i].Cells[OPTCMPINFO_PRECURSORION].Text == e.Cell.Tag.ToString())
+                                        object.Equals(ultraGridSummaryView.Rows[i].Cells[OPTCMPINFO_PRECURSORION].Value, e.Cell.Tag))
                                     {
                                         ultraGridSummaryView.Rows[i].Cells[OPTCMPINFO_PRECURSORION].SetValue(e.Cell.Value, false);
                                     }

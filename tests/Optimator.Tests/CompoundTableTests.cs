@@ -350,8 +350,9 @@ namespace Optimator.Tests
         }
 
         /// <summary>
-        /// A precursor typed in the summary view reaches the other line of the same precursor and
-        /// keeps the typed value.
+        /// A precursor typed in the summary view reaches the other line of the same precursor (also
+        /// from a value with more decimals than shown) and keeps the typed value; the tree view and
+        /// the database keep both product ions under the new precursor.
         /// </summary>
         [Fact]
         public void SummaryViewPrecursorEditReachesSiblingLines()
@@ -365,8 +366,21 @@ namespace Optimator.Tests
                 SummaryView(grid.FindForm()).Checked = true;
                 FormHarness.Pump();
                 UltraGrid summary = Grid(grid.FindForm(), "ultraGridSummaryView");
-                Type(summary, summary.Rows[0].Cells["PrecursorIon"], "100.5");
+                Type(summary, summary.Rows[0].Cells["PrecursorIon"], "100.125");
+                Type(summary, summary.Rows[1].Cells["PrecursorIon"], "100.5");
                 Assert.Equal(new[] { "100.5", "100.5" }, summary.Rows.Cast<UltraGridRow>().Select(row => row.Cells["PrecursorIon"].Text).ToArray());
+
+                SummaryView(grid.FindForm()).Checked = false;
+                FormHarness.Pump();
+                precursor = grid.Rows[0].ChildBands[0].Rows[0].ChildBands[0].Rows[0];
+                Assert.Equal("100.5 50 60", string.Join(" ", new[] { precursor.Cells["PrecursorIon"].Text }
+                    .Concat(precursor.ChildBands[0].Rows.Cast<UltraGridRow>().Select(row => row.Cells["ProductIon"].Text))));
+                s_harness.AnswerDialogs(grid.FindForm(), dialog => false, () => FormHarness.Click(grid.FindForm(), "SAVE_PROJECT"));
+                DataSet saved = new DataSet();
+                saved.ReadXml(Path.Combine(s_harness.DatabasePath, "MSResult.xml"));
+                saved.ReadXml(Path.Combine(s_harness.DatabasePath, "MSMSResult.xml"));
+                Assert.Equal(new[] { "100.5", "100.5", "100.5" }, saved.Tables.Cast<DataTable>().SelectMany(table => table.Rows.Cast<DataRow>())
+                    .Select(row => row["PrecursorIon"].ToString()).ToArray());
             }, 1, "Glucose");
         }
 

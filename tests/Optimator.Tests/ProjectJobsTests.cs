@@ -52,6 +52,27 @@ namespace Optimator.Tests
         }
 
         /// <summary>
+        /// A compound typed into a new project under a name the database already holds takes the saved
+        /// ID on Save As, and its method, precursor and product rows go with it.
+        /// </summary>
+        [Fact]
+        public void SaveAsKeepsTransitionsOfCompoundNameAlreadySaved()
+        {
+            Run((h, form) =>
+            {
+                AddCompoundWithResults(h, form);
+                SaveAs(h, form, "Alpha");
+                FormHarness.Click(form, "NEW_PROJECT");
+                AddCompoundWithResults(h, form);
+                SaveAs(h, form, "Beta");
+
+                string id = Assert.Single(Table(h, "Compound").Rows.Cast<DataRow>())["CompoundID"].ToString();
+                Assert.Equal(new[] { id, id }, Names(Table(h, "MSMSResult"), "CompoundID"));
+                Assert.Equal(Names(Table(h, "Method"), "ProjectMethodID"), Names(Table(h, "MSMSResult"), "ProjectMethodID"));
+            });
+        }
+
+        /// <summary>
         /// An empty name, a name the pattern refuses and "DefaultProject" leave Save disabled; cancelling
         /// the dialog writes nothing.
         /// </summary>
@@ -182,6 +203,25 @@ namespace Optimator.Tests
                 Assert.Equal(0, Grid(form).Rows.Count);
                 Assert.Equal(new[] { "Alpha" }, Names(Table(h, "Project"), "ProjectName"));
                 Assert.Equal(3, h.Answered.Count(text => text.Contains("Do you want to save it?")));
+            });
+        }
+
+        /// <summary>
+        /// Two precursor rows added under a saved method (both still without a value) are unsaved
+        /// changes: New asks to save them.
+        /// </summary>
+        [Fact]
+        public void NewAsksToSaveNewPrecursorRows()
+        {
+            Run((h, form) =>
+            {
+                AddCompoundWithResults(h, form);
+                SaveAs(h, form, "Alpha");
+                UltraGridRow method = Grid(form).Rows[0].ChildBands[0].Rows[0];
+                AddChild(form, method);
+                AddChild(form, method);
+                h.AnswerDialogs(form, dialog => FormHarness.ClickButton(dialog, "Cancel"), () => FormHarness.Click(form, "NEW_PROJECT"));
+                Assert.Contains(h.Answered, text => text.Contains("Do you want to save it?"));
             });
         }
 

@@ -267,21 +267,28 @@ namespace Agilent.MassSpectrometry.Optimator.DataSourceManager
             DataTable products = OptimatorDataStore.LoadTable(OptimatorGlobals.TABLE_MSMSRESULTS);
             dataSet.Tables.Add(ApplyFilter(products, GetExpressionText(clause, products.Columns)));
 
+            // The relations' constraints carry a changed key down to the child rows (update rule
+            // cascade); a deleted row leaves its child rows alone (the browser deletes one project's
+            // entry of a compound whose results other projects hold). They are not enforced, as a
+            // view may list a compound once per project or hold rows whose parent it left out.
+            dataSet.EnforceConstraints = false;
             dataSet.Relations.Add(RELATION_METHOD,
                 new DataColumn[] { compoundTable.Columns[OptimatorGlobals.COMP_COMPID_COL] },
-                new DataColumn[] { resultTable.Columns[OptimatorGlobals.COMPRESULT_COMPID_COL] }, false);
+                new DataColumn[] { resultTable.Columns[OptimatorGlobals.COMPRESULT_COMPID_COL] }, true).ChildKeyConstraint.DeleteRule = Rule.None;
             dataSet.Relations.Add(RELATION_PRECURSOR,
                 new DataColumn[] { resultTable.Columns[OptimatorGlobals.COMPRESULT_COMPID_COL], resultTable.Columns[OptimatorGlobals.COMPRESULT_METHODID_COL] },
-                new DataColumn[] { precursors.Columns[OptimatorGlobals.MSRESULT_COMPID_COL], precursors.Columns[OptimatorGlobals.MSRESULT_METHODID_COL] }, false);
+                new DataColumn[] { precursors.Columns[OptimatorGlobals.MSRESULT_COMPID_COL], precursors.Columns[OptimatorGlobals.MSRESULT_METHODID_COL] }, true).ChildKeyConstraint.DeleteRule = Rule.None;
             dataSet.Relations.Add(RELATION_PRODUCT,
                 new DataColumn[] { precursors.Columns[OptimatorGlobals.MSRESULT_COMPID_COL], precursors.Columns[OptimatorGlobals.MSRESULT_METHODID_COL], precursors.Columns[OptimatorGlobals.MSRESULT_PRECURSORION_COL] },
-                new DataColumn[] { products.Columns[OptimatorGlobals.MSMSRESULT_COMPID_COL], products.Columns[OptimatorGlobals.MSMSRESULT_METHODID_COL], products.Columns[OptimatorGlobals.MSMSRESULT_PRECURSORION_COL] }, false);
+                new DataColumn[] { products.Columns[OptimatorGlobals.MSMSRESULT_COMPID_COL], products.Columns[OptimatorGlobals.MSMSRESULT_METHODID_COL], products.Columns[OptimatorGlobals.MSMSRESULT_PRECURSORION_COL] }, true).ChildKeyConstraint.DeleteRule = Rule.None;
             return dataSet;
         }
 
         /// <summary>
         /// Flattens the four tables of a compound view. Where two levels have a column of the same
-        /// name (Abundance), the lower level gives the value. Each cell's source row is recorded.
+        /// name (Abundance), the lower level gives the value. Each cell's source row is recorded:
+        /// for a key column of the relation to the level above, the row above, whose relation
+        /// carries an edit down (a precursor ion edit reaches the precursor and its products).
         /// </summary>
         private static DataTable BuildSummaryTable(DataSet compoundsDataSet, Dictionary<DataRow, Dictionary<string, DataRow>> sources)
         {
@@ -321,7 +328,10 @@ namespace Agilent.MassSpectrometry.Optimator.DataSourceManager
                     foreach (DataColumn column in pathRow.Table.Columns)
                     {
                         flat[column.ColumnName] = pathRow[column];
-                        cellSources[column.ColumnName] = pathRow;
+                        if (!cellSources.ContainsKey(column.ColumnName) || Array.IndexOf(pathRow.Table.ParentRelations[0].ChildColumns, column) < 0)
+                        {
+                            cellSources[column.ColumnName] = pathRow;
+                        }
                     }
                 }
                 summary.Rows.Add(flat);
