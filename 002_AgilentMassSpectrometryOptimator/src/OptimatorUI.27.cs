@@ -411,6 +411,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 
 				DataView dataView = dtTransitions.DefaultView;
 				AddCompoundRecordsToCompoundTable(ref dataView, false);
+				ckSummaryView_CheckedChanged(null, null);
 			}
 			catch (Exception ex)
 			{

@@ -21,8 +21,8 @@ namespace Optimator.Tests
     {
         /// <summary>
         /// Import from acquisition methods: the MRM method's transitions become a compound with its
-        /// method, precursor and product ion; a full-scan method picked with it is left out, and
-        /// picked alone it is refused with its message.
+        /// method, precursor and product ion, shown in the results summary too; a full-scan method
+        /// picked with it is left out, and picked alone it is refused with its message.
         /// </summary>
         [Fact]
         public void ImportFromMethodsAddsTransitions()
@@ -36,7 +36,9 @@ namespace Optimator.Tests
                     OptimatorUI form = FormHarness.StartForm();
                     try
                     {
+                        FormHarness.AllControls(form).OfType<CheckBox>().First(box => box.Name == "ckSummaryView").Checked = true;
                         h.AnswerDialogs(form, dialog => PickMethods(dialog, mrm, scan), () => FormHarness.Click(form, "IMPORT_FR_METHODS"));
+                        Assert.Equal("Caffeine", FormHarness.AllControls(form).OfType<UltraGrid>().First(grid => grid.Name == "ultraGridSummaryView").Rows.Cast<UltraGridRow>().Single().Cells["CompoundName"].Text);
                         UltraGrid grid = Grid(form);
                         Assert.Equal(new[] { "Caffeine" }, grid.Rows.Cast<UltraGridRow>().Select(row => row.Cells["CompoundName"].Text).ToArray());
                         UltraGridRow method = grid.Rows[0].ChildBands[0].Rows.Cast<UltraGridRow>().Single();
