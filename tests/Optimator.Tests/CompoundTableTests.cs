@@ -466,7 +466,6 @@ namespace Optimator.Tests
             project.Save();
         }
 
-
         #endregion
 
         #region User actions

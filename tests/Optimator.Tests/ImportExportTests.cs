@@ -460,7 +460,6 @@ namespace Optimator.Tests
             return decimal.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
         }
 
-
         /// <summary>Selects the browser's records of the named compounds only.</summary>
         private static void Select(DataGridView records, params string[] names)
         {

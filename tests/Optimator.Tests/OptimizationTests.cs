@@ -345,7 +345,6 @@ namespace Optimator.Tests
             Assert.True(project.Save());
         }
 
-
         /// <summary>Ticks the compounds' check boxes.</summary>
         private static void Tick(UltraGrid grid, params int[] rows)
         {

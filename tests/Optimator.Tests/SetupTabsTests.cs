@@ -157,7 +157,8 @@ namespace Optimator.Tests
         }
 
         /// <summary>
-        /// The optimizer setup values typed into the tab come back; a fragmentor "from" above "to"
+        /// The optimizer setup values typed into the tab come back; a fragmentor "from" above "to",
+        /// or (in the default, online start) a range above the instrument's highest fragmentor (400),
         /// is marked and the save is refused with its message.
         /// </summary>
         [Fact]
@@ -171,8 +172,15 @@ namespace Optimator.Tests
                 SaveAs(h, form, "Wrong");
                 Assert.Contains(h.Answered, text => text.Contains(Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties.Resource.ERR_IN_OPTIMATORSETUPTAB));
                 Assert.DoesNotContain(h.Answered, text => text.StartsWith("Save Project As"));
+                Type(form, "txtFragCoarseFrom", "10");
+                Type(form, "txtFragCoarseTo", "500");
+                Assert.Equal(Globals.COLOR_ERROR, Field<TextBox>(form, "txtFragCoarseTo").BackColor);
+                SaveAs(h, form, "Wrong");
+                Assert.Equal(2, h.Answered.Count(text => text.Contains(Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties.Resource.ERR_IN_OPTIMATORSETUPTAB)));
+                Assert.DoesNotContain("(Wrong)", form.Text);
 
                 Type(form, "txtFragCoarseFrom", "90");
+                Type(form, "txtFragCoarseTo", "190");
                 Field<CheckBox>(form, "ckFragFine").Checked = true;
                 Type(form, "txtFragFineStep", "7");
                 Type(form, "txtCECoarseFrom", "4");
@@ -199,25 +207,6 @@ namespace Optimator.Tests
                 Assert.True(Field<CheckBox>(form, "ckMultiCompoundMRMRun").Checked && Field<RadioButton>(form, "rdoDMRM").Checked);
                 Assert.Equal("120|2.5|7|40|" + h.Home, Texts(form, "txtFixedFrag", "txtCESlope", "txtCEIntercept", "txtDwellTime", "txtDataFile"));
                 Assert.True(Field<CheckBox>(form, "ckFixedFragmentor").Checked && Field<CheckBox>(form, "ckCEUseInitialValue").Checked && Field<CheckBox>(form, "ckOverWriteCE").Checked);
-                return form;
-            });
-        }
-
-        /// <summary>
-        /// In the default (online) start a fragmentor range above the instrument's highest
-        /// fragmentor (400) is marked and the save is refused with its message.
-        /// </summary>
-        [Fact]
-        public void FragmentorBeyondInstrumentRangeRefused()
-        {
-            Run((h, form) =>
-            {
-                Type(form, "txtFragCoarseFrom", "10");
-                Type(form, "txtFragCoarseTo", "500");
-                Assert.Equal(Globals.COLOR_ERROR, Field<TextBox>(form, "txtFragCoarseTo").BackColor);
-                SaveAs(h, form, "Wrong");
-                Assert.Contains(h.Answered, text => text.Contains(Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties.Resource.ERR_IN_OPTIMATORSETUPTAB));
-                Assert.DoesNotContain("(Wrong)", form.Text);
                 return form;
             });
         }

@@ -395,6 +395,12 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
             });
         }
 
+        /// <summary>The precursor ions entered for a compound with a method (a method row without ions gives none).</summary>
+        internal static List<PrecursorResult> GetEnteredIons(RunCompound compound, string projectMethodID)
+        {
+            return compound.Ions.FindAll(delegate(PrecursorResult ion) { return ion.Mz > 0 && string.Equals(ion.ProjectMethodID, projectMethodID, StringComparison.OrdinalIgnoreCase); });
+        }
+
         /// <summary>The m/z values of the precursor ions a compound forms with a polarity, in adduct priority order, grouped by charge.</summary>
         internal List<KeyValuePair<int, double>> GetPrecursorIons(RunCompound compound, string polarity)
         {
@@ -836,7 +842,7 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
             productIons = 0;
             foreach (RunCompound compound in m_compounds)
             {
-                List<PrecursorResult> entered = compound.Ions.FindAll(delegate(PrecursorResult ion) { return ion.Mz > 0 && method != null && string.Equals(ion.ProjectMethodID, method.ProjectMethodID, StringComparison.OrdinalIgnoreCase); });
+                List<PrecursorResult> entered = GetEnteredIons(compound, method == null ? null : method.ProjectMethodID);
                 int precursors = entered.Count > 0 ? entered.Count : GetPrecursorIons(compound, polarity).Count;
                 count += precursors;
                 productIons += entered.Count > 0 ? 0 : precursors * Optimizer.pConfig.maxProductIons;

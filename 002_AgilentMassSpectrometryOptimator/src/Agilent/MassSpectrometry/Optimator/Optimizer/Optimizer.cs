@@ -331,10 +331,7 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
         private List<OptimatorRunData.PrecursorResult> OptimizeCompound(OptimatorRunData.RunCompound compound,
             OptimatorRunData.RunMethod method, bool bProfileOnly)
         {
-            List<OptimatorRunData.PrecursorResult> entered = compound.Ions.FindAll(delegate(OptimatorRunData.PrecursorResult ion)
-            {
-                return ion.Mz > 0 && string.Equals(ion.ProjectMethodID, method.ProjectMethodID, StringComparison.OrdinalIgnoreCase);
-            });
+            List<OptimatorRunData.PrecursorResult> entered = OptimatorRunData.GetEnteredIons(compound, method.ProjectMethodID);
             List<OptimatorRunData.PrecursorResult> results = entered.Count == 0 ? FindPrecursorIons(compound, method) : new List<OptimatorRunData.PrecursorResult>();
             List<float> fragmentors = new List<float>();
             foreach (OptimatorRunData.PrecursorResult ion in entered)
@@ -518,7 +515,8 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
             {
                 MeasureEnergies(precursor, product, polarity, m_runData.GetFineCollisionEnergies(product.CollisionEnergy));
             }
-            for (int measured = 0; initial.Count > 1 && measured < product.CollisionEnergyRamp.Count; )
+            int measured = 0;
+            while (initial.Count > 1 && measured < product.CollisionEnergyRamp.Count)
             {
                 measured = product.CollisionEnergyRamp.Count;
                 float step = initial[1] - initial[0];
