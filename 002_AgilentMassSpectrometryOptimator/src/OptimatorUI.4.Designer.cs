@@ -773,6 +773,12 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                             newGridRow[OPTCMPINFO_COMPOUNDID] = compoundId;
                             
                             CopyCompoundInfo(ref newRow, ref newGridRow, ref listColumns);
+                            // A compound imported by name only (from a method) takes the formula,
+                            // mass and group the database holds for that name, as a typed name does.
+                            if (!listColumns.Contains(OPTCMPINFO_FORMULA))
+                            {
+                                m_compoundInfo.AutoFillCompoundInfo(ref newGridRow);
+                            }
                         }
 
                         if (!string.IsNullOrEmpty(newRow["MethodName"].ToString()))

@@ -53,7 +53,8 @@ namespace Optimator.Tests
 
         /// <summary>
         /// A compound typed into a new project under a name the database already holds takes the saved
-        /// ID on Save As, and its method, precursor and product rows go with it.
+        /// ID on Save As, and its method, precursor and product rows go with it; imported from a method under
+        /// that name, it takes the stored formula and mass, which the save keeps.
         /// </summary>
         [Fact]
         public void SaveAsKeepsTransitionsOfCompoundNameAlreadySaved()
@@ -66,9 +67,19 @@ namespace Optimator.Tests
                 AddCompoundWithResults(h, form);
                 SaveAs(h, form, "Beta");
 
-                string id = Assert.Single(Table(h, "Compound").Rows.Cast<DataRow>())["CompoundID"].ToString();
+                DataRow compound = Assert.Single(Table(h, "Compound").Rows.Cast<DataRow>());
+                string id = compound["CompoundID"].ToString();
                 Assert.Equal(new[] { id, id }, Names(Table(h, "MSMSResult"), "CompoundID"));
                 Assert.Equal(Names(Table(h, "Method"), "ProjectMethodID"), Names(Table(h, "MSMSResult"), "ProjectMethodID"));
+
+                string stored = compound["Formula"] + "|" + compound["NominalMass"];
+                FormHarness.Click(form, "NEW_PROJECT");
+                h.AnswerDialogs(form, PickShippedMethod, () => FormHarness.Click(form, "IMPORT_FR_METHODS"));
+                Assert.Equal("C8H10N4O2", Grid(form).Rows[0].Cells["Formula"].Text);
+                SaveAs(h, form, "Gamma");
+                compound = Assert.Single(Table(h, "Compound").Rows.Cast<DataRow>());
+                Assert.Equal(stored, compound["Formula"] + "|" + compound["NominalMass"]);
+                Assert.Equal(new[] { id, id, id }, Names(Table(h, "MSMSResult"), "CompoundID"));
             });
         }
 
@@ -333,11 +344,14 @@ namespace Optimator.Tests
         {
             var items = (Dictionary<string, ToolStripMenuItem>)typeof(OptimatorUI)
                 .GetField("m_mapContextMenuItems", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
-            h.AnswerDialogs(form, dialog =>
-            {
-                Control<TextBox>(dialog, "textBoxFileName").Text = "Optimizer_Positive.m";
-                return FormHarness.ClickButton(dialog, "OK");
-            }, () => items["ADD_NEW_METHOD"].PerformClick());
+            h.AnswerDialogs(form, PickShippedMethod, () => items["ADD_NEW_METHOD"].PerformClick());
+        }
+
+        /// <summary>Picks the shipped acquisition method in the method selection dialog.</summary>
+        private static bool PickShippedMethod(Form dialog)
+        {
+            Control<TextBox>(dialog, "textBoxFileName").Text = "Optimizer_Positive.m";
+            return FormHarness.ClickButton(dialog, "OK");
         }
 
         /// <summary>Adds a row below the parent row through Edit > Add Child Row.</summary>

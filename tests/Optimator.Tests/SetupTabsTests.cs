@@ -214,7 +214,8 @@ namespace Optimator.Tests
         /// <summary>
         /// With a method and a compound the engine's cycle times and the recommended peak width
         /// are shown; a longer dwell time gives longer cycles. With the method's transition imported
-        /// into it, the compound counts its one precursor and product (205 ms scans at 5 fragmentors, 7 energies).
+        /// into it, the compound counts its one precursor and product (205 ms scans at 5 fragmentors, 7 energies);
+        /// a multi-compound run with another method leaves it out.
         /// </summary>
         [Fact]
         public void CycleTimesFollowDwellTime()
@@ -233,6 +234,21 @@ namespace Optimator.Tests
                 h.AnswerDialogs(form, d => PickMethod(d, pos), () => FormHarness.Click(form, "IMPORT_FR_METHODS"));
                 Field<UltraGrid>(form, "ultraGrid").ActiveRow = Field<UltraGrid>(form, "ultraGrid").Rows[0];
                 Assert.Equal("1025|0|1435|14.35", Texts(form, "txtFragCycleTime", "txtFragFineCycleTime", "txtCECycleTime", "txtRecommendedPeakWidth"));
+
+                string neg = MakeMethod(h, "Neg.m", "Negative", "");
+                AddMethod(h, form, neg);
+                AddCompound(form, "Nicotine", "C10H14N2");
+                FormHarness.Click(form, "ADD_CHILDROW");
+                UltraGrid compounds = Field<UltraGrid>(form, "ultraGrid");
+                UltraGridRow negRow = compounds.Rows[1].ChildBands[0].Rows[0];
+                Edit(compounds, negRow.Cells["MethodName"], neg);
+                Field<CheckBox>(form, "ckMultiCompoundMRMRun").Checked = true;
+                compounds.Rows[0].Cells["RowSelector"].Value = true;
+                compounds.Rows[1].Cells["RowSelector"].Value = true;
+                compounds.ActiveRow = compounds.Rows[1];
+                compounds.ActiveRow = negRow;
+                // Nicotine's two negative adducts with four products each; Caffeine, entered on Pos only, does not run with Neg.
+                Assert.Equal("2050|0|11480|114.8", Texts(form, "txtFragCycleTime", "txtFragFineCycleTime", "txtCECycleTime", "txtRecommendedPeakWidth"));
                 return form;
             });
         }

@@ -833,7 +833,7 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
             return GetDwellTime() + Optimizer.pConfig.interScanDelay;
         }
 
-        /// <summary>Precursor and product ions of a method: a compound's entered ones for it, else the adducts' with maxProductIons each.</summary>
+        /// <summary>Precursor and product ions of a method: a compound's entered ones for it, else the adducts' with maxProductIons each; a compound that does not run with the method counts none.</summary>
         private int CountPrecursorIons(string methodName, out int productIons)
         {
             RunMethod method = m_methods.Find(delegate(RunMethod m) { return string.Equals(m.MethodName, methodName, StringComparison.OrdinalIgnoreCase); });
@@ -842,6 +842,10 @@ namespace Agilent.MassSpectrometry.Optimator.Optimizer
             productIons = 0;
             foreach (RunCompound compound in m_compounds)
             {
+                if (method != null && !GetRunMethods(compound).Contains(method))
+                {
+                    continue;
+                }
                 List<PrecursorResult> entered = GetEnteredIons(compound, method == null ? null : method.ProjectMethodID);
                 int precursors = entered.Count > 0 ? entered.Count : GetPrecursorIons(compound, polarity).Count;
                 count += precursors;
