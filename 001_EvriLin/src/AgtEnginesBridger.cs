@@ -408,9 +408,9 @@ namespace EvriLin
                     System.Threading.Thread.Sleep(3000);
 
                     // The handle is freed only after the 3 s wait. A second call without a new
-                    // Initialize frees an already freed handle, which throws
-                    // InvalidOperationException, rethrown as StartStudyRun.
-                    studyHandle.Free();
+                    // Initialize finds the handle already freed and leaves it.
+                    if (studyHandle.IsAllocated)
+                        studyHandle.Free();
                 }
             }
             catch (Exception ex)
