@@ -712,7 +712,7 @@ namespace EvriLin
                         node2 = node6.SelectSingleNode("ms2LowMz");
                         num5 = double.Parse(node2.InnerText);
                         row.SetField<long>("timesegID", num2);
-                        row.SetField<long>("scansegID", num);
+                        row.SetField<long>("scansegID", num3);
                         row.SetField<string>("compoundName", xpath);
                         row.SetField<double>("precursorIon", num4);
                         row.SetField<double>("productIon", num5);
