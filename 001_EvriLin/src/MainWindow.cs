@@ -709,8 +709,8 @@ namespace EvriLin
                 // exporting skyline methods for other steps
                 if ((bool)SelcheckBox2.IsChecked && workDone)
                 {
-                    cmdManager.ExportSkylineMethod1(SK2Param);
-                    workDone = cmdManager.CreateWorklist1();
+                    workDone = cmdManager.ExportSkylineMethod1(SK2Param);
+                    workDone = workDone && cmdManager.CreateWorklist1();
                     cmdManager.CreateSkylineAutomationInfo(SK2Param);
 
                     if (workDone)
@@ -734,8 +734,8 @@ namespace EvriLin
 
                 if ((bool)SelcheckBox3.IsChecked && workDone)
                 {
-                    cmdManager.ExportSkylineMethod1(SK3Param);
-                    workDone = cmdManager.CreateWorklist1();
+                    workDone = cmdManager.ExportSkylineMethod1(SK3Param);
+                    workDone = workDone && cmdManager.CreateWorklist1();
                     if (workDone)
                     {
                         wkFile = System.IO.Path.Combine(SK3Param.projectPath, "system");
