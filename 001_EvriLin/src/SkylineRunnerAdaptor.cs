@@ -175,8 +175,10 @@ namespace EvriLin
 					runnerProcess.Start();
 					// Both streams are read to the end before WaitForExit, so this blocks until
 					// the runner closes its output.
+					Thread errReader = new Thread(() => { sExeOutputErrMsg = runnerProcess.StandardError.ReadToEnd(); });
+					errReader.Start();
 					sExeOutputMsg = runnerProcess.StandardOutput.ReadToEnd();
-					sExeOutputErrMsg = runnerProcess.StandardError.ReadToEnd();
+					errReader.Join();
 					runnerProcess.WaitForExit();
 
 					if (!string.IsNullOrEmpty(sExeOutputMsg))
