@@ -217,7 +217,7 @@ namespace EvriLin
                 window < double.Epsilon)
             {
                 retTime = 0;
-                window = _maxRunTime * 2 * 60;
+                window = (_maxRunTime - 1) * 2;
             }
 
             DMRMTransition dmrm = new DMRMTransition();
@@ -230,8 +230,8 @@ namespace EvriLin
             dmrm.timeStop = (long)(retTime + window / 2.0 + 0.5);
             dmrm.polarity = polarity;
 
-            // With the whole-run default, the start of -599940 clamps to 0 and the stop stays at
-            // 599940 s.
+            // With the whole-run default, the start of -9998 clamps to 0 and the stop stays at
+            // 9998 s, just inside _maxRunTime.
             if (dmrm.timeStart < 0)
                 dmrm.timeStart = 0;
             if (dmrm.timeStop < 0)

@@ -56,6 +56,12 @@ namespace EvriLin.Tests
             Assert.Equal("3", StudyField(study, "SampleCount"));
             Assert.Equal("16.5", StudyField(study, "EstimatedRunTime"));
             Assert.Equal(3, cmdManager.GetTotalsWorklistSamples(study));
+
+            // Transitions with neither retention time nor window cover the whole run, and their
+            // cycle time is raised the same way.
+            MainWindowParams stepC = TestHome.Step(study, "Step-C", "Scheduled", sky, TestHome.Template(Path.Combine(input, "whole"), 3, true), "single", 100, "Vial 6");
+            Assert.True(cmdManager.ExportSkylineMethod1(stepC));
+            Assert.Contains("CycleTime=20", File.ReadAllText(Path.Combine(study, "system", "methods", "Step-C", "Step-C.m", "192_1.xml")));
         }
 
         [Fact]

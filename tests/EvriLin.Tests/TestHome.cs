@@ -58,14 +58,15 @@ namespace EvriLin.Tests
 
         /// <summary>
         /// A template method folder whose 192_1.xml holds one scan segment (retention time 5 min,
-        /// window 1 min, scheduled setting CycleTime=10) with the given number of transitions.
+        /// window 1 min, or both 0 for the whole run; scheduled setting CycleTime=10) with the given
+        /// number of transitions.
         /// </summary>
-        internal static string Template(string folder, int transitions)
+        internal static string Template(string folder, int transitions, bool wholeRun = false)
         {
             string method = Path.Combine(folder, "default.m");
             Directory.CreateDirectory(method);
             StringBuilder xml = new StringBuilder("<method><timeSegments><timeSegment><index>1</index><scanSegments><scanSegment>" +
-                "<index>1</index><timeWindow>1</timeWindow><ionPolarity>Positive</ionPolarity><scheduledTime>5</scheduledTime>" +
+                "<index>1</index><timeWindow>" + (wholeRun ? 0 : 1) + "</timeWindow><ionPolarity>Positive</ionPolarity><scheduledTime>" + (wholeRun ? 0 : 5) + "</scheduledTime>" +
                 "<scheduledSetting>CycleTime=10</scheduledSetting><scanElements>");
             for (int i = 0; i < transitions; i++)
             {
