@@ -233,9 +233,9 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
           if (0 ==  string.Compare(adductID, this.m_dataViewAdduct[i].Row[AdductInfo.ATTR_ADDUCT_ID].ToString()))
             return GetRecord(i, ref adductRecord);
         }
-        // When no row matches the ID this still returns true and leaves adductRecord as it was, so
-        // callers cannot use the result to tell a missing ID from a found one.
-        return true;
+        // When no row matches the ID this returns false and leaves adductRecord as it was, so
+        // callers can use the result to tell a missing ID from a found one.
+        return false;
       }
       catch (Exception excp)
       {
