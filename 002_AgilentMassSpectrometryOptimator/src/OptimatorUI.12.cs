@@ -654,8 +654,8 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
             if (tbox == txtDwellTime)
             {
                 bRet = false;
-                // There is no UI-only branch here. When the Tag is already set and the call is not
-                // explicit, control falls through to the final return false.
+                // When the Tag is already set and the call is not explicit, the cached Tag is
+                // returned and the colour is left as it is.
                 if (bDoExplicitValidation || tbox.Tag == null) 
                 {
                     int val = 0;
@@ -673,6 +673,10 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     tbox.Tag = bRet;
                     m_projectInfo.SetValue("OptDwellTime", txtDwellTime.Text);
                     return bRet;
+                }
+                else            //Make UI update only.
+                {
+                    return (bool)tbox.Tag;
                 }
             }
 
