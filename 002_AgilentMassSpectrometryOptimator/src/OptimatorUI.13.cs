@@ -569,9 +569,10 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                                 // missing CEs get filled from the initial parameters
                                 if (bDisplayErrorMessage && true == bProblemK)
                                 {
-                                    if (DialogResult.Yes == MessageBox.Show(Properties.Resource.MSG_CONTINUE_WITH_FRAGRANGE_YN, Properties.Resource.MSG_TITLE_OPTIMATOR, MessageBoxButtons.YesNo, MessageBoxIcon.Question))
+                                    if (DialogResult.Yes == MessageBox.Show(Properties.Resource.MSG_CONTINUE_AFTER_FILLVALUE_YN, Properties.Resource.MSG_TITLE_OPTIMATOR, MessageBoxButtons.YesNo, MessageBoxIcon.Question))
                                     {
-                                        ReplaceFragmentorValue(ref listGridRows, this.txtFixedFrag.Text, (!this.ckOverWriteFrag.Checked));
+                                        if (ckFixedFragmentor.Checked)
+                                            ReplaceFragmentorValue(ref listGridRows, this.txtFixedFrag.Text, (!this.ckOverWriteFrag.Checked));
                                         ReplaceCEValues(ref listGridRows, true); // true means need overwrite existing CE.
                                         CalculateCycleTimes();
                                         return true;
