@@ -431,10 +431,10 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
             catch (Exception ex)
             {
                 Console.WriteLine("Exception in OptimatorUI.SaveProject(): " + ex.Message);
+                bRetVal = false;
             }
 
-            // An exception is logged, and the value returned is whatever bRetVal held when it was
-            // thrown.
+            // An exception is logged, and false is returned.
             return bRetVal;
         }
 
