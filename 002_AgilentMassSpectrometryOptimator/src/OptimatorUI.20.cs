@@ -505,8 +505,8 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     {
                         adductListString = "";
                         // The AdductList value is split on the comma separator and matched
-                        // exactly. An entry tagged "?false?" would not equal the bare ID.
-                        adductListString = projInfo.GetValue("AdductList").ToString();
+                        // exactly. The "?false?" tag is removed first, so unchecked entries still match.
+                        adductListString = projInfo.GetValue("AdductList").ToString().Replace("?false?", "");
                         arrAdducts = OptimatorUI.ExtractList(adductListString, Globals.GUI_COMMASEPERATOR);
 
                         if (arrAdducts.Contains(adductID))
