@@ -114,9 +114,9 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI {
                     m_copyGridCells.Clear();
                 }
                 // With no pending copy or cut, the grid handles whatever is on the clipboard. This
-                // also runs just after a cut has been reset above, which gives a second paste in
-                // the same call.
-                if ((m_gridLastOperationDone.GridOperationPerformed == GRIDOPERATION.NONE)) {
+                // does not run just after a cut has been reset above, so a cut is pasted only once
+                // in the same call.
+                else if ((m_gridLastOperationDone.GridOperationPerformed == GRIDOPERATION.NONE)) {
                     //just handle the new multi-cell operation option now we support only if no copy rows or operations are performed
                     ultraGridMultipleMethod.PerformAction(Infragistics.Win.UltraWinGrid.UltraGridAction.Paste);
                 }

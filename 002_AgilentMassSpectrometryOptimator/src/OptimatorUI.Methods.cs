@@ -793,9 +793,9 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     this.m_cutGridRows.Clear();
                     this.m_copyGridCells.Clear();
                 }
-                // With no recorded operation, which is also the state after a cut paste has just
-                // reset it, the grid pastes whatever the clipboard holds.
-                if (this.m_gridLastOperationDone.GridOperationPerformed == GRIDOPERATION.NONE)
+                // With no recorded operation the grid pastes whatever the clipboard holds. This
+                // does not run just after a cut paste has reset it, so a cut is pasted only once.
+                else if (this.m_gridLastOperationDone.GridOperationPerformed == GRIDOPERATION.NONE)
                 {
                     this.ultraGrid.PerformAction(UltraGridAction.Paste);
                 }
