@@ -168,11 +168,13 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 {
                     //Tell the polarity of the selected methods
                     List<string> listLocalPolarities = new List<string>();
-                    // For an ion breakdown profile only selected method rows count, and the first
-                    // selected row with a polarity decides the result.
+                    // For an ion breakdown profile only selected method rows count, or the sole
+                    // visible row, which is selected below. The first such row with a polarity
+                    // decides the result.
                     for( int i = ultraGridMultipleMethod.Rows.Count - 1; i >= 0; i-- )
                     {
-                        if( ultraGridMultipleMethod.Rows[i].Selected && 
+                        if( ( ultraGridMultipleMethod.Rows[i].Selected ||
+                              ( ultraGridMultipleMethod.Rows.VisibleRowCount == 1 && !ultraGridMultipleMethod.Rows[i].Hidden ) ) && 
                             !string.IsNullOrEmpty( ultraGridMultipleMethod.Rows[i].Cells["Polarity"].Text ) ) 
                         { 
                             if( listLocalPolarities.Count < 1 && !listLocalPolarities.Contains(ultraGridMultipleMethod.Rows[i].Cells["Polarity"].Text) )
