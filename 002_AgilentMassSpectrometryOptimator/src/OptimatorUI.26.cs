@@ -376,6 +376,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                throw;
             }
             finally
             {
