@@ -155,20 +155,25 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 				foreach (var keyValuePair in mapColKeyVsColHeader)
 				{
 					// Walks columns from last to first so indices stay valid if columns are
-					// removed later. Every column whose header matches one of the key's captions
-					// takes the key as its name.
+					// removed later. The first column found whose header matches one of the key's
+					// captions takes the key as its name; any other matching column is removed.
 					for (int columnIndex = dtFromXLS.Columns.Count - 1; columnIndex >= 0; columnIndex--)
 					{
 						if (keyValuePair.Value.Contains(dtFromXLS.Columns[columnIndex].ColumnName))
 						{
-							dtFromXLS.Columns[columnIndex].ColumnName = keyValuePair.Key;
-							if (indicesToRemove.Contains(columnIndex))
+							int existingIndex = dtFromXLS.Columns.IndexOf(keyValuePair.Key);
+							if (existingIndex >= 0 && existingIndex != columnIndex)
 							{
 								indicesToRemove.Add(columnIndex);
+							}
+							else
+							{
+								dtFromXLS.Columns[columnIndex].ColumnName = keyValuePair.Key;
 							}
 						}
 					}
 				}
+				indicesToRemove.Sort();
 				for (int columnIndex = indicesToRemove.Count - 1; columnIndex >= 0; columnIndex--)
 				{
 					dtFromXLS.Columns.RemoveAt(indicesToRemove[columnIndex]);
