@@ -195,15 +195,15 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                                     // Columns from the third onwards are read as name/position
                                     // pairs, e.g. "Pep1,PEPTIDE,Oxidation,3" yields one
                                     // modification named Oxidation at position A3. With an odd
-                                    // field count the last name has no value and the index past
-                                    // the end throws into the outer catch.
+                                    // field count the last name has no value and is skipped as a
+                                    // pair with a blank part.
                                     for (int i = 2; i < arrFields.Length; i += 2)
                                     {
                                         modName = string.Empty;
                                         modValue = string.Empty;
 
                                         modName = arrFields[i].Trim();
-                                        modValue = arrFields[i + 1].Trim();
+                                        modValue = (i + 1 < arrFields.Length) ? arrFields[i + 1].Trim() : string.Empty;
 
                                         // A pair with either part blank is skipped silently rather
                                         // than treated as invalid, so trailing empty columns from
@@ -374,8 +374,9 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
             catch (Exception ex)
             {
                 // Any failure, including template layout problems and I/O errors, ends the
-                // conversion with only a console message and no dialog.
+                // conversion and is reported to the user in a dialog.
                 Console.WriteLine(ex.Message);
+                MessageBox.Show(ex.Message, Resource.MSG_TITLE_OPTIMATOR, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             // The cursor is restored here, after the catch, so it is reset on both success and
             // failure.
