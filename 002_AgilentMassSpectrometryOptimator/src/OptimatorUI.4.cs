@@ -365,9 +365,9 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                             for (int t = listCells.Count - 1; t >= 0; t--)
                             {
                                 // Checked adds the value to every cell that lacks it. Unchecked
-                                // removes it from every cell. List.Contains here compares exactly,
-                                // including case.
-                                if (mapListBySelectedCells[t].Contains(kvpair.Key) == false)
+                                // removes it from every cell. Values are compared ignoring case.
+                                if (mapListBySelectedCells[t].Exists(delegate (string str)
+                                { return string.Equals(str, kvpair.Key, StringComparison.OrdinalIgnoreCase); }) == false)
                                 {
                                     mapListBySelectedCells[t].Add(kvpair.Key);
                                 }
@@ -377,10 +377,8 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                         {
                             for (int t = listCells.Count - 1; t >= 0; t--)
                             {
-                                if (mapListBySelectedCells[t].Contains(kvpair.Key))
-                                {
-                                    mapListBySelectedCells[t].Remove(kvpair.Key);
-                                }
+                                mapListBySelectedCells[t].RemoveAll(delegate (string str)
+                                { return string.Equals(str, kvpair.Key, StringComparison.OrdinalIgnoreCase); });
                             }
                         }
                     }
