@@ -725,7 +725,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                                 }
                                 else
                                 {
-                                    UpdateOptimizerStatusResult(sMethodID, compoundID);
+                                    UpdateOptimizerStatusResult(args.pStatus.ActiveMethodID, compoundID);
                                 }
                             }
                         }
