@@ -73,8 +73,9 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
             set
             {
                 // Setting the path parses the method at once, and the flag reflects only this
-                // parse. Rows already in the table are not cleared first.
+                // parse. Rows from an earlier parse are cleared first.
                 m_DAMethod = value;
+                m_dataTableSequenceInfo.Rows.Clear();
                 m_hasPeptideSequenceInfo = ExtraPeptideSequenceFromDAMethod(m_DAMethod);
             }
         }
@@ -461,8 +462,8 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                         break;
                     }
                 }
-                // True only when at least one row exists. Because the table is never cleared, rows
-                // from an earlier parse also count.
+                // True only when at least one row exists. The table is cleared before each parse, so
+                // only rows from this parse count.
                 if (m_dataTableSequenceInfo.Rows.Count > 0)
                 {
                     return true;
