@@ -325,6 +325,7 @@ using Infragistics.Win;
 
 								dtViewMSMSInfo.Sort = "CompoundID";
 								DataRowView[] productIonRows = dtViewMSMSInfo.FindRows(compoundID);
+								bSubExists = false;
 								{
 									for (int j = productIonRows.Length - 1; j >= 0; j--)
 									{
@@ -341,6 +342,7 @@ using Infragistics.Win;
 										{
 											dataRowFromTable3 = productIonRows[j];
 											CopyProductIonInfo(ref dataRow, ref dataRowFromTable3, ref arrDatarecordColumn);
+											bSubExists = true;
 											break;
 										}
 									}
@@ -348,13 +350,16 @@ using Infragistics.Win;
 									// The new row always gets the rounded precursor key so the
 									// Rel_MS_MSMS relation links it to the precursor row chosen
 									// above.
-									dataRowFromTable3 = dtViewMSMSInfo.AddNew();
+									if (!bSubExists)
+									{
+										dataRowFromTable3 = dtViewMSMSInfo.AddNew();
 
-									//Fill the keys.
-									dataRowFromTable3["CompoundID"] = compoundID;
-									dataRowFromTable3["PrecursorIon"] = precursorIon;
-									dataRowFromTable3["ProductIon"] = tryProductIon;
-									CopyProductIonInfo(ref dataRow, ref dataRowFromTable3, ref arrDatarecordColumn);
+										//Fill the keys.
+										dataRowFromTable3["CompoundID"] = compoundID;
+										dataRowFromTable3["PrecursorIon"] = precursorIon;
+										dataRowFromTable3["ProductIon"] = tryProductIon;
+										CopyProductIonInfo(ref dataRow, ref dataRowFromTable3, ref arrDatarecordColumn);
+									}
 
 									//to end the edit mode in y
 									row = dtViewMSMSInfo.AddNew();
@@ -1431,7 +1436,7 @@ using Infragistics.Win;
 								}
 								customNameNew = e.Cell.Text.ToLower();
 
-								ResetDictCompNameVsGridRowIndexes(customNameNew, customNameOld, e.Cell.Row.Index);
+								ResetDictCompNameVsGridRowIndexes();
 
 								// Both names are revalidated: the old name may no longer be
 								// duplicated, and the new one may now be.
