@@ -177,7 +177,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
             // Names match case-insensitively after trimming the typed text, so "Alpha " and
             // "alpha" count as the same project.
             bool isProjectExist = false;
-            foreach (string proName in lstProjectList.Items)
+            foreach (string proName in m_AllProjectsNamesFromDB)
             {
                 if (string.Compare(proName, txtProjectName.Text.Trim(), true) == 0)
                 {

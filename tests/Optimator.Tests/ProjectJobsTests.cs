@@ -25,7 +25,8 @@ namespace Optimator.Tests
 
         /// <summary>
         /// Save As of the default project writes the project, its compound and the configuration entry, and
-        /// opens the new project; saving it again under an existing name replaces that project.
+        /// opens the new project; saving it again under an existing name replaces that project, after asking,
+        /// also when it is a peptide project, which the list does not show.
         /// </summary>
         [Fact]
         public void SaveAsWritesProjectAndOpensIt()
@@ -48,6 +49,11 @@ namespace Optimator.Tests
                 Assert.Equal(new[] { "Beta", "alpha" }, Names(methods, "ProjectName"));
                 Assert.Equal(2, Names(methods, "ProjectMethodID").Distinct().Count());
                 Assert.Equal(Names(methods, "ProjectMethodID"), Names(Table(h, "MSMSResult"), "ProjectMethodID"));
+
+                ProjectInfo peptide = new ProjectInfo();
+                Assert.True(peptide.NewProject("Gamma") && peptide.SetValue("ProjectType", "Peptide") && peptide.Save());
+                SaveAs(h, form, "gamma");
+                Assert.Equal(2, h.Answered.Count(text => text.Contains("A project with this name already exists.")));
             });
         }
 
