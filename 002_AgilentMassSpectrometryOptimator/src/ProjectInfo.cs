@@ -148,8 +148,9 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
         }
 
         /// <summary>
-        /// Returns false for an empty, null or existing name, compared without case. On success the
-        /// loaded view is replaced, so unsaved edits to the former project are lost to this object.
+        /// Returns false for an existing name, compared without case. An empty name makes the
+        /// default project's unnamed record. On success the loaded view is replaced, so unsaved
+        /// edits to the former project are lost to this object.
         /// Nothing is stored until Save.
         /// </summary>
         public bool NewProject(string projectName)
