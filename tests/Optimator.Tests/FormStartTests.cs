@@ -13,7 +13,7 @@ using Xunit;
 namespace Optimator.Tests
 {
     /// <summary>
-    /// The start path of the main form (issue 9), on the temporary home of FormHarness.
+    /// The start path of the main form, on the temporary home of FormHarness.
     /// </summary>
     public class FormStartTests : IDisposable
     {
