@@ -1,6 +1,6 @@
 // Stands in for Agilent.ProteinTools.PeptideServer.PeptideMatch (the peptide server's fragment
 // prediction), written from the callers in 002_AgilentMassSpectrometryOptimator (PeptideInfo.cs and
-// the peptide caption map of OptimatorUI.14.cs): it predicts the b and y fragment ions of each
+// the peptide caption map of OptimatorUI.OptSettings.cs): it predicts the b and y fragment ions of each
 // modified peptide for the given precursor charges and writes them to a CSV file.
 using System;
 using System.Collections.Generic;
