@@ -1,5 +1,5 @@
 // Stands in for Microsoft.Office.Interop.Excel (the spreadsheet program's automation interface),
-// written from the callers in 002_AgilentMassSpectrometryOptimator (OptimatorUI.MenuRefreshAndKeys.cs,
+// written from the callers in AgilentMassSpectrometryOptimator (OptimatorUI.MenuRefreshAndKeys.cs,
 // OptimatorUI.ExcelImportExport.cs). Workbooks (.xls, .xlsx) are read through NPOI, a .csv file is one sheet named
 // after the file as the spreadsheet program names it; the print preview window of the spreadsheet
 // program is not there, so PrintPreview shows the first sheet's cells in a plain window on the

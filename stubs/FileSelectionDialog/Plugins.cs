@@ -1,5 +1,5 @@
 // Stands in for Agilent.MassSpectrometry.LCMSAcquisition.TallalorVoyFileDialogPlugins (the plug-ins
-// of the method selection dialog), written from the callers in 002_AgilentMassSpectrometryOptimator:
+// of the method selection dialog), written from the callers in AgilentMassSpectrometryOptimator:
 // a panel describing the method under the cursor and a filter for data-analysis methods.
 using System;
 using System.Drawing;

@@ -1,6 +1,6 @@
 // Stands in for Agilent.MassSpectrometry.CommonControls.TallalorFolderSelectionDialog (the method
 // selection dialog of the acquisition suite), written from the callers in
-// 002_AgilentMassSpectrometryOptimator: a WinForms dialog that picks one or several acquisition
+// AgilentMassSpectrometryOptimator: a WinForms dialog that picks one or several acquisition
 // method folders (*.m) or *.m files.
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stands in for the columns and headers of Infragistics.Win.UltraWinGrid, written from the
-// callers in 002_AgilentMassSpectrometryOptimator.
+// callers in AgilentMassSpectrometryOptimator.
 using System;
 using System.Collections;
 using System.Collections.Generic;

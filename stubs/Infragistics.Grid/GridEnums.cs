@@ -1,5 +1,5 @@
 // Stands in for the enums of Infragistics.Win.UltraWinGrid, written from the callers in
-// 002_AgilentMassSpectrometryOptimator.
+// AgilentMassSpectrometryOptimator.
 using System;
 
 namespace Infragistics.Win.UltraWinGrid

@@ -1,5 +1,5 @@
 // Stands in for the event arguments and delegates of Infragistics.Win.UltraWinGrid, written from
-// the callers in 002_AgilentMassSpectrometryOptimator.
+// the callers in AgilentMassSpectrometryOptimator.
 using System;
 using System.ComponentModel;
 

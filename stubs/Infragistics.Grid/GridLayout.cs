@@ -1,5 +1,5 @@
 // Stands in for the layout objects of Infragistics.Win.UltraWinGrid (layout, override, bands,
-// scroll regions), written from the callers in 002_AgilentMassSpectrometryOptimator.
+// scroll regions), written from the callers in AgilentMassSpectrometryOptimator.
 using System;
 using System.Collections;
 using System.Collections.Generic;

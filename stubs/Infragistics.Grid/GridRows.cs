@@ -1,5 +1,5 @@
 // Stands in for the rows, child bands and cells of Infragistics.Win.UltraWinGrid, written from the
-// callers in 002_AgilentMassSpectrometryOptimator.
+// callers in AgilentMassSpectrometryOptimator.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stands in for the selection objects of Infragistics.Win.UltraWinGrid, written from the callers in
-// 002_AgilentMassSpectrometryOptimator.
+// AgilentMassSpectrometryOptimator.
 using System;
 using System.Collections;
 using System.Collections.Generic;

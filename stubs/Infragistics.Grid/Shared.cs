@@ -1,5 +1,5 @@
 // Stands in for Infragistics.Shared (the base classes of the grid's sub-objects and collections),
-// written from the callers in 002_AgilentMassSpectrometryOptimator.
+// written from the callers in AgilentMassSpectrometryOptimator.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stands in for Infragistics.Win.UltraWinGrid.UltraGrid (events, actions, in-place editing,
-// clipboard), written from the callers in 002_AgilentMassSpectrometryOptimator.
+// clipboard), written from the callers in AgilentMassSpectrometryOptimator.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

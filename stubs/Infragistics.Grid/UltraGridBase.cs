@@ -1,5 +1,5 @@
 // Stands in for the bound-data core shared by Infragistics.Win.UltraWinGrid's UltraGrid,
-// UltraDropDown and UltraCombo, written from the callers in 002_AgilentMassSpectrometryOptimator.
+// UltraDropDown and UltraCombo, written from the callers in AgilentMassSpectrometryOptimator.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

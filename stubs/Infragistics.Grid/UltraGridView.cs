@@ -1,6 +1,6 @@
 // Stands in for the drawing, hit testing, mouse and keyboard handling of
 // Infragistics.Win.UltraWinGrid.UltraGrid and its UI elements, written from the callers in
-// 002_AgilentMassSpectrometryOptimator.
+// AgilentMassSpectrometryOptimator.
 using System;
 using System.Collections.Generic;
 using System.Drawing;

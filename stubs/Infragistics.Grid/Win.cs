@@ -1,6 +1,6 @@
 // Stands in for Infragistics.Win (appearances, UI elements, embeddable editors and the common
 // enums shared by the grid, toolbars, tabs and status bar), written from the callers in
-// 002_AgilentMassSpectrometryOptimator.
+// AgilentMassSpectrometryOptimator.
 using System;
 using System.Collections.Generic;
 using System.Drawing;

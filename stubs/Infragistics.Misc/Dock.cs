@@ -1,6 +1,6 @@
 // Stands in for Infragistics.Win.UltraWinDock (the dock manager, its panes and the controls the
 // designer puts on the form for them), written from the callers in
-// 002_AgilentMassSpectrometryOptimator. The docking area and dockable window are containers that fill
+// AgilentMassSpectrometryOptimator. The docking area and dockable window are containers that fill
 // themselves with their child, so the docked control shows; ControlPanes[key].Activate() focuses the
 // pane's control. The manager's and panes' settings are stored.
 using System;

@@ -1,5 +1,5 @@
 // Stands in for Infragistics.Excel (the workbook model the grid exporter hands to its event
-// handlers), written from the callers in 002_AgilentMassSpectrometryOptimator. The model keeps the
+// handlers), written from the callers in AgilentMassSpectrometryOptimator. The model keeps the
 // sheets and cell values in memory; the exporter saves it as .xls or .xlsx through NPOI.
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stands in for Infragistics.Win.UltraWinGrid.ExcelExport (the grid's Excel exporter and its event
-// arguments), written from the callers in 002_AgilentMassSpectrometryOptimator. Export writes the
+// arguments), written from the callers in AgilentMassSpectrometryOptimator. Export writes the
 // grid's visible band-0 columns, in VisiblePosition order, under a header row of their captions, and
 // saves the workbook through NPOI.
 using System;

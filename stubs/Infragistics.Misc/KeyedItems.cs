@@ -1,6 +1,6 @@
 // Stands in for the keyed look-up of the Infragistics sub-object collections (tools, toolbars, tabs,
 // status panels, dock areas and panes, ribbon tabs and groups), written from the callers in
-// 002_AgilentMassSpectrometryOptimator.
+// AgilentMassSpectrometryOptimator.
 using System;
 using System.Collections.Generic;
 using Infragistics.Shared;

@@ -1,6 +1,6 @@
 // Stands in for Infragistics.Win.UltraWinToolbars (the toolbars manager, button tools, toolbars, the
 // four dock areas and the ribbon objects the designer sets), written from the callers in
-// 002_AgilentMassSpectrometryOptimator. Each toolbar is a WinForms ToolStrip laid out in the top dock
+// AgilentMassSpectrometryOptimator. Each toolbar is a WinForms ToolStrip laid out in the top dock
 // area; each tool placed on a toolbar is a ToolStripButton that raises ToolClick.
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stands in for Agilent.MassSpectrometry.DataAnalysis.MSCalculator (the formula calculator of the
-// data-analysis core), written from the callers in 002_AgilentMassSpectrometryOptimator (Globals.cs):
+// data-analysis core), written from the callers in AgilentMassSpectrometryOptimator (Globals.cs):
 // it checks a molecular formula and computes its monoisotopic mass from the element masses below.
 using System;
 using System.Collections.Generic;

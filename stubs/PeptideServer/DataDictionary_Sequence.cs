@@ -1,5 +1,5 @@
 // Stands in for Agilent.ProteinTools.DataDictionary_Sequence (the peptide server's sequence data
-// types), written from the callers in 002_AgilentMassSpectrometryOptimator (PeptideInfo.cs).
+// types), written from the callers in AgilentMassSpectrometryOptimator (PeptideInfo.cs).
 using System.Collections.Generic;
 
 namespace Agilent.ProteinTools.DataDictionary_Sequence

@@ -1,5 +1,5 @@
 // Stands in for Agilent.ProteinTools.PeptideServer.PeptideMatch (the peptide server's fragment
-// prediction), written from the callers in 002_AgilentMassSpectrometryOptimator (PeptideInfo.cs and
+// prediction), written from the callers in AgilentMassSpectrometryOptimator (PeptideInfo.cs and
 // the peptide caption map of OptimatorUI.OptSettings.cs): it predicts the b and y fragment ions of each
 // modified peptide for the given precursor charges and writes them to a CSV file.
 using System;
