@@ -65,7 +65,7 @@ namespace Optimator.Tests
         /// <summary>
         /// Adducts are added, ticked and reordered, charge states added and removed, the precursor
         /// exclusions checked as typed, and all of them come back; a system default adduct or charge
-        /// state cannot be removed, nor an adduct another project uses.
+        /// state cannot be removed, nor an adduct another project uses, ticked or not.
         /// </summary>
         [Fact]
         public void PrecursorIonTabValuesAreSaved()
@@ -79,6 +79,8 @@ namespace Optimator.Tests
                 CheckedListBox positive = Field<CheckedListBox>(form, "chklstPositiveIons");
                 positive.SetItemChecked(0, false);
                 positive.SetItemChecked(3, true);
+                Type(form, "txtPositiveIon", "+Ag");
+                Field<Button>(form, "btnAddPosIons").PerformClick();
                 positive.SelectedIndex = positive.Items.IndexOf("+H");
                 Assert.False(Field<Button>(form, "btnRemovePosIons").Enabled);
                 CheckedListBox charges = Field<CheckedListBox>(form, "chklstChargeState");
@@ -101,20 +103,23 @@ namespace Optimator.Tests
 
                 form = SaveAndRestart(h, form);
                 positive = Field<CheckedListBox>(form, "chklstPositiveIons");
-                Assert.Equal("+K|+NH4|+Na|+Li|+H", string.Join("|", positive.Items.Cast<string>()));
+                Assert.Equal("+K|+NH4|+Na|+Li|+H|+Ag", string.Join("|", positive.Items.Cast<string>()));
                 Assert.Equal("+NH4|+Na|+Li|+H", string.Join("|", positive.CheckedItems.Cast<string>()));
                 Assert.Equal("1|2", string.Join("|", Field<CheckedListBox>(form, "chklstChargeState").Items.Cast<string>()));
                 Assert.True(Field<CheckBox>(form, "ckIgnoreAdductPriority").Checked);
                 Assert.Equal("100,200-210|500", Texts(form, "txtPrecursorIonMZVals", "txtPrecursorIonMinAbund"));
 
-                // A new project may not delete the adduct that project P uses.
+                // A new project may not delete the adducts that project P uses, ticked or not.
                 h.AnswerDialogs(form, d => FormHarness.ClickButton(d, "No"), () => FormHarness.Click(form, "NEW_PROJECT"));
                 ShowTab(form, "PrecursorIonSelTab");
                 positive = Field<CheckedListBox>(form, "chklstPositiveIons");
-                positive.SelectedIndex = positive.Items.IndexOf("+Li");
-                h.AnswerDialogs(form, d => FormHarness.ClickButton(d, "Yes"), () => Field<Button>(form, "btnRemovePosIons").PerformClick());
-                Assert.Contains(h.Answered, text => text.Contains(Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties.Resource.MSG_ADDUCT_USED));
-                Assert.Contains("+Li", positive.Items.Cast<string>());
+                foreach (string adduct in new[] { "+Li", "+Ag" })
+                {
+                    positive.SelectedIndex = positive.Items.IndexOf(adduct);
+                    h.AnswerDialogs(form, d => FormHarness.ClickButton(d, "Yes"), () => Field<Button>(form, "btnRemovePosIons").PerformClick());
+                }
+                Assert.Equal(2, h.Answered.Count(text => text.Contains(Agilent.MassSpectrometry.Optimator.OptimatorUI.Properties.Resource.MSG_ADDUCT_USED)));
+                Assert.Equal("+K|+NH4|+Na|+H|+Li|+Ag", string.Join("|", positive.Items.Cast<string>()));
                 return form;
             });
         }
