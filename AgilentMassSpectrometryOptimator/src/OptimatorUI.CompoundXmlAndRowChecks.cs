@@ -26,8 +26,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 			string result;
 			try
 			{
-				bool flag = listGridRows == null || listGridRows.Count <= 0;
-				if (flag)
+				if (listGridRows == null || listGridRows.Count <= 0)
 				{
 					result = "";
 				}
@@ -43,18 +42,15 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 					{
 						// Only band-0 (compound) rows are expanded. Rows from deeper bands in the
 						// list are skipped, so a child row passed alone produces nothing.
-						bool flag2 = listGridRows[i].Band.Index == 0;
-						if (flag2)
+						if (listGridRows[i].Band.Index == 0)
 						{
-							bool flag3 = listGridRows[i].HasChild();
-							if (flag3)
+							if (listGridRows[i].HasChild())
 							{
-								foreach (UltraGridRow ultraGridRow2 in listGridRows[i].ChildBands[0].Rows)
+								foreach (UltraGridRow methodRow in listGridRows[i].ChildBands[0].Rows)
 								{
 									// An "Unknown Method" child adds a compound-only record, and
 									// its ion children are never read.
-									bool flag4 = ultraGridRow2.Cells["MethodName"].Text == "Unknown Method";
-									if (flag4)
+									if (methodRow.Cells["MethodName"].Text == "Unknown Method")
 									{
 										dataRowView = defaultView.AddNew();
 										ultraGridRow = listGridRows[i];
@@ -62,29 +58,27 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 									}
 									else
 									{
-										bool flag5 = ultraGridRow2.HasChild();
-										if (flag5)
+										if (methodRow.HasChild())
 										{
-											foreach (UltraGridRow ultraGridRow3 in ultraGridRow2.ChildBands[0].Rows)
+											foreach (UltraGridRow precursorRow in methodRow.ChildBands[0].Rows)
 											{
-												bool flag6 = ultraGridRow3.HasChild();
-												if (flag6)
+												if (precursorRow.HasChild())
 												{
 													// The Copy calls run in order compound, method,
 													// precursor, product, each filling its own fields of
 													// the same new record. For example, a compound with
 													// one method, two precursors and three products
 													// under each precursor gives six records.
-													foreach (UltraGridRow ultraGridRow4 in ultraGridRow3.ChildBands[0].Rows)
+													foreach (UltraGridRow productRow in precursorRow.ChildBands[0].Rows)
 													{
 														dataRowView = defaultView.AddNew();
 														ultraGridRow = listGridRows[i];
 														CopyCompoundInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
-														ultraGridRow = ultraGridRow2;
+														ultraGridRow = methodRow;
 														CopyMethodInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
-														ultraGridRow = ultraGridRow3;
+														ultraGridRow = precursorRow;
 														CopyPrecursorIonInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
-														ultraGridRow = ultraGridRow4;
+														ultraGridRow = productRow;
 														CopyProductIonInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 													}
 												}
@@ -93,9 +87,9 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 													dataRowView = defaultView.AddNew();
 													ultraGridRow = listGridRows[i];
 													CopyCompoundInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
-													ultraGridRow = ultraGridRow2;
+													ultraGridRow = methodRow;
 													CopyMethodInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
-													ultraGridRow = ultraGridRow3;
+													ultraGridRow = precursorRow;
 													CopyPrecursorIonInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 												}
 											}
@@ -105,7 +99,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 											dataRowView = defaultView.AddNew();
 											ultraGridRow = listGridRows[i];
 											CopyCompoundInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
-											ultraGridRow = ultraGridRow2;
+											ultraGridRow = methodRow;
 											CopyMethodInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 										}
 									}
@@ -124,8 +118,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 					// the XML is written. The row left by this pair does not appear in the output.
 					dataRowView = defaultView.AddNew();
 					dataRowView.Delete();
-					bool flag7 = dataSet.Tables[0].Rows.Count <= 0;
-					if (flag7)
+					if (dataSet.Tables[0].Rows.Count <= 0)
 					{
 						result = "";
 					}
@@ -133,9 +126,9 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 					{
 						StringWriter stringWriter = new StringWriter();
 						defaultView.Table.WriteXml(stringWriter);
-						string result2 = stringWriter.ToString();
+						string xml = stringWriter.ToString();
 						dtTable = defaultView.Table;
-						result = result2;
+						result = xml;
 					}
 				}
 			}
@@ -168,16 +161,13 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 					// The check compares text with true.ToString(), so only a value whose text is
 					// "True" selects the row. A null Value throws here, and the catch then returns
 					// "".
-					bool flag = !(this.ultraGrid.Rows[i].Cells["RowSelector"].Value.ToString() != true.ToString());
-					if (flag)
+					if (this.ultraGrid.Rows[i].Cells["RowSelector"].Value.ToString() == true.ToString())
 					{
-						bool flag2 = this.ultraGrid.Rows[i].HasChild();
-						if (flag2)
+						if (this.ultraGrid.Rows[i].HasChild())
 						{
-							foreach (UltraGridRow ultraGridRow2 in this.ultraGrid.Rows[i].ChildBands[0].Rows)
+							foreach (UltraGridRow methodRow in this.ultraGrid.Rows[i].ChildBands[0].Rows)
 							{
-								bool flag3 = ultraGridRow2.Cells["MethodName"].Text == "Unknown Method";
-								if (flag3)
+								if (methodRow.Cells["MethodName"].Text == "Unknown Method")
 								{
 									dataRowView = defaultView.AddNew();
 									ultraGridRow = this.ultraGrid.Rows[i];
@@ -185,24 +175,22 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 								}
 								else
 								{
-									bool flag4 = ultraGridRow2.HasChild();
-									if (flag4)
+									if (methodRow.HasChild())
 									{
-										foreach (UltraGridRow ultraGridRow3 in ultraGridRow2.ChildBands[0].Rows)
+										foreach (UltraGridRow precursorRow in methodRow.ChildBands[0].Rows)
 										{
-											bool flag5 = ultraGridRow3.HasChild();
-											if (flag5)
+											if (precursorRow.HasChild())
 											{
-												foreach (UltraGridRow ultraGridRow4 in ultraGridRow3.ChildBands[0].Rows)
+												foreach (UltraGridRow productRow in precursorRow.ChildBands[0].Rows)
 												{
 													dataRowView = defaultView.AddNew();
 													ultraGridRow = this.ultraGrid.Rows[i];
 													CopyCompoundInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
-													ultraGridRow = ultraGridRow2;
+													ultraGridRow = methodRow;
 													CopyMethodInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
-													ultraGridRow = ultraGridRow3;
+													ultraGridRow = precursorRow;
 													CopyPrecursorIonInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
-													ultraGridRow = ultraGridRow4;
+													ultraGridRow = productRow;
 													CopyProductIonInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 												}
 											}
@@ -211,9 +199,9 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 												dataRowView = defaultView.AddNew();
 												ultraGridRow = this.ultraGrid.Rows[i];
 												CopyCompoundInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
-												ultraGridRow = ultraGridRow2;
+												ultraGridRow = methodRow;
 												CopyMethodInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
-												ultraGridRow = ultraGridRow3;
+												ultraGridRow = precursorRow;
 												CopyPrecursorIonInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 											}
 										}
@@ -223,7 +211,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 										dataRowView = defaultView.AddNew();
 										ultraGridRow = this.ultraGrid.Rows[i];
 										CopyCompoundInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
-										ultraGridRow = ultraGridRow2;
+										ultraGridRow = methodRow;
 										CopyMethodInfoToOptCompoundRecord(ref dataRowView, ref ultraGridRow);
 									}
 								}
@@ -239,8 +227,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 				}
 				dataRowView = defaultView.AddNew();
 				dataRowView.Delete();
-				bool flag6 = dataSet.Tables[0].Rows.Count <= 0;
-				if (flag6)
+				if (dataSet.Tables[0].Rows.Count <= 0)
 				{
 					result = "";
 				}
@@ -248,9 +235,9 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 				{
 					StringWriter stringWriter = new StringWriter();
 					defaultView.Table.WriteXml(stringWriter);
-					string result2 = stringWriter.ToString();
+					string xml = stringWriter.ToString();
 					dtTable = defaultView.Table;
-					result = result2;
+					result = xml;
 				}
 			}
 			catch (Exception ex)
@@ -278,11 +265,9 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 				DataRowView dataRowView = null;
 				for (int i = 0; i < count; i++)
 				{
-					bool flag = !bOnlySelectedRows || this.ultraGridMultipleMethod.Rows[i].Selected;
-					if (flag)
+					if (!bOnlySelectedRows || this.ultraGridMultipleMethod.Rows[i].Selected)
 					{
-						bool flag2 = this.ultraGridMultipleMethod.Rows[i].Cells["MethodName"].Text != "Unknown Method";
-						if (flag2)
+						if (this.ultraGridMultipleMethod.Rows[i].Cells["MethodName"].Text != "Unknown Method")
 						{
 							dataRowView = defaultView.AddNew();
 							dataRowView["ProjectMethodID"] = this.ultraGridMultipleMethod.Rows[i].Cells["ProjectMethodID"].Text;
@@ -298,8 +283,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 				dataRowView.Delete();
 				StringWriter stringWriter = new StringWriter();
 				dataSet.Tables[0].WriteXml(stringWriter);
-				string result2 = stringWriter.ToString();
-				result = result2;
+				result = stringWriter.ToString();
 			}
 			catch (Exception ex)
 			{
@@ -318,35 +302,33 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 		{
 			try
 			{
-				string value = this.m_projectInfo.GetValue("MethodList").ToString();
-				List<string> list = ExtractList(value, ',');
-				string text = "";
-				bool flag = list.Count > 0;
-				if (flag)
+				string methodListText = this.m_projectInfo.GetValue("MethodList").ToString();
+				List<string> methodIDs = ExtractList(methodListText, ',');
+				string inClause = "";
+				if (methodIDs.Count > 0)
 				{
 					char[] trimChars = new char[]
 					{
 						','
 					};
-					foreach (string text2 in list)
+					foreach (string methodID in methodIDs)
 					{
 						// Each ID is quoted and embedded single quotes are doubled for the IN
 						// clause. For example, a,b'c gives ('a','b''c').
-						text = text + "'" + (text2 ?? "").Replace("'", "''") + "',";
+						inClause = inClause + "'" + (methodID ?? "").Replace("'", "''") + "',";
 					}
-					text = text.TrimEnd(trimChars);
-					text = "(" + text + ")";
+					inClause = inClause.TrimEnd(trimChars);
+					inClause = "(" + inClause + ")";
 				}
 				else
 				{
 					// An empty list still needs a valid IN clause, so it becomes ('') instead of
 					// ().
-					text = "('')";
+					inClause = "('')";
 				}
 				this.m_filterClause.ClearFilter();
-				this.m_filterClause.AddFilter("ProjectMethodID", OperatorType.IS_IN, text, ClauseCombinationOperator.AND);
-				bool isDefaultProject = this.m_bIsDefaultProject;
-				if (isDefaultProject)
+				this.m_filterClause.AddFilter("ProjectMethodID", OperatorType.IS_IN, inClause, ClauseCombinationOperator.AND);
+				if (this.m_bIsDefaultProject)
 				{
 					// The default project loads with an empty project name.
 					this.m_multipleMethodInfo.LoadMethodTable(this.m_filterClause, "");
@@ -359,13 +341,12 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 				this.ultraGridMultipleMethod.UpdateMode = UpdateMode.OnUpdate;
 				// The rows are captured first because Move reorders Rows while the loop below
 				// runs.
-				List<UltraGridRow> list2 = new List<UltraGridRow>();
+				List<UltraGridRow> methodRows = new List<UltraGridRow>();
 				int count = this.ultraGridMultipleMethod.Rows.Count;
 				for (int i = 0; i < count; i++)
 				{
-					list2.Add(this.ultraGridMultipleMethod.Rows[i]);
-					bool flag2 = this.ultraGridMultipleMethod.Rows[i].Cells["MethodName"].Text == "Unknown Method";
-					if (flag2)
+					methodRows.Add(this.ultraGridMultipleMethod.Rows[i]);
+					if (this.ultraGridMultipleMethod.Rows[i].Cells["MethodName"].Text == "Unknown Method")
 					{
 						this.ultraGridMultipleMethod.Rows[i].Hidden = true;
 					}
@@ -377,10 +358,10 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 					// The target position is the ID's place in MethodList. A row whose ID is not
 					// in the list gets -1, Move throws for it, and the exception is ignored, so
 					// that row stays where it is.
-					index = list.IndexOf(list2[j].Cells["ProjectMethodID"].Text);
+					index = methodIDs.IndexOf(methodRows[j].Cells["ProjectMethodID"].Text);
 					try
 					{
-						this.ultraGridMultipleMethod.Rows.Move(list2[j], index);
+						this.ultraGridMultipleMethod.Rows.Move(methodRows[j], index);
 					}
 					catch (Exception)
 					{
@@ -389,16 +370,15 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 				this.ultraGridMultipleMethod.DisplayLayout.Bands[0].Columns["MethodName"].PerformAutoResize();
 				// The MethodName column is auto-sized but never made narrower than 35% of the grid
 				// width. For example, an 800-pixel grid gives a minimum of 280.
-				double num = (double)this.ultraGridMultipleMethod.Width * 0.35;
-				bool flag3 = (double)this.ultraGridMultipleMethod.DisplayLayout.Bands[0].Columns["MethodName"].Width < num;
-				if (flag3)
+				double minMethodNameWidth = this.ultraGridMultipleMethod.Width * 0.35;
+				if (this.ultraGridMultipleMethod.DisplayLayout.Bands[0].Columns["MethodName"].Width < minMethodNameWidth)
 				{
-					this.ultraGridMultipleMethod.DisplayLayout.Bands[0].Columns["MethodName"].Width = (int)num;
+					this.ultraGridMultipleMethod.DisplayLayout.Bands[0].Columns["MethodName"].Width = (int)minMethodNameWidth;
 				}
-				this.ultraGridMultipleMethod.DisplayLayout.Bands[0].Columns["Polarity"].Width = (int)((double)this.ultraGridMultipleMethod.Width * 0.1);
-				this.ultraGridMultipleMethod.DisplayLayout.Bands[0].Columns["IonSource"].Width = (int)((double)this.ultraGridMultipleMethod.Width * 0.1);
-				this.ultraGridMultipleMethod.DisplayLayout.Bands[0].Columns["IonMode"].Width = (int)((double)this.ultraGridMultipleMethod.Width * 0.1);
-				this.ultraGridMultipleMethod.DisplayLayout.Bands[0].Columns["Comments"].Width = (int)((double)this.ultraGridMultipleMethod.Width * 0.3);
+				this.ultraGridMultipleMethod.DisplayLayout.Bands[0].Columns["Polarity"].Width = (int)(this.ultraGridMultipleMethod.Width * 0.1);
+				this.ultraGridMultipleMethod.DisplayLayout.Bands[0].Columns["IonSource"].Width = (int)(this.ultraGridMultipleMethod.Width * 0.1);
+				this.ultraGridMultipleMethod.DisplayLayout.Bands[0].Columns["IonMode"].Width = (int)(this.ultraGridMultipleMethod.Width * 0.1);
+				this.ultraGridMultipleMethod.DisplayLayout.Bands[0].Columns["Comments"].Width = (int)(this.ultraGridMultipleMethod.Width * 0.3);
 				try
 				{
 					// Add throws once RowID already exists from an earlier reset, so that
@@ -431,8 +411,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 				this.ultraGridMultipleMethod.DisplayLayout.Bands[0].Columns["MethodName"].Style = (ColumnStyle.EditButton);
 				this.ChangeHeaderNameOfGridColumns(ref this.ultraGridMultipleMethod);
 				this.ValidateMultipleMethodTableRows();
-				bool flag4 = this.ultraGridMultipleMethod.Rows.Count > 0;
-				if (flag4)
+				if (this.ultraGridMultipleMethod.Rows.Count > 0)
 				{
 					this.ultraGridMultipleMethod.DisplayLayout.RowScrollRegions[0].FirstRow = this.ultraGridMultipleMethod.Rows[0];
 				}
@@ -454,38 +433,34 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 			{
 				for (int i = this.ultraGrid.Rows.Count - 1; i >= 0; i--)
 				{
-					UltraGridRow ultraGridRow = this.ultraGrid.Rows[i];
-					bool flag = ultraGridRow.HasChild();
-					if (flag)
+					UltraGridRow compoundRow = this.ultraGrid.Rows[i];
+					if (compoundRow.HasChild())
 					{
-						int count = ultraGridRow.ChildBands[0].Rows.Count;
-						for (int j = count - 1; j >= 0; j--)
+						int methodCount = compoundRow.ChildBands[0].Rows.Count;
+						for (int j = methodCount - 1; j >= 0; j--)
 						{
-							UltraGridRow ultraGridRow2 = ultraGridRow.ChildBands[0].Rows[j];
-							string item = ultraGridRow2.Cells["ProjectMethodID"].Text;
-							bool flag2 = methodIDList.Contains(item);
-							if (flag2)
+							UltraGridRow methodRow = compoundRow.ChildBands[0].Rows[j];
+							string methodID = methodRow.Cells["ProjectMethodID"].Text;
+							if (methodIDList.Contains(methodID))
 							{
-								bool flag3 = ultraGridRow2.HasChild();
-								if (flag3)
+								if (methodRow.HasChild())
 								{
-									int count2 = ultraGridRow2.ChildBands[0].Rows.Count;
-									for (int k = count2 - 1; k >= 0; k--)
+									int precursorCount = methodRow.ChildBands[0].Rows.Count;
+									for (int k = precursorCount - 1; k >= 0; k--)
 									{
-										UltraGridRow ultraGridRow3 = ultraGridRow2.ChildBands[0].Rows[k];
-										bool flag4 = ultraGridRow3.HasChild();
-										if (flag4)
+										UltraGridRow precursorRow = methodRow.ChildBands[0].Rows[k];
+										if (precursorRow.HasChild())
 										{
-											int count3 = ultraGridRow3.ChildBands[0].Rows.Count;
-											for (int l = count3 - 1; l >= 0; l--)
+											int productCount = precursorRow.ChildBands[0].Rows.Count;
+											for (int l = productCount - 1; l >= 0; l--)
 											{
-												ultraGridRow3.ChildBands[0].Rows[l].Delete(false);
+												precursorRow.ChildBands[0].Rows[l].Delete(false);
 											}
 										}
-										ultraGridRow3.Delete(false);
+										precursorRow.Delete(false);
 									}
 								}
-								ultraGridRow2.Delete(false);
+								methodRow.Delete(false);
 							}
 						}
 					}
@@ -507,24 +482,22 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 			{
 				this.m_mapCompNameVsGridRowIndexes.Clear();
 				int count = this.ultraGrid.Rows.Count;
-				string text = "";
+				string compoundName = "";
 				for (int i = count - 1; i >= 0; i--)
 				{
 					// The key is the lower-cased name, so "ABC" and "abc" share one entry.
-					text = this.ultraGrid.Rows[i].Cells["CompoundName"].Text.ToLower();
-					bool flag = !this.m_mapCompNameVsGridRowIndexes.ContainsKey(text);
-					if (flag)
+					compoundName = this.ultraGrid.Rows[i].Cells["CompoundName"].Text.ToLower();
+					if (!this.m_mapCompNameVsGridRowIndexes.ContainsKey(compoundName))
 					{
-						List<int> list = new List<int>();
-						list.Add(i);
-						this.m_mapCompNameVsGridRowIndexes.Add(text, list);
+						List<int> rowIndexes = new List<int>();
+						rowIndexes.Add(i);
+						this.m_mapCompNameVsGridRowIndexes.Add(compoundName, rowIndexes);
 					}
 					else
 					{
-						bool flag2 = !this.m_mapCompNameVsGridRowIndexes[text].Contains(i);
-						if (flag2)
+						if (!this.m_mapCompNameVsGridRowIndexes[compoundName].Contains(i))
 						{
-							this.m_mapCompNameVsGridRowIndexes[text].Add(i);
+							this.m_mapCompNameVsGridRowIndexes[compoundName].Add(i);
 						}
 					}
 				}
@@ -543,32 +516,27 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 		{
 			try
 			{
-				bool flag = newCompName == null;
-				if (!flag)
+				if (newCompName != null)
 				{
-					bool flag2 = string.IsNullOrEmpty(oldCompName);
-					if (flag2)
+					if (string.IsNullOrEmpty(oldCompName))
 					{
 						oldCompName = "";
 					}
 					newCompName = newCompName.ToLower();
 					oldCompName = oldCompName.ToLower();
-					bool flag3 = oldCompName != newCompName && this.m_mapCompNameVsGridRowIndexes.ContainsKey(oldCompName) && this.m_mapCompNameVsGridRowIndexes[oldCompName].Contains(gridRowIndex);
-					if (flag3)
+					if (oldCompName != newCompName && this.m_mapCompNameVsGridRowIndexes.ContainsKey(oldCompName) && this.m_mapCompNameVsGridRowIndexes[oldCompName].Contains(gridRowIndex))
 					{
 						this.m_mapCompNameVsGridRowIndexes[oldCompName].Remove(gridRowIndex);
 					}
-					bool flag4 = !this.m_mapCompNameVsGridRowIndexes.ContainsKey(newCompName);
-					if (flag4)
+					if (!this.m_mapCompNameVsGridRowIndexes.ContainsKey(newCompName))
 					{
-						List<int> list = new List<int>();
-						list.Add(gridRowIndex);
-						this.m_mapCompNameVsGridRowIndexes.Add(newCompName, list);
+						List<int> rowIndexes = new List<int>();
+						rowIndexes.Add(gridRowIndex);
+						this.m_mapCompNameVsGridRowIndexes.Add(newCompName, rowIndexes);
 					}
 					else
 					{
-						bool flag5 = !this.m_mapCompNameVsGridRowIndexes[newCompName].Contains(gridRowIndex);
-						if (flag5)
+						if (!this.m_mapCompNameVsGridRowIndexes[newCompName].Contains(gridRowIndex))
 						{
 							this.m_mapCompNameVsGridRowIndexes[newCompName].Add(gridRowIndex);
 						}
@@ -590,37 +558,32 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 			bool result;
 			try
 			{
-				bool flag = gridBand == BAND.NONE || gridRow == null;
-				if (flag)
+				if (gridBand == BAND.NONE || gridRow == null)
 				{
 					result = false;
 				}
 				else
 				{
-					BAND band = gridBand;
-					if (band != BAND.BAND_0)
+					if (gridBand != BAND.BAND_0)
 					{
 						result = this.ValidateCompoundTableRow(ref gridRow, gridBand);
 					}
 					else
 					{
-						string text = gridRow.Cells["CompoundName"].Text.ToLower();
-						bool flag2 = this.m_mapCompNameVsGridRowIndexes.ContainsKey(text) && this.m_mapCompNameVsGridRowIndexes[text].Count >= 2;
-						if (flag2)
+						string compoundName = gridRow.Cells["CompoundName"].Text.ToLower();
+						if (this.m_mapCompNameVsGridRowIndexes.ContainsKey(compoundName) && this.m_mapCompNameVsGridRowIndexes[compoundName].Count >= 2)
 						{
 							result = false;
 						}
 						else
 						{
-							bool flag3 = gridRow.Tag == null;
-							if (flag3)
+							if (gridRow.Tag == null)
 							{
 								// An unset Tag is filled by running compound validation with mask
 								// 255 before it is read as a long.
 								this.ValidateCompoundGridRow(ref gridRow, 255L);
 							}
-							bool flag4 = (long)gridRow.Tag == 0L;
-							if (flag4)
+							if ((long)gridRow.Tag == 0L)
 							{
 								result = true;
 							}
@@ -640,7 +603,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 		}
 
 		/// <summary>
-		/// Runs the validator for the row's band and colours the row. For band 0, record_VALIDATION
+		/// Runs the validator for the row's band and colours the row. For band 0, validation
 		/// stays VALID_RECORD, so this returns true whatever ValidateCompoundGridRow found. The
 		/// result there lives only in the row Tag that it sets.
 		/// </summary>
@@ -649,37 +612,34 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 			bool result;
 			try
 			{
-				bool flag = gridBand == BAND.NONE || gridRow == null;
-				if (flag)
+				if (gridBand == BAND.NONE || gridRow == null)
 				{
 					result = false;
 				}
 				else
 				{
-					ArrayList arrayList = new ArrayList();
-					string text = gridRow.Cells["RowID"].Text;
-					Globals.RECORD_VALIDATION record_VALIDATION = Globals.RECORD_VALIDATION.VALID_RECORD;
-					BAND band = gridBand;
-					switch (band)
+					ArrayList invalidFields = new ArrayList();
+					string rowID = gridRow.Cells["RowID"].Text;
+					Globals.RECORD_VALIDATION validation = Globals.RECORD_VALIDATION.VALID_RECORD;
+					switch (gridBand)
 					{
 					case BAND.BAND_0:
 						this.ValidateCompoundGridRow(ref gridRow, 255L);
 						break;
 					case BAND.BAND_1:
-						record_VALIDATION = this.ValidateMethodGridRow(ref gridRow, ref arrayList);
-						ChangeGridRowColor(record_VALIDATION, arrayList, ref gridRow);
+						validation = this.ValidateMethodGridRow(ref gridRow, ref invalidFields);
+						ChangeGridRowColor(validation, invalidFields, ref gridRow);
 						break;
 					case BAND.BAND_2:
-						record_VALIDATION = this.ValidatePrecursorIonGridRow(ref gridRow, ref arrayList);
-						ChangeGridRowColor(record_VALIDATION, arrayList, ref gridRow);
+						validation = this.ValidatePrecursorIonGridRow(ref gridRow, ref invalidFields);
+						ChangeGridRowColor(validation, invalidFields, ref gridRow);
 						break;
 					case BAND.BAND_3:
-						record_VALIDATION = this.ValidateProductIonGridRow(ref gridRow, ref arrayList);
-						ChangeGridRowColor(record_VALIDATION, arrayList, ref gridRow);
+						validation = this.ValidateProductIonGridRow(ref gridRow, ref invalidFields);
+						ChangeGridRowColor(validation, invalidFields, ref gridRow);
 						break;
 					}
-					bool flag2 = record_VALIDATION == Globals.RECORD_VALIDATION.VALID_RECORD;
-					if (flag2)
+					if (validation == Globals.RECORD_VALIDATION.VALID_RECORD)
 					{
 						result = true;
 					}
@@ -709,30 +669,26 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 			{
 				RowsCollection parentCollection = gridRow.ParentCollection;
 				int count = parentCollection.Count;
-				bool flag = false;
+				bool allFieldsMatch = false;
 				BAND band = (BAND)gridRow.Band.Index;
-				BAND band2 = band;
-				if (band2 != BAND.BAND_0)
+				if (band != BAND.BAND_0)
 				{
 					for (int i = 0; i < count; i++)
 					{
-						bool flag2 = gridRow != parentCollection[i];
-						if (flag2)
+						if (gridRow != parentCollection[i])
 						{
-							flag = true;
+							allFieldsMatch = true;
 							// With an empty field list for the band, every other sibling counts as
 							// a match, so any row that has a sibling is reported as a duplicate.
-							foreach (string current in this.m_mapDuplicateGridRowValidationFieldList[band])
+							foreach (string fieldName in this.m_mapDuplicateGridRowValidationFieldList[band])
 							{
-								bool flag3 = gridRow.Cells[current].Text != ((UltraGridRow)parentCollection[i]).Cells[current].Text;
-								if (flag3)
+								if (gridRow.Cells[fieldName].Text != parentCollection[i].Cells[fieldName].Text)
 								{
-									flag = false;
+									allFieldsMatch = false;
 									break;
 								}
 							}
-							bool flag4 = flag;
-							if (flag4)
+							if (allFieldsMatch)
 							{
 								result = true;
 								return result;
@@ -743,9 +699,8 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 				}
 				else
 				{
-					string text = gridRow.Cells["CompoundName"].Text.ToLower();
-					bool flag5 = this.m_mapCompNameVsGridRowIndexes.ContainsKey(text) && this.m_mapCompNameVsGridRowIndexes[text].Count > 1;
-					if (flag5)
+					string compoundName = gridRow.Cells["CompoundName"].Text.ToLower();
+					if (this.m_mapCompNameVsGridRowIndexes.ContainsKey(compoundName) && this.m_mapCompNameVsGridRowIndexes[compoundName].Count > 1)
 					{
 						result = true;
 					}
