@@ -56,11 +56,11 @@ internal partial class OptimatorUI : Form
       {
         case GRIDTABLE.COMPOUND_TABLE:
           List<UltraGridColumn> gridColumns = SharedGlobals.GetAllCoulumnsInAllBand(ref this.ultraGrid, true);
-          for (int index1 = this.m_arrGridColumnSequence.Count - 1; index1 >= 0; --index1)
+          for (int sequenceIndex = this.m_arrGridColumnSequence.Count - 1; sequenceIndex >= 0; --sequenceIndex)
           {
             foreach (UltraGridColumn ultraGridColumn in gridColumns)
             {
-              if (((KeyedSubObjectBase) ultraGridColumn).Key == this.m_arrGridColumnSequence[index1].ToString())
+              if (((KeyedSubObjectBase) ultraGridColumn).Key == this.m_arrGridColumnSequence[sequenceIndex].ToString())
                 ((HeaderBase) ultraGridColumn.Header).VisiblePosition = 0;
             }
           }
@@ -108,11 +108,11 @@ internal partial class OptimatorUI : Form
     try
     {
       List<UltraGridColumn> gridColumns = SharedGlobals.GetAllCoulumnsInAllBand(ref grid, true);
-      for (int index1 = arrGridColumnSequence.Count - 1; index1 >= 0; --index1)
+      for (int sequenceIndex = arrGridColumnSequence.Count - 1; sequenceIndex >= 0; --sequenceIndex)
       {
         foreach (UltraGridColumn ultraGridColumn in gridColumns)
         {
-          if (((KeyedSubObjectBase) ultraGridColumn).Key == arrGridColumnSequence[index1].ToString())
+          if (((KeyedSubObjectBase) ultraGridColumn).Key == arrGridColumnSequence[sequenceIndex].ToString())
           {
             ((HeaderBase) ultraGridColumn.Header).VisiblePosition = 0;
             break;
@@ -131,13 +131,13 @@ internal partial class OptimatorUI : Form
     try
     {
       List<UltraGridColumn> gridColumns = SharedGlobals.GetAllCoulumnsInAllBand(ref ultraGrid, false);
-      string str = string.Empty;
+      string caption = string.Empty;
       for (int index = gridColumns.Count - 1; index >= 0; --index)
       {
         if (this.m_mapColKeyVsColCaption.ContainsKey(((KeyedSubObjectBase) gridColumns[index]).Key) && this.m_mapColKeyVsColCaption[((KeyedSubObjectBase) gridColumns[index]).Key].Count > 0)
         {
-          str = this.m_mapColKeyVsColCaption[((KeyedSubObjectBase) gridColumns[index]).Key][this.m_mapColKeyVsColCaption[((KeyedSubObjectBase) gridColumns[index]).Key].Count - 1];
-          ((HeaderBase) gridColumns[index].Header).Caption = str;
+          caption = this.m_mapColKeyVsColCaption[((KeyedSubObjectBase) gridColumns[index]).Key][this.m_mapColKeyVsColCaption[((KeyedSubObjectBase) gridColumns[index]).Key].Count - 1];
+          ((HeaderBase) gridColumns[index].Header).Caption = caption;
         }
       }
     }
@@ -152,13 +152,13 @@ internal partial class OptimatorUI : Form
     {
       if (ultraDropDown == null)
         return;
-      string str = string.Empty;
+      string caption = string.Empty;
       for (int index = ((DisposableObjectCollectionBase) ultraDropDown.DisplayLayout.Bands[0].Columns).Count - 1; index >= 0; --index)
       {
         if (this.m_mapColKeyVsColCaption.ContainsKey(((KeyedSubObjectBase) ultraDropDown.DisplayLayout.Bands[0].Columns[index]).Key) && this.m_mapColKeyVsColCaption[((KeyedSubObjectBase) ultraDropDown.DisplayLayout.Bands[0].Columns[index]).Key].Count > 0)
         {
-          str = this.m_mapColKeyVsColCaption[((KeyedSubObjectBase) ultraDropDown.DisplayLayout.Bands[0].Columns[index]).Key][this.m_mapColKeyVsColCaption[((KeyedSubObjectBase) ultraDropDown.DisplayLayout.Bands[0].Columns[index]).Key].Count - 1];
-          ((HeaderBase) ultraDropDown.DisplayLayout.Bands[0].Columns[index].Header).Caption = str;
+          caption = this.m_mapColKeyVsColCaption[((KeyedSubObjectBase) ultraDropDown.DisplayLayout.Bands[0].Columns[index]).Key][this.m_mapColKeyVsColCaption[((KeyedSubObjectBase) ultraDropDown.DisplayLayout.Bands[0].Columns[index]).Key].Count - 1];
+          ((HeaderBase) ultraDropDown.DisplayLayout.Bands[0].Columns[index].Header).Caption = caption;
         }
       }
     }
@@ -170,7 +170,7 @@ internal partial class OptimatorUI : Form
   private bool SelectGridColumnsToBeShown(GRIDTABLE gridTable, out List<string> listVisibleCols)
   {
     listVisibleCols = new List<string>();
-    bool flag;
+    bool dialogAccepted;
     try
     {
       List<UltraGridColumn> gridColumns = new List<UltraGridColumn>();
@@ -301,9 +301,9 @@ internal partial class OptimatorUI : Form
     catch (Exception ex)
     {
       Console.WriteLine(ex.Message);
-      flag = false;
+      dialogAccepted = false;
     }
-    return flag;
+    return dialogAccepted;
   }
 
   private void SetGridColumnVisible(GRIDTABLE gridTable)
@@ -403,16 +403,16 @@ internal partial class OptimatorUI : Form
     {
       if (grid == null)
         return;
-      List<string> stringList = new List<string>((IEnumerable<string>) columnsTobeShown);
-      if (this.m_instrumentModel.Contains("6490") && stringList.Contains("Fragmentor"))
-        stringList.Remove("Fragmentor");
+      List<string> visibleColumnKeys = new List<string>((IEnumerable<string>) columnsTobeShown);
+      if (this.m_instrumentModel.Contains("6490") && visibleColumnKeys.Contains("Fragmentor"))
+        visibleColumnKeys.Remove("Fragmentor");
       string key = "";
       for (int bandIndex = ((DisposableObjectCollectionBase) grid.DisplayLayout.Bands).Count - 1; bandIndex >= 0; --bandIndex)
       {
         for (int columnIndex = ((DisposableObjectCollectionBase) grid.DisplayLayout.Bands[bandIndex].Columns).Count - 1; columnIndex >= 0; --columnIndex)
         {
           key = ((KeyedSubObjectBase) grid.DisplayLayout.Bands[bandIndex].Columns[columnIndex]).Key;
-          if (stringList.Contains(key))
+          if (visibleColumnKeys.Contains(key))
             grid.DisplayLayout.Bands[bandIndex].Columns[columnIndex].Hidden = false;
           else
             grid.DisplayLayout.Bands[bandIndex].Columns[columnIndex].Hidden = true;
@@ -434,9 +434,9 @@ internal partial class OptimatorUI : Form
     {
       if (fromIndex > toIndex)
       {
-        int num = fromIndex;
+        int oldFromIndex = fromIndex;
         fromIndex = toIndex;
-        toIndex = num;
+        toIndex = oldFromIndex;
       }
       int count = ((DisposableObjectCollectionBase) this.ultraGridMultipleMethod.Rows).Count;
       UltraGridRow gridRow = (UltraGridRow) null;
@@ -460,23 +460,23 @@ internal partial class OptimatorUI : Form
 
   private bool ValidateMultipleMethodTableRow(ref UltraGridRow gridRow)
   {
-    bool flag;
+    bool isValid;
     try
     {
       gridRow.Update();
       ArrayList invalidFields = new ArrayList();
       DataRow row = ((DataRowView) gridRow.ListObject).Row;
-      string text = gridRow.Cells["RowID"].Text;
+      string rowID = gridRow.Cells["RowID"].Text;
       Globals.RECORD_VALIDATION validation = this.m_multipleMethodInfo.ValidateRecord(ref row, ref invalidFields);
       OptimatorUI.ChangeGridRowColor(validation, invalidFields, ref gridRow);
-      flag = validation == Globals.RECORD_VALIDATION.VALID_RECORD;
+      isValid = validation == Globals.RECORD_VALIDATION.VALID_RECORD;
     }
     catch (Exception ex)
     {
       Console.WriteLine("Exception in OptimatorUI.ValidateGridRow( UltraGridRow gridRow): " + ex.Message);
-      flag = false;
+      isValid = false;
     }
-    return flag;
+    return isValid;
   }
 
   private static void ChangeGridRowColor(ref UltraGridRow gridRow, Color color)
@@ -566,15 +566,15 @@ internal partial class OptimatorUI : Form
         this.ultraStatusBar.Panels["OptStatus"].Text = "Optimizer Status : " + value.ToString();
       else if (panel == OptimatorUI.STATUSBAR_PANEL.PROGRESSBAR_CURRENTRECORD)
       {
-        int num = Convert.ToInt32(value.ToString());
-        this.ultraStatusBar.Panels["PrgBarCurrentRecord"].ProgressBarInfo.Value = num;
+        int progressValue = Convert.ToInt32(value.ToString());
+        this.ultraStatusBar.Panels["PrgBarCurrentRecord"].ProgressBarInfo.Value = progressValue;
       }
       else
       {
         if (panel != OptimatorUI.STATUSBAR_PANEL.PROGRESSBAR_ALLRECORDS)
           return;
-        int num = Convert.ToInt32(value.ToString());
-        this.ultraStatusBar.Panels["PrgBarAllRecords"].ProgressBarInfo.Value = num;
+        int progressValue = Convert.ToInt32(value.ToString());
+        this.ultraStatusBar.Panels["PrgBarAllRecords"].ProgressBarInfo.Value = progressValue;
       }
     }
     catch (Exception ex)
