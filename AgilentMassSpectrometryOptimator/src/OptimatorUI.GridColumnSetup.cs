@@ -24,21 +24,21 @@ internal partial class OptimatorUI : Form
     try
     {
       UltraGridRow compoundRow = this.ultraGrid.DisplayLayout.Bands[0].AddNew();
-      compoundRow.Cells["CompoundID"].SetValue((object) int.MinValue.ToString(), false);
+      compoundRow.Cells["CompoundID"].SetValue(int.MinValue.ToString(), false);
       ((DataRowView) compoundRow.ListObject).DataView.Table.Constraints.Clear();
       UltraGridRow methodRow = compoundRow.ChildBands[0].Band.AddNew();
-      methodRow.Cells["CompoundID"].SetValue((object) int.MinValue.ToString(), false);
-      methodRow.Cells["ProjectMethodID"].SetValue((object) int.MinValue.ToString(), false);
+      methodRow.Cells["CompoundID"].SetValue(int.MinValue.ToString(), false);
+      methodRow.Cells["ProjectMethodID"].SetValue(int.MinValue.ToString(), false);
       ((DataRowView) methodRow.ListObject).DataView.Table.Constraints.Clear();
       UltraGridRow precursorRow = methodRow.ChildBands[0].Band.AddNew();
-      precursorRow.Cells["CompoundID"].SetValue((object) int.MinValue.ToString(), false);
-      precursorRow.Cells["ProjectMethodID"].SetValue((object) int.MinValue.ToString(), false);
-      precursorRow.Cells["PrecursorIon"].SetValue((object) int.MinValue, false);
+      precursorRow.Cells["CompoundID"].SetValue(int.MinValue.ToString(), false);
+      precursorRow.Cells["ProjectMethodID"].SetValue(int.MinValue.ToString(), false);
+      precursorRow.Cells["PrecursorIon"].SetValue(int.MinValue, false);
       DataView dataView = ((DataRowView) precursorRow.ListObject).DataView;
       dataView.Table.Constraints.Clear();
       UltraGridRow productRow = precursorRow.ChildBands[0].Band.AddNew();
-      productRow.Cells["ProductIon"].SetValue((object) int.MinValue, false);
-      ((DataView) ((DataRowView) productRow.ListObject).DataView).Table.Constraints.Clear();
+      productRow.Cells["ProductIon"].SetValue(int.MinValue, false);
+      ((DataRowView) productRow.ListObject).DataView.Table.Constraints.Clear();
       compoundRow.Hidden = true;
       compoundRow.Delete(false);
     }
@@ -60,8 +60,8 @@ internal partial class OptimatorUI : Form
           {
             foreach (UltraGridColumn ultraGridColumn in gridColumns)
             {
-              if (((KeyedSubObjectBase) ultraGridColumn).Key == this.m_arrGridColumnSequence[sequenceIndex].ToString())
-                ((HeaderBase) ultraGridColumn.Header).VisiblePosition = 0;
+              if (ultraGridColumn.Key == this.m_arrGridColumnSequence[sequenceIndex].ToString())
+                ultraGridColumn.Header.VisiblePosition = 0;
             }
           }
           break;
@@ -71,24 +71,13 @@ internal partial class OptimatorUI : Form
           this.m_bBlockEvent_ultraGridSummaryViewAfterColPosChanged = true;
           for (int index = this.m_arrGridColumnSequenceSummaryView.Count - 1; index >= 0; --index)
           {
-            ColumnEnumerator enumerator = this.ultraGridSummaryView.DisplayLayout.Bands[0].Columns.GetEnumerator();
-            try
+            foreach (UltraGridColumn current in this.ultraGridSummaryView.DisplayLayout.Bands[0].Columns)
             {
-              while (enumerator.MoveNext())
+              if (current.Key == this.m_arrGridColumnSequenceSummaryView[index].ToString())
               {
-                UltraGridColumn current = enumerator.Current;
-                if (((KeyedSubObjectBase) current).Key == this.m_arrGridColumnSequenceSummaryView[index].ToString())
-                {
-                  ((HeaderBase) current.Header).VisiblePosition = 0;
-                  break;
-                }
+                current.Header.VisiblePosition = 0;
+                break;
               }
-              continue;
-            }
-            finally
-            {
-              if (enumerator is IDisposable disposable)
-                disposable.Dispose();
             }
           }
           this.m_bBlockEvent_ultraGridSummaryViewAfterColPosChanged = false;
@@ -112,9 +101,9 @@ internal partial class OptimatorUI : Form
       {
         foreach (UltraGridColumn ultraGridColumn in gridColumns)
         {
-          if (((KeyedSubObjectBase) ultraGridColumn).Key == arrGridColumnSequence[sequenceIndex].ToString())
+          if (ultraGridColumn.Key == arrGridColumnSequence[sequenceIndex].ToString())
           {
-            ((HeaderBase) ultraGridColumn.Header).VisiblePosition = 0;
+            ultraGridColumn.Header.VisiblePosition = 0;
             break;
           }
         }
@@ -134,10 +123,10 @@ internal partial class OptimatorUI : Form
       string caption = string.Empty;
       for (int index = gridColumns.Count - 1; index >= 0; --index)
       {
-        if (this.m_mapColKeyVsColCaption.ContainsKey(((KeyedSubObjectBase) gridColumns[index]).Key) && this.m_mapColKeyVsColCaption[((KeyedSubObjectBase) gridColumns[index]).Key].Count > 0)
+        if (this.m_mapColKeyVsColCaption.ContainsKey(gridColumns[index].Key) && this.m_mapColKeyVsColCaption[gridColumns[index].Key].Count > 0)
         {
-          caption = this.m_mapColKeyVsColCaption[((KeyedSubObjectBase) gridColumns[index]).Key][this.m_mapColKeyVsColCaption[((KeyedSubObjectBase) gridColumns[index]).Key].Count - 1];
-          ((HeaderBase) gridColumns[index].Header).Caption = caption;
+          caption = this.m_mapColKeyVsColCaption[gridColumns[index].Key][this.m_mapColKeyVsColCaption[gridColumns[index].Key].Count - 1];
+          gridColumns[index].Header.Caption = caption;
         }
       }
     }
@@ -153,12 +142,12 @@ internal partial class OptimatorUI : Form
       if (ultraDropDown == null)
         return;
       string caption = string.Empty;
-      for (int index = ((DisposableObjectCollectionBase) ultraDropDown.DisplayLayout.Bands[0].Columns).Count - 1; index >= 0; --index)
+      for (int index = ultraDropDown.DisplayLayout.Bands[0].Columns.Count - 1; index >= 0; --index)
       {
-        if (this.m_mapColKeyVsColCaption.ContainsKey(((KeyedSubObjectBase) ultraDropDown.DisplayLayout.Bands[0].Columns[index]).Key) && this.m_mapColKeyVsColCaption[((KeyedSubObjectBase) ultraDropDown.DisplayLayout.Bands[0].Columns[index]).Key].Count > 0)
+        if (this.m_mapColKeyVsColCaption.ContainsKey(ultraDropDown.DisplayLayout.Bands[0].Columns[index].Key) && this.m_mapColKeyVsColCaption[ultraDropDown.DisplayLayout.Bands[0].Columns[index].Key].Count > 0)
         {
-          caption = this.m_mapColKeyVsColCaption[((KeyedSubObjectBase) ultraDropDown.DisplayLayout.Bands[0].Columns[index]).Key][this.m_mapColKeyVsColCaption[((KeyedSubObjectBase) ultraDropDown.DisplayLayout.Bands[0].Columns[index]).Key].Count - 1];
-          ((HeaderBase) ultraDropDown.DisplayLayout.Bands[0].Columns[index].Header).Caption = caption;
+          caption = this.m_mapColKeyVsColCaption[ultraDropDown.DisplayLayout.Bands[0].Columns[index].Key][this.m_mapColKeyVsColCaption[ultraDropDown.DisplayLayout.Bands[0].Columns[index].Key].Count - 1];
+          ultraDropDown.DisplayLayout.Bands[0].Columns[index].Header.Caption = caption;
         }
       }
     }
@@ -187,11 +176,11 @@ internal partial class OptimatorUI : Form
         default:
           return false;
       }
-      Dictionary<string, CheckState> columnStates = new Dictionary<string, CheckState>((IEqualityComparer<string>) StringComparer.OrdinalIgnoreCase);
+      Dictionary<string, CheckState> columnStates = new Dictionary<string, CheckState>(StringComparer.OrdinalIgnoreCase);
       for (int columnIndex = gridColumns.Count - 1; columnIndex >= 0; --columnIndex)
       {
-        if (!columnStates.ContainsKey(((KeyedSubObjectBase) gridColumns[columnIndex]).Key) && this.m_arrGridColumns.Contains(((KeyedSubObjectBase) gridColumns[columnIndex]).Key))
-          columnStates.Add(((KeyedSubObjectBase) gridColumns[columnIndex]).Key, CheckState.Checked);
+        if (!columnStates.ContainsKey(gridColumns[columnIndex].Key) && this.m_arrGridColumns.Contains(gridColumns[columnIndex].Key))
+          columnStates.Add(gridColumns[columnIndex].Key, CheckState.Checked);
       }
       for (int keyIndex = this.m_arrGridColumns.Count - 1; keyIndex >= 0; --keyIndex)
       {
@@ -265,18 +254,18 @@ internal partial class OptimatorUI : Form
       }
       ValueSelectorListDlg valueSelectorListDlg = new ValueSelectorListDlg(captionStates, false, fixedCaptions);
       valueSelectorListDlg.StartPosition = FormStartPosition.CenterParent;
-      ((Control) valueSelectorListDlg).Text = "Show/Hide Columns";
+      valueSelectorListDlg.Text = "Show/Hide Columns";
       listVisibleCols.Clear();
-      int result;
+      bool result;
       if (valueSelectorListDlg.ShowDialog() != DialogResult.OK)
       {
-        result = 0;
+        result = false;
       }
       else
       {
         Dictionary<string, CheckState> selectionMade = valueSelectorListDlg.GetSelectionMade();
         List<string> columnKeys = new List<string>();
-        columnKeys.AddRange((IEnumerable<string>) headerMapping.Keys);
+        columnKeys.AddRange(headerMapping.Keys);
         List<string> columnCaptions = new List<string>();
         foreach (KeyValuePair<string, List<string>> keyValuePair in headerMapping)
         {
@@ -294,9 +283,9 @@ internal partial class OptimatorUI : Form
               listVisibleCols.Add(keyValuePair.Key);
           }
         }
-        result = 1;
+        result = true;
       }
-      return result != 0;
+      return result;
     }
     catch (Exception ex)
     {
@@ -317,7 +306,7 @@ internal partial class OptimatorUI : Form
           string compoundKey = "";
           for (int index = compoundColumns.Count - 1; index >= 0; --index)
           {
-            compoundKey = ((KeyedSubObjectBase) compoundColumns[index]).Key;
+            compoundKey = compoundColumns[index].Key;
             if (this.m_arrGridColumnVisible.Contains(compoundKey))
               compoundColumns[index].Hidden = false;
             else
@@ -336,15 +325,15 @@ internal partial class OptimatorUI : Form
           string methodKey = string.Empty;
           for (int index = methodColumns.Count - 1; index >= 0; --index)
           {
-            methodKey = ((KeyedSubObjectBase) methodColumns[index]).Key;
+            methodKey = methodColumns[index].Key;
             if (methodColumnKeys.Contains(methodKey))
               methodColumns[index].Hidden = false;
             else
               methodColumns[index].Hidden = true;
           }
-          for (int index = ((DisposableObjectCollectionBase) this.m_dropdownForTableMethod.DisplayLayout.Bands[0].Columns).Count - 1; index >= 0; --index)
+          for (int index = this.m_dropdownForTableMethod.DisplayLayout.Bands[0].Columns.Count - 1; index >= 0; --index)
           {
-            methodKey = ((KeyedSubObjectBase) this.m_dropdownForTableMethod.DisplayLayout.Bands[0].Columns[index]).Key;
+            methodKey = this.m_dropdownForTableMethod.DisplayLayout.Bands[0].Columns[index].Key;
             if (methodColumnKeys.Contains(methodKey))
               this.m_dropdownForTableMethod.DisplayLayout.Bands[0].Columns[methodKey].Hidden = false;
             else
@@ -357,7 +346,7 @@ internal partial class OptimatorUI : Form
           string summaryKey = "";
           for (int index = summaryColumns.Count - 1; index >= 0; --index)
           {
-            summaryKey = ((KeyedSubObjectBase) summaryColumns[index]).Key;
+            summaryKey = summaryColumns[index].Key;
             if (this.m_arrGridColumnVisibleSummaryTable.Contains(summaryKey))
               summaryColumns[index].Hidden = false;
             else
@@ -375,7 +364,7 @@ internal partial class OptimatorUI : Form
   {
     try
     {
-      UltraGrid grid = (UltraGrid) null;
+      UltraGrid grid = null;
       switch (gridTable)
       {
         case GRIDTABLE.COMPOUND_TABLE:
@@ -403,15 +392,15 @@ internal partial class OptimatorUI : Form
     {
       if (grid == null)
         return;
-      List<string> visibleColumnKeys = new List<string>((IEnumerable<string>) columnsTobeShown);
+      List<string> visibleColumnKeys = new List<string>(columnsTobeShown);
       if (this.m_instrumentModel.Contains("6490") && visibleColumnKeys.Contains("Fragmentor"))
         visibleColumnKeys.Remove("Fragmentor");
       string key = "";
-      for (int bandIndex = ((DisposableObjectCollectionBase) grid.DisplayLayout.Bands).Count - 1; bandIndex >= 0; --bandIndex)
+      for (int bandIndex = grid.DisplayLayout.Bands.Count - 1; bandIndex >= 0; --bandIndex)
       {
-        for (int columnIndex = ((DisposableObjectCollectionBase) grid.DisplayLayout.Bands[bandIndex].Columns).Count - 1; columnIndex >= 0; --columnIndex)
+        for (int columnIndex = grid.DisplayLayout.Bands[bandIndex].Columns.Count - 1; columnIndex >= 0; --columnIndex)
         {
-          key = ((KeyedSubObjectBase) grid.DisplayLayout.Bands[bandIndex].Columns[columnIndex]).Key;
+          key = grid.DisplayLayout.Bands[bandIndex].Columns[columnIndex].Key;
           if (visibleColumnKeys.Contains(key))
             grid.DisplayLayout.Bands[bandIndex].Columns[columnIndex].Hidden = false;
           else
@@ -438,8 +427,8 @@ internal partial class OptimatorUI : Form
         fromIndex = toIndex;
         toIndex = oldFromIndex;
       }
-      int count = ((DisposableObjectCollectionBase) this.ultraGridMultipleMethod.Rows).Count;
-      UltraGridRow gridRow = (UltraGridRow) null;
+      int count = this.ultraGridMultipleMethod.Rows.Count;
+      UltraGridRow gridRow = null;
       for (int index = fromIndex; index >= 0 && index < count && index <= toIndex; ++index)
       {
         gridRow = this.ultraGridMultipleMethod.Rows[index];
@@ -454,7 +443,7 @@ internal partial class OptimatorUI : Form
 
   private void ValidateMultipleMethodTableRows()
   {
-    int count = ((DisposableObjectCollectionBase) this.ultraGridMultipleMethod.Rows).Count;
+    int count = this.ultraGridMultipleMethod.Rows.Count;
     this.ValidateMultipleMethodTableRows(0, count - 1);
   }
 
@@ -483,17 +472,17 @@ internal partial class OptimatorUI : Form
   {
     if (gridRow == null)
       return;
-    ColumnsCollection columnsCollection = ((GridItemBase) gridRow).Band.Columns;
+    ColumnsCollection columnsCollection = gridRow.Band.Columns;
     string key = "";
-    for (int index = ((DisposableObjectCollectionBase) columnsCollection).Count - 1; index >= 0; --index)
+    for (int index = columnsCollection.Count - 1; index >= 0; --index)
     {
-      key = ((KeyedSubObjectBase) (UltraGridColumn) columnsCollection[index]).Key;
-      if (!((UltraGridColumn) columnsCollection[index]).Hidden)
+      key = columnsCollection[index].Key;
+      if (!columnsCollection[index].Hidden)
       {
         if (color == Color.White)
-          ((AppearanceBase) gridRow.Cells[key].Appearance).ResetBackColor();
+          gridRow.Cells[key].Appearance.ResetBackColor();
         else
-          ((AppearanceBase) gridRow.Cells[key].Appearance).BackColor = color;
+          gridRow.Cells[key].Appearance.BackColor = color;
       }
     }
   }
@@ -505,40 +494,40 @@ internal partial class OptimatorUI : Form
   {
     try
     {
-      ColumnsCollection columnsCollection = ((GridItemBase) gridRow).Band.Columns;
+      ColumnsCollection columnsCollection = gridRow.Band.Columns;
       string key = "";
       if (validation == Globals.RECORD_VALIDATION.VALID_RECORD)
       {
-        ((AppearanceBase) gridRow.Appearance).ResetBackColor();
-        for (int index = ((DisposableObjectCollectionBase) columnsCollection).Count - 1; index >= 0; --index)
+        gridRow.Appearance.ResetBackColor();
+        for (int index = columnsCollection.Count - 1; index >= 0; --index)
         {
-          key = ((KeyedSubObjectBase) (UltraGridColumn) columnsCollection[index]).Key;
-          if (!((UltraGridColumn) columnsCollection[index]).Hidden)
-            ((AppearanceBase) gridRow.Cells[key].Appearance).ResetBackColor();
+          key = columnsCollection[index].Key;
+          if (!columnsCollection[index].Hidden)
+            gridRow.Cells[key].Appearance.ResetBackColor();
         }
       }
       if (validation == Globals.RECORD_VALIDATION.DUPLICATE_RECORD || validation == Globals.RECORD_VALIDATION.FASTSCAN_METHOD)
       {
-        ((AppearanceBase) gridRow.Appearance).ResetBackColor();
-        for (int index = ((DisposableObjectCollectionBase) columnsCollection).Count - 1; index >= 0; --index)
+        gridRow.Appearance.ResetBackColor();
+        for (int index = columnsCollection.Count - 1; index >= 0; --index)
         {
-          key = ((KeyedSubObjectBase) (UltraGridColumn) columnsCollection[index]).Key;
-          if (!((UltraGridColumn) columnsCollection[index]).Hidden)
-            ((AppearanceBase) gridRow.Cells[key].Appearance).BackColor = Globals.COLOR_ERROR;
+          key = columnsCollection[index].Key;
+          if (!columnsCollection[index].Hidden)
+            gridRow.Cells[key].Appearance.BackColor = Globals.COLOR_ERROR;
         }
       }
       else
       {
-        ((AppearanceBase) gridRow.Appearance).ResetBackColor();
-        for (int index = ((DisposableObjectCollectionBase) columnsCollection).Count - 1; index >= 0; --index)
+        gridRow.Appearance.ResetBackColor();
+        for (int index = columnsCollection.Count - 1; index >= 0; --index)
         {
-          key = ((KeyedSubObjectBase) (UltraGridColumn) columnsCollection[index]).Key;
-          if (!((UltraGridColumn) columnsCollection[index]).Hidden)
+          key = columnsCollection[index].Key;
+          if (!columnsCollection[index].Hidden)
           {
-            if (invalidFields.Contains((object) key))
-              ((AppearanceBase) gridRow.Cells[key].Appearance).BackColor = Globals.COLOR_ERROR;
+            if (invalidFields.Contains(key))
+              gridRow.Cells[key].Appearance.BackColor = Globals.COLOR_ERROR;
             else
-              ((AppearanceBase) gridRow.Cells[key].Appearance).ResetBackColor();
+              gridRow.Cells[key].Appearance.ResetBackColor();
           }
         }
       }
