@@ -66,8 +66,8 @@ namespace EvriLin
             this.ResManager = new ResourceManager("EvriLin.Properties.Resources", base.GetType().Assembly);
             // Simulator mode is on only when the setting is "Yes" in any letter case; a missing or
             // different value leaves it off.
-            string a = ConfigurationManager.AppSettings["IsSimilatorMode"];
-            if (!string.IsNullOrEmpty(a) && (string.Compare(a, "Yes", true) == 0))
+            string simulatorModeSetting = ConfigurationManager.AppSettings["IsSimilatorMode"];
+            if (!string.IsNullOrEmpty(simulatorModeSetting) && (string.Compare(simulatorModeSetting, "Yes", true) == 0))
             {
                 this.bSimilatorMode = true;
             }
@@ -81,57 +81,57 @@ namespace EvriLin
         /// </summary>
         private bool BuildWorklistSampleList(string userStudyDir, string sWkName, string SamplePosition, string samplePrefix, bool bSamepos)
         {
-            bool p = true;
-            bool r = false;
+            bool isValid = true;
+            bool isPlate = false;
             string path = userStudyDir;
-            string str3 = this.currentParams.methodDir;
+            string methodDir = this.currentParams.methodDir;
             string pSelectedMethodPath = string.Empty;
-            char ch2 = '-';
-            char ch3 = ' ';
-            char[] chArray3 = null;
-            char ch4 = '0';
-            int num2 = 0;
-            int num3 = 0;
-            string[] strArray = null;
-            string str7 = string.Empty;
-            string str8 = string.Empty;
-            string str9 = string.Empty;
-            string str11 = string.Empty;
+            char plateSeparator = '-';
+            char wordSeparator = ' ';
+            char[] rowChars = null;
+            char rowLetter = '0';
+            int rowCode = 0;
+            int column = 0;
+            string[] positionParts = null;
+            string plateName = string.Empty;
+            string wellName = string.Empty;
+            string lastPosition = string.Empty;
+            string columnText = string.Empty;
             // Read before the try block, so a missing methodDir throws to the caller instead of
             // reaching the message box.
-            string[] strArray2 = Directory.GetDirectories(str3);
-            // Errors below are shown in a message box and not rethrown; the return value is p as
-            // it stood.
+            string[] methodFolders = Directory.GetDirectories(methodDir);
+            // Errors below are shown in a message box and not rethrown; the return value is isValid
+            // as it stood.
             try
             {
                 SamplePosition = SamplePosition.ToUpper();
                 this.wkSampleList.Clear();
-                // "P1-A5" splits into plate "P1", row 'A' (char code 65) and column 5. num2
+                // "P1-A5" splits into plate "P1", row 'A' (char code 65) and column 5. rowCode
                 // carries the row as a char code so it can be stepped.
                 if ((SamplePosition[0].CompareTo('P') == 0) || (SamplePosition[0].CompareTo('p') == 0))
                 {
-                    r = true;
-                    strArray = SamplePosition.Split(new char[] { ch2 });
-                    str7 = strArray[0].Trim();
-                    str8 = strArray[1].Trim();
-                    chArray3 = str8.Substring(0, 1).ToCharArray();
-                    num2 = chArray3[0];
-                    ch4 = (char)num2;
-                    str11 = str8.Substring(1, str8.Length - 1);
-                    num3 = int.Parse(str11);
+                    isPlate = true;
+                    positionParts = SamplePosition.Split(new char[] { plateSeparator });
+                    plateName = positionParts[0].Trim();
+                    wellName = positionParts[1].Trim();
+                    rowChars = wellName.Substring(0, 1).ToCharArray();
+                    rowCode = rowChars[0];
+                    rowLetter = (char)rowCode;
+                    columnText = wellName.Substring(1, wellName.Length - 1);
+                    column = int.Parse(columnText);
                 }
-                for (int i = 0; i < strArray2.Length; i++)
+                for (int i = 0; i < methodFolders.Length; i++)
                 {
                     WKSampleInfo item = new WKSampleInfo {
-                        method = strArray2[i]
+                        method = methodFolders[i]
                     };
-                    if (strArray2.Length == 1)
+                    if (methodFolders.Length == 1)
                     {
-                        pSelectedMethodPath = strArray2[i].Replace(".m", ".d");
+                        pSelectedMethodPath = methodFolders[i].Replace(".m", ".d");
                     }
                     else
                     {
-                        pSelectedMethodPath = strArray2[i].Replace(".m", ".d");
+                        pSelectedMethodPath = methodFolders[i].Replace(".m", ".d");
                     }
                     // Example: method folder "Opt1.m" with Title "Run" gives data file
                     // "Run_Opt1.d" under userStudyDir.
@@ -139,46 +139,46 @@ namespace EvriLin
                     pSelectedMethodPath = this.currentParams.Title + "_" + pSelectedMethodPath;
                     item.dataFile = Path.Combine(path, pSelectedMethodPath);
                     item.sampleName = samplePrefix;
-                    if (r)
+                    if (isPlate)
                     {
-                        string str14 = str7 + '-' + ch4 + num3;
-                        item.samplePosition = str14;
+                        string position = plateName + '-' + rowLetter + column;
+                        item.samplePosition = position;
                         // Positions advance one column per sample. Past column 24 (0x18) they move
                         // to column 1 of the next row, up to row 'P' (char code 80). Example:
                         // P1-A24 is followed by P1-B1.
                         if (!bSamepos)
                         {
-                            bool flag2 = false;
-                            while (!flag2 && (num2 <= 80))
+                            bool positionSet = false;
+                            while (!positionSet && (rowCode <= 80))
                             {
                                 this.bSimilatorMode = true;
-                                flag2 = true;
-                                if (num3 > 0x18)
+                                positionSet = true;
+                                if (column > 0x18)
                                 {
-                                    num2++;
+                                    rowCode++;
                                     // Once rows run past 'P', the sample reuses the last assigned
-                                    // position (str9).
-                                    if (num2 > 80)
+                                    // position (lastPosition).
+                                    if (rowCode > 80)
                                     {
-                                        num2 = 80;
-                                        item.samplePosition = str9;
+                                        rowCode = 80;
+                                        item.samplePosition = lastPosition;
                                     }
                                     else
                                     {
-                                        num3 = 1;
-                                        ch4 = (char)num2;
-                                        str14 = str7 + '-' + ch4 + num3;
-                                        item.samplePosition = str14;
+                                        column = 1;
+                                        rowLetter = (char)rowCode;
+                                        position = plateName + '-' + rowLetter + column;
+                                        item.samplePosition = position;
                                     }
                                 }
                             }
-                            if (flag2)
+                            if (positionSet)
                             {
                                 this.wkSampleList.Add(item);
-                                str9 = item.samplePosition;
+                                lastPosition = item.samplePosition;
                                 // The column advances after the add, so the next sample starts one
                                 // column further on.
-                                num3++;
+                                column++;
                             }
                         }
                         else
@@ -190,7 +190,7 @@ namespace EvriLin
                     else
                     {
                         int result = 0;
-                        p = true;
+                        isValid = true;
                         // A bare number is used as the start vial. Otherwise the second
                         // space-separated word is used, which fails when there is no second word.
                         if (int.TryParse(SamplePosition, out result))
@@ -199,8 +199,8 @@ namespace EvriLin
                         }
                         else
                         {
-                            strArray = SamplePosition.Split(new char[] { ch3 });
-                            this.sPlate1StartWith = strArray[1].Trim();
+                            positionParts = SamplePosition.Split(new char[] { wordSeparator });
+                            this.sPlate1StartWith = positionParts[1].Trim();
                         }
                         if (!bSamepos)
                         {
@@ -216,7 +216,7 @@ namespace EvriLin
                         {
                             try
                             {
-                                p = true;
+                                isValid = true;
                             }
                             catch (Exception exception2)
                             {
@@ -224,7 +224,7 @@ namespace EvriLin
                                 throw new Exception("Validate Sample Position error on: " + SamplePosition + " " + ex.Message);
                             }
                         }
-                        if (p)
+                        if (isValid)
                         {
                             this.wkSampleList.Add(item);
                         }
@@ -236,7 +236,7 @@ namespace EvriLin
                 Exception exception4 = exception3;
                 MessageBox.Show(exception4.Message);
             }
-            return p;
+            return isValid;
         }
 
         /// <summary>
@@ -245,7 +245,7 @@ namespace EvriLin
         /// </summary>
         public bool CreateStudyFolders(string sStudyFolderName)
         {
-            bool flag = true;
+            bool succeeded = true;
             try
             {
                 // Dropping the previous record makes UpdateParametersInSampleInfoRW create and
@@ -259,10 +259,10 @@ namespace EvriLin
             catch (Exception exception1)
             {
                 Exception exception = exception1;
-                flag = false;
+                succeeded = false;
                 throw new Exception("CreateStudyFolders: " + exception.Message);
             }
-            return flag;
+            return succeeded;
         }
 
         /// <summary>
@@ -272,17 +272,17 @@ namespace EvriLin
         /// </summary>
         public int GetTotalsWorklistSamples(string sProjDir)
         {
-            int num = 0;
+            int totalSamples = 0;
             if (Directory.Exists(sProjDir))
             {
                 string path = Path.Combine(sProjDir, "system");
-                foreach (string str2 in Directory.GetFiles(path, "*.wkl"))
+                foreach (string worklistFile in Directory.GetFiles(path, "*.wkl"))
                 {
-                    int worklistSamplecount = this.engExecutor.GetWorklistSamplecount(str2);
-                    num += worklistSamplecount;
+                    int worklistSamplecount = this.engExecutor.GetWorklistSamplecount(worklistFile);
+                    totalSamples += worklistSamplecount;
                 }
             }
-            return num;
+            return totalSamples;
         }
 
         /// <summary>
@@ -291,7 +291,7 @@ namespace EvriLin
         /// </summary>
         private bool CreateWorklistFromSampleInfoList(string wkFileName, List<WKSampleInfo> wkSampleList)
         {
-            bool flag = true;
+            bool succeeded = true;
             if (wkSampleList.Count < 1)
             {
                 return false;
@@ -301,15 +301,15 @@ namespace EvriLin
                 string sWkName = wkFileName;
                 string path = Path.Combine(this.currentParams.projectPath, "system");
                 path = Path.Combine(path, sWkName);
-                flag = this.engExecutor.BuildWorklistFromWKInfoList(wkSampleList, path, this.currentParams.projectPath, this.currentParams.sampleNamePrefix);
+                succeeded = this.engExecutor.BuildWorklistFromWKInfoList(wkSampleList, path, this.currentParams.projectPath, this.currentParams.sampleNamePrefix);
             }
             catch (Exception exception1)
             {
                 Exception exception = exception1;
-                flag = false;
+                succeeded = false;
                 throw new Exception("CreateWorklistFromSampleInfoList: " + exception.Message);
             }
-            return flag;
+            return succeeded;
         }
 
         /// <summary>
@@ -318,12 +318,12 @@ namespace EvriLin
         /// </summary>
         public bool CreateWorklist1()
         {
-            bool flag = true;
+            bool succeeded = true;
             string sWkName = this.currentParams.Title + ".wkl";
             try
             {
-                flag = this.BuildWorklistSampleList(this.currentParams.projectPath, sWkName, this.currentParams.samplePosition, this.currentParams.sampleNamePrefix, this.currentParams.allSampleinSamePos);
-                if (flag)
+                succeeded = this.BuildWorklistSampleList(this.currentParams.projectPath, sWkName, this.currentParams.samplePosition, this.currentParams.sampleNamePrefix, this.currentParams.allSampleinSamePos);
+                if (succeeded)
                 {
                     // The engine is started only after the list build reports true, so a false
                     // result leaves it uncreated.
@@ -332,42 +332,42 @@ namespace EvriLin
                         this.engExecutor = new AgtEnginesBridger(this.currentParams.customerHome);
                         this.engExecutor.Initialize();
                     }
-                    flag = this.CreateWorklistFromSampleInfoList(sWkName, this.wkSampleList);
-                    if (flag)
+                    succeeded = this.CreateWorklistFromSampleInfoList(sWkName, this.wkSampleList);
+                    if (succeeded)
                     {
                         // Any title other than "Step-C" records both acquisition and the
                         // automation file for the next step. "Step-C" records acquisition only
                         // when executeWorklist is set.
                         if (!this.currentParams.Title.Equals("Step-C"))
                         {
-                            string str2 = Path.Combine(this.currentParams.projectPath, "system");
+                            string automationFile = Path.Combine(this.currentParams.projectPath, "system");
                             // Must match the file name written by CreateSkylineAutomationInfo.
-                            string str3 = this.currentParams.Title + "_SkylineAutomation.XML";
-                            str2 = Path.Combine(str2, str3);
+                            string automationFileName = this.currentParams.Title + "_SkylineAutomation.XML";
+                            automationFile = Path.Combine(automationFile, automationFileName);
                             this.UpdateOperationInSampleInfoRW(this.currentParams.projectPath, "ACQUISITION", sWkName);
                             // When projectPath is absolute, this path is absolute too, and
                             // Path.Combine in UpdateOperationInSampleInfoRW returns an absolute
                             // second argument unchanged.
-                            this.UpdateOperationInSampleInfoRW(this.currentParams.projectPath, "SKYLINEAUTOMATION", str2);
+                            this.UpdateOperationInSampleInfoRW(this.currentParams.projectPath, "SKYLINEAUTOMATION", automationFile);
                         }
                         else if (this.currentParams.executeWorklist)
                         {
                             this.UpdateOperationInSampleInfoRW(this.currentParams.projectPath, "ACQUISITION", sWkName);
                         }
                         // EstimatedRunTime is a fixed value here; ToString on 2.0 writes "2".
-                        double num = 2.0;
+                        double estimatedRunTime = 2.0;
                         this.UpdateValuePairsInSampleInfoRW(this.currentParams.projectPath, "PlateLocation", this.currentParams.samplePosition);
-                        this.UpdateValuePairsInSampleInfoRW(this.currentParams.projectPath, "EstimatedRunTime", num.ToString());
+                        this.UpdateValuePairsInSampleInfoRW(this.currentParams.projectPath, "EstimatedRunTime", estimatedRunTime.ToString());
                     }
                 }
             }
             catch (Exception exception3)
             {
                 Exception exception = exception3;
-                flag = false;
+                succeeded = false;
                 throw new Exception("CreateWorklist1: " + exception.Message);
             }
-            return flag;
+            return succeeded;
         }
 
         /// <summary>
@@ -381,96 +381,96 @@ namespace EvriLin
             {
                 string projectPath = this.currentParams.projectPath;
                 string path = Path.Combine(projectPath, "system");
-                string str3 = this.currentParams.Title + "_SkylineAutomation.XML";
-                path = Path.Combine(path, str3);
-                XmlDocument document1 = new XmlDocument();
-                XmlDeclaration declaration = document1.CreateXmlDeclaration("1.0", null, null);
-                document1.AppendChild(declaration);
-                XmlElement element = document1.CreateElement("SkylineAutmation");
-                document1.AppendChild(element);
-                XmlElement newChild = document1.CreateElement("ActionItem");
-                XmlElement element3 = document1.CreateElement("Action");
-                element3.InnerText = "SKYLINEAUTOMATION";
-                XmlElement element4 = document1.CreateElement("SkylineDocument");
-                element4.InnerText = this.currentParams.skylineDocument;
-                XmlElement element5 = document1.CreateElement("RootFolder");
-                element5.InnerText = projectPath;
-                XmlElement element6 = document1.CreateElement("WorklistOptimized");
-                element6.InnerText = this.currentParams.Title + ".wkl";
-                XmlElement element7 = document1.CreateElement("DataFileOptimized");
-                element7.InnerText = this.currentParams.Title + "*.d";
-                XmlElement element8 = document1.CreateElement("ExportedMethod");
-                element8.InnerText = this.currentParams.exportMethodDir;
-                XmlElement element9 = document1.CreateElement("PlateType");
-                element9.InnerText = "Plate";
-                XmlElement element10 = document1.CreateElement("TemplateMethod");
-                element10.InnerText = NextParams.templateMethod;
-                string str5 = string.Empty;
-                string str6 = string.Empty;
-                string str7 = string.Empty;
-                string str8 = string.Empty;
-                string str9 = string.Empty;
-                string str10 = string.Empty;
-                XmlElement element11 = document1.CreateElement("Strategy");
-                XmlElement element12 = document1.CreateElement("CEselection");
-                XmlElement element13 = document1.CreateElement("MethodType");
-                XmlElement element14 = document1.CreateElement("TopPrimary");
-                XmlElement element15 = document1.CreateElement("IgnoreProtein");
-                XmlElement element16 = document1.CreateElement("Maxtrans");
-                XmlElement element17 = document1.CreateElement("DwellTime");
-                str7 = NextParams.methodType;
+                string automationFileName = this.currentParams.Title + "_SkylineAutomation.XML";
+                path = Path.Combine(path, automationFileName);
+                XmlDocument automationDoc = new XmlDocument();
+                XmlDeclaration declaration = automationDoc.CreateXmlDeclaration("1.0", null, null);
+                automationDoc.AppendChild(declaration);
+                XmlElement rootElement = automationDoc.CreateElement("SkylineAutmation");
+                automationDoc.AppendChild(rootElement);
+                XmlElement actionItemElement = automationDoc.CreateElement("ActionItem");
+                XmlElement actionElement = automationDoc.CreateElement("Action");
+                actionElement.InnerText = "SKYLINEAUTOMATION";
+                XmlElement skylineDocumentElement = automationDoc.CreateElement("SkylineDocument");
+                skylineDocumentElement.InnerText = this.currentParams.skylineDocument;
+                XmlElement rootFolderElement = automationDoc.CreateElement("RootFolder");
+                rootFolderElement.InnerText = projectPath;
+                XmlElement worklistElement = automationDoc.CreateElement("WorklistOptimized");
+                worklistElement.InnerText = this.currentParams.Title + ".wkl";
+                XmlElement dataFileElement = automationDoc.CreateElement("DataFileOptimized");
+                dataFileElement.InnerText = this.currentParams.Title + "*.d";
+                XmlElement exportedMethodElement = automationDoc.CreateElement("ExportedMethod");
+                exportedMethodElement.InnerText = this.currentParams.exportMethodDir;
+                XmlElement plateTypeElement = automationDoc.CreateElement("PlateType");
+                plateTypeElement.InnerText = "Plate";
+                XmlElement templateMethodElement = automationDoc.CreateElement("TemplateMethod");
+                templateMethodElement.InnerText = NextParams.templateMethod;
+                string strategy = string.Empty;
+                string ceSelection = string.Empty;
+                string methodType = string.Empty;
+                string primaryCount = string.Empty;
+                string ignoreProteins = string.Empty;
+                string maxTrans = string.Empty;
+                XmlElement strategyElement = automationDoc.CreateElement("Strategy");
+                XmlElement ceSelectionElement = automationDoc.CreateElement("CEselection");
+                XmlElement methodTypeElement = automationDoc.CreateElement("MethodType");
+                XmlElement topPrimaryElement = automationDoc.CreateElement("TopPrimary");
+                XmlElement ignoreProteinElement = automationDoc.CreateElement("IgnoreProtein");
+                XmlElement maxTransElement = automationDoc.CreateElement("Maxtrans");
+                XmlElement dwellTimeElement = automationDoc.CreateElement("DwellTime");
+                methodType = NextParams.methodType;
                 // Taken from the scheduled settings first, so they remain as defaults when
                 // methodType matches none of the three types.
-                str9 = NextParams.scheldMethodParams["ignoreProteins"];
-                str10 = NextParams.scheldMethodParams["MaxTrans"];
+                ignoreProteins = NextParams.scheldMethodParams["ignoreProteins"];
+                maxTrans = NextParams.scheldMethodParams["MaxTrans"];
                 if (NextParams.methodType.Equals(this.ResManager.GetString("IDS_METHODTYPE_STANDARD")))
                 {
                     // Only standard methods carry a dwell time; for other types DwellTime stays
                     // empty.
-                    element17.InnerText = NextParams.stdMethodParams["DwellTime"];
-                    str6 = NextParams.stdMethodParams["Optimizing"];
-                    str5 = NextParams.stdMethodParams["Strategy"];
-                    str9 = NextParams.stdMethodParams["ignoreProteins"];
-                    str10 = NextParams.stdMethodParams["MaxTrans"];
+                    dwellTimeElement.InnerText = NextParams.stdMethodParams["DwellTime"];
+                    ceSelection = NextParams.stdMethodParams["Optimizing"];
+                    strategy = NextParams.stdMethodParams["Strategy"];
+                    ignoreProteins = NextParams.stdMethodParams["ignoreProteins"];
+                    maxTrans = NextParams.stdMethodParams["MaxTrans"];
                 }
                 else if (NextParams.methodType.Equals(this.ResManager.GetString("IDS_METHODTYPE_SCHEDULE")))
                 {
-                    str6 = NextParams.scheldMethodParams["Optimizing"];
-                    str5 = NextParams.scheldMethodParams["Strategy"];
-                    str9 = NextParams.scheldMethodParams["ignoreProteins"];
-                    str10 = NextParams.scheldMethodParams["MaxTrans"];
+                    ceSelection = NextParams.scheldMethodParams["Optimizing"];
+                    strategy = NextParams.scheldMethodParams["Strategy"];
+                    ignoreProteins = NextParams.scheldMethodParams["ignoreProteins"];
+                    maxTrans = NextParams.scheldMethodParams["MaxTrans"];
                 }
                 else if (NextParams.methodType.Equals(this.ResManager.GetString("IDS_METHODTYPE_TRIGGER")))
                 {
                     // Triggered methods supply no Optimizing value, so CEselection stays empty.
-                    str8 = NextParams.triggerMethodParams["PrimaryCount"];
-                    str5 = NextParams.triggerMethodParams["Strategy"];
-                    str9 = NextParams.triggerMethodParams["ignoreProteins"];
-                    str10 = NextParams.triggerMethodParams["MaxTrans"];
+                    primaryCount = NextParams.triggerMethodParams["PrimaryCount"];
+                    strategy = NextParams.triggerMethodParams["Strategy"];
+                    ignoreProteins = NextParams.triggerMethodParams["ignoreProteins"];
+                    maxTrans = NextParams.triggerMethodParams["MaxTrans"];
                 }
-                element11.InnerText = str5;
-                element12.InnerText = str6;
-                element13.InnerText = str7;
-                element14.InnerText = str8;
-                element15.InnerText = str9;
-                element16.InnerText = str10;
-                newChild.AppendChild(element10);
-                newChild.AppendChild(element9);
-                newChild.AppendChild(element7);
-                newChild.AppendChild(element8);
-                newChild.AppendChild(element6);
-                newChild.AppendChild(element5);
-                newChild.AppendChild(element4);
-                newChild.AppendChild(element3);
-                newChild.AppendChild(element11);
-                newChild.AppendChild(element12);
-                newChild.AppendChild(element13);
-                newChild.AppendChild(element14);
-                newChild.AppendChild(element15);
-                newChild.AppendChild(element16);
-                newChild.AppendChild(element17);
-                element.AppendChild(newChild);
-                document1.Save(path);
+                strategyElement.InnerText = strategy;
+                ceSelectionElement.InnerText = ceSelection;
+                methodTypeElement.InnerText = methodType;
+                topPrimaryElement.InnerText = primaryCount;
+                ignoreProteinElement.InnerText = ignoreProteins;
+                maxTransElement.InnerText = maxTrans;
+                actionItemElement.AppendChild(templateMethodElement);
+                actionItemElement.AppendChild(plateTypeElement);
+                actionItemElement.AppendChild(dataFileElement);
+                actionItemElement.AppendChild(exportedMethodElement);
+                actionItemElement.AppendChild(worklistElement);
+                actionItemElement.AppendChild(rootFolderElement);
+                actionItemElement.AppendChild(skylineDocumentElement);
+                actionItemElement.AppendChild(actionElement);
+                actionItemElement.AppendChild(strategyElement);
+                actionItemElement.AppendChild(ceSelectionElement);
+                actionItemElement.AppendChild(methodTypeElement);
+                actionItemElement.AppendChild(topPrimaryElement);
+                actionItemElement.AppendChild(ignoreProteinElement);
+                actionItemElement.AppendChild(maxTransElement);
+                actionItemElement.AppendChild(dwellTimeElement);
+                rootElement.AppendChild(actionItemElement);
+                automationDoc.Save(path);
             }
             catch (Exception exception1)
             {
@@ -485,13 +485,13 @@ namespace EvriLin
         /// </summary>
         public bool ExportSkylineMethod1(MainWindowParams EmthodParams)
         {
-            bool flag = true;
+            bool succeeded = true;
             try
             {
                 this.currentParams = EmthodParams;
                 this.skyFileName = this.currentParams.skylineDocument;
                 this.smethodPath = this.currentParams.templateMethod;
-                flag = this.ExportSkylineMethods(this.currentParams.methodType);
+                succeeded = this.ExportSkylineMethods(this.currentParams.methodType);
                 // Runs after the export and works on the *.m folders found in methodDir.
                 this.UpdateMethodCycleTime(this.currentParams.methodType);
             }
@@ -500,7 +500,7 @@ namespace EvriLin
                 Exception exception = exception1;
                 throw new Exception("ExportSkylineMethod1: " + exception.Message);
             }
-            return flag;
+            return succeeded;
         }
 
         /// <summary>
@@ -508,7 +508,7 @@ namespace EvriLin
         /// </summary>
         private bool ExportSkylineMethods(string sType)
         {
-            bool flag = true;
+            bool succeeded = true;
             try
             {
                 string sInput = string.Empty;
@@ -527,7 +527,7 @@ namespace EvriLin
                 if (!string.IsNullOrEmpty(sInput))
                 {
                     SkylineRunnerAdaptor skyplineRunner = SkylineRunnerAdaptor.GetSkyplineRunner();
-                    flag = skyplineRunner.PerformSkylineOperation(sInput);
+                    succeeded = skyplineRunner.PerformSkylineOperation(sInput);
                 }
             }
             catch (Exception exception1)
@@ -535,7 +535,7 @@ namespace EvriLin
                 Exception exception = exception1;
                 throw new Exception("ExportMethods: " + exception.Message);
             }
-            return flag;
+            return succeeded;
         }
 
         /// <summary>
@@ -545,7 +545,7 @@ namespace EvriLin
         private string BuildSkylineCommands(string operation)
         {
             string str;
-            string str2 = string.Empty;
+            string commandLine = string.Empty;
             string methodDir = this.currentParams.methodDir;
             try
             {
@@ -559,19 +559,19 @@ namespace EvriLin
                 {
                     // Standard methods take the template from stdMethodParams, while scheduled and
                     // triggered ones use currentParams.templateMethod through smethodPath.
-                    str2 = string.Format(this.exportStandardMethodcmdLine, new object[] { this.GetNormalizeParameters(this.skyFileName), this.GetNormalizeParameters(this.currentParams.stdMethodParams["templateMethod"]), this.GetNormalizeParameters(this.currentParams.stdMethodParams["exportFile"]), this.currentParams.stdMethodParams["Strategy"], this.currentParams.stdMethodParams["DwellTime"], this.currentParams.stdMethodParams["ignoreProteins"], this.currentParams.stdMethodParams["MaxTrans"], this.currentParams.stdMethodParams["Optimizing"] });
+                    commandLine = string.Format(this.exportStandardMethodcmdLine, new object[] { this.GetNormalizeParameters(this.skyFileName), this.GetNormalizeParameters(this.currentParams.stdMethodParams["templateMethod"]), this.GetNormalizeParameters(this.currentParams.stdMethodParams["exportFile"]), this.currentParams.stdMethodParams["Strategy"], this.currentParams.stdMethodParams["DwellTime"], this.currentParams.stdMethodParams["ignoreProteins"], this.currentParams.stdMethodParams["MaxTrans"], this.currentParams.stdMethodParams["Optimizing"] });
                 }
                 else if (string.Compare(operation, this.SKYLINE_CREATE_OPTIMIZEDMETHOD) == 0)
                 {
-                    str2 = string.Format(this.exportOptimizedMethodcmdLine, new object[] { this.GetNormalizeParameters(this.skyFileName), this.GetNormalizeParameters(this.smethodPath), this.GetNormalizeParameters(this.currentParams.scheldMethodParams["exportFile"]), this.currentParams.scheldMethodParams["Strategy"], this.currentParams.scheldMethodParams["ignoreProteins"], this.currentParams.scheldMethodParams["MaxTrans"], this.currentParams.scheldMethodParams["Optimizing"] });
+                    commandLine = string.Format(this.exportOptimizedMethodcmdLine, new object[] { this.GetNormalizeParameters(this.skyFileName), this.GetNormalizeParameters(this.smethodPath), this.GetNormalizeParameters(this.currentParams.scheldMethodParams["exportFile"]), this.currentParams.scheldMethodParams["Strategy"], this.currentParams.scheldMethodParams["ignoreProteins"], this.currentParams.scheldMethodParams["MaxTrans"], this.currentParams.scheldMethodParams["Optimizing"] });
                 }
                 else if (string.Compare(operation, this.SKYLINE_CREATE_TRIGGEREDMETHOD) == 0)
                 {
-                    str2 = string.Format(this.exportTriggeredMethodcmdLine, new object[] { this.GetNormalizeParameters(this.skyFileName), this.GetNormalizeParameters(this.smethodPath), this.GetNormalizeParameters(this.currentParams.triggerMethodParams["exportFile"]), this.currentParams.triggerMethodParams["Strategy"], this.currentParams.triggerMethodParams["PrimaryCount"], this.currentParams.triggerMethodParams["ignoreProteins"], this.currentParams.triggerMethodParams["MaxTrans"] });
+                    commandLine = string.Format(this.exportTriggeredMethodcmdLine, new object[] { this.GetNormalizeParameters(this.skyFileName), this.GetNormalizeParameters(this.smethodPath), this.GetNormalizeParameters(this.currentParams.triggerMethodParams["exportFile"]), this.currentParams.triggerMethodParams["Strategy"], this.currentParams.triggerMethodParams["PrimaryCount"], this.currentParams.triggerMethodParams["ignoreProteins"], this.currentParams.triggerMethodParams["MaxTrans"] });
                 }
                 else if (string.Compare(operation, this.SKYLINE_CREATE_DATAFILEINPUT) == 0)
                 {
-                    str2 = this.importResultcmdLine;
+                    commandLine = this.importResultcmdLine;
                 }
             }
             catch (Exception exception1)
@@ -581,7 +581,7 @@ namespace EvriLin
             }
             finally
             {
-                str = str2;
+                str = commandLine;
             }
             return str;
         }
@@ -636,12 +636,12 @@ namespace EvriLin
         /// </summary>
         public bool IsStudyExisted(string sStudyName)
         {
-            bool flag = false;
+            bool exists = false;
             if (this.engExecutor != null)
             {
-                flag = this.engExecutor.IsStudyExisted(sStudyName);
+                exists = this.engExecutor.IsStudyExisted(sStudyName);
             }
-            return flag;
+            return exists;
         }
 
         /// <summary>
@@ -651,24 +651,24 @@ namespace EvriLin
         /// </summary>
         private DMRMScheduler getDMRMScheduler(string smethod)
         {
-            long num = 0L;
-            long num2 = 0L;
-            long num3 = 0L;
-            DataTable table1 = new DataTable();
-            table1.Columns.Add("timesegID", typeof(long));
-            table1.Columns.Add("scansegID", typeof(long));
-            table1.Columns.Add("compoundName", typeof(string));
-            table1.Columns.Add("precursorIon", typeof(double));
-            table1.Columns.Add("productIon", typeof(double));
-            table1.Columns.Add("retTime", typeof(double));
-            table1.Columns.Add("window", typeof(double));
-            table1.Columns.Add("polarity", typeof(string));
+            long elementCount = 0L;
+            long timeSegmentIndex = 0L;
+            long scanSegmentIndex = 0L;
+            DataTable transitionTable = new DataTable();
+            transitionTable.Columns.Add("timesegID", typeof(long));
+            transitionTable.Columns.Add("scansegID", typeof(long));
+            transitionTable.Columns.Add("compoundName", typeof(string));
+            transitionTable.Columns.Add("precursorIon", typeof(double));
+            transitionTable.Columns.Add("productIon", typeof(double));
+            transitionTable.Columns.Add("retTime", typeof(double));
+            transitionTable.Columns.Add("window", typeof(double));
+            transitionTable.Columns.Add("polarity", typeof(string));
             DMRMScheduler scheduler = new DMRMScheduler();
-            XmlDocument document = new XmlDocument();
+            XmlDocument methodDoc = new XmlDocument();
             string filename = Path.Combine(smethod, "192_1.xml");
             try
             {
-                document.Load(filename);
+                methodDoc.Load(filename);
             }
             catch (Exception exception1)
             {
@@ -677,59 +677,59 @@ namespace EvriLin
             }
             // Every scan element shares its scan segment's time window, polarity and scheduled
             // time.
-            XmlNodeList list = document.SelectNodes("*/timeSegments/timeSegment");
-            foreach (XmlNode node in list)
+            XmlNodeList timeSegments = methodDoc.SelectNodes("*/timeSegments/timeSegment");
+            foreach (XmlNode timeSegment in timeSegments)
             {
-                string xpath = string.Empty;
-                double num4 = 0.0;
-                double num5 = 0.0;
-                double num6 = 0.0;
-                string str2 = string.Empty;
-                double num7 = 0.0;
-                XmlNode node2 = node.SelectSingleNode("index");
-                num2 = long.Parse(node2.InnerText);
-                XmlNode node3 = node.SelectSingleNode("scanSegments");
-                XmlNodeList list2 = node3.SelectNodes("scanSegment");
-                foreach (XmlNode node4 in list2)
+                string compoundName = string.Empty;
+                double precursorIon = 0.0;
+                double productIon = 0.0;
+                double timeWindow = 0.0;
+                string polarity = string.Empty;
+                double retTime = 0.0;
+                XmlNode valueNode = timeSegment.SelectSingleNode("index");
+                timeSegmentIndex = long.Parse(valueNode.InnerText);
+                XmlNode scanSegmentsNode = timeSegment.SelectSingleNode("scanSegments");
+                XmlNodeList scanSegments = scanSegmentsNode.SelectNodes("scanSegment");
+                foreach (XmlNode scanSegment in scanSegments)
                 {
-                    node2 = node4.SelectSingleNode("index");
-                    num3 = long.Parse(node2.InnerText);
-                    node2 = node4.SelectSingleNode("timeWindow");
-                    num6 = double.Parse(node2.InnerText);
-                    node2 = node4.SelectSingleNode("ionPolarity");
-                    str2 = node2.InnerText;
-                    node2 = node4.SelectSingleNode("scheduledTime");
-                    num7 = double.Parse(node2.InnerText);
-                    XmlNode node5 = node4.SelectSingleNode("scanElements");
-                    XmlNodeList list3 = node5.SelectNodes("scanElement");
-                    foreach (XmlNode node6 in list3)
+                    valueNode = scanSegment.SelectSingleNode("index");
+                    scanSegmentIndex = long.Parse(valueNode.InnerText);
+                    valueNode = scanSegment.SelectSingleNode("timeWindow");
+                    timeWindow = double.Parse(valueNode.InnerText);
+                    valueNode = scanSegment.SelectSingleNode("ionPolarity");
+                    polarity = valueNode.InnerText;
+                    valueNode = scanSegment.SelectSingleNode("scheduledTime");
+                    retTime = double.Parse(valueNode.InnerText);
+                    XmlNode scanElementsNode = scanSegment.SelectSingleNode("scanElements");
+                    XmlNodeList scanElements = scanElementsNode.SelectNodes("scanElement");
+                    foreach (XmlNode scanElement in scanElements)
                     {
-                        DataRow row = table1.NewRow();
-                        node2 = node6.SelectSingleNode("compoundName");
-                        xpath = node2.InnerText.ToString();
-                        node2 = node6.SelectSingleNode("ms1LowMz");
-                        num4 = double.Parse(node2.InnerText);
-                        node2 = node6.SelectSingleNode("ms2LowMz");
-                        num5 = double.Parse(node2.InnerText);
-                        row.SetField<long>("timesegID", num2);
-                        row.SetField<long>("scansegID", num3);
-                        row.SetField<string>("compoundName", xpath);
-                        row.SetField<double>("precursorIon", num4);
-                        row.SetField<double>("productIon", num5);
-                        row.SetField<double>("retTime", num7);
-                        row.SetField<double>("window", num6);
-                        row.SetField<string>("polarity", str2);
-                        table1.Rows.Add(row);
-                        num++;
+                        DataRow newRow = transitionTable.NewRow();
+                        valueNode = scanElement.SelectSingleNode("compoundName");
+                        compoundName = valueNode.InnerText.ToString();
+                        valueNode = scanElement.SelectSingleNode("ms1LowMz");
+                        precursorIon = double.Parse(valueNode.InnerText);
+                        valueNode = scanElement.SelectSingleNode("ms2LowMz");
+                        productIon = double.Parse(valueNode.InnerText);
+                        newRow.SetField<long>("timesegID", timeSegmentIndex);
+                        newRow.SetField<long>("scansegID", scanSegmentIndex);
+                        newRow.SetField<string>("compoundName", compoundName);
+                        newRow.SetField<double>("precursorIon", precursorIon);
+                        newRow.SetField<double>("productIon", productIon);
+                        newRow.SetField<double>("retTime", retTime);
+                        newRow.SetField<double>("window", timeWindow);
+                        newRow.SetField<string>("polarity", polarity);
+                        transitionTable.Rows.Add(newRow);
+                        elementCount++;
                     }
                 }
             }
             scheduler.RemoveAll();
-            int num8 = 0;
-            foreach (DataRow row2 in table1.Rows)
+            int addedCount = 0;
+            foreach (DataRow transitionRow in transitionTable.Rows)
             {
-                scheduler.AddMRM((long) row2["timesegID"], (long) row2["scansegID"], row2["compoundName"].ToString(), (double) row2["precursorIon"], (double) row2["productIon"], (double) row2["retTime"], (double) row2["window"], row2["polarity"].ToString());
-                num8++;
+                scheduler.AddMRM((long) transitionRow["timesegID"], (long) transitionRow["scansegID"], transitionRow["compoundName"].ToString(), (double) transitionRow["precursorIon"], (double) transitionRow["productIon"], (double) transitionRow["retTime"], (double) transitionRow["window"], transitionRow["polarity"].ToString());
+                addedCount++;
             }
             // UpdateMethodCycleTime reads MaxConcurrentMRMs and CycleTime after this call.
             scheduler.GenerateDynamicMRM();
@@ -746,8 +746,8 @@ namespace EvriLin
             int num2 = 0;
             int num3 = resulation;
             int num4 = num;
-            int num5 = num4 % num3;
-            return ((num4 - num5) + num3);
+            int remainder = num4 % num3;
+            return ((num4 - remainder) + num3);
         }
 
         /// <summary>
@@ -773,15 +773,15 @@ namespace EvriLin
         /// </summary>
         private void UpdateMethodCycleTime(string methodType)
         {
-            bool flag = false;
+            bool settingRaised = false;
             string filename = string.Empty;
             if (!methodType.Equals(this.ResManager.GetString("IDS_METHODTYPE_STANDARD")))
             {
-                XmlDocument document = new XmlDocument();
+                XmlDocument methodDoc = new XmlDocument();
                 string[] directories = Directory.GetDirectories(this.currentParams.methodDir, "*.m");
-                foreach (string str3 in directories)
+                foreach (string methodFolder in directories)
                 {
-                    DMRMScheduler scheduler = getDMRMScheduler(str3);
+                    DMRMScheduler scheduler = getDMRMScheduler(methodFolder);
                     // More than 200 concurrent transitions deletes the whole project folder,
                     // recursively, before the error is thrown.
                     if (scheduler.MaxConcurrentMRMs > 200)
@@ -791,65 +791,65 @@ namespace EvriLin
                         string st2 = st1 + scheduler.MaxConcurrentMRMs.ToString();
                         throw new Exception(st2 + ".");
                     }
-                    filename = Path.Combine(str3, "192_1.xml");
+                    filename = Path.Combine(methodFolder, "192_1.xml");
                     try
                     {
-                        document.Load(filename);
+                        methodDoc.Load(filename);
                     }
                     catch (Exception exception1)
                     {
                         Exception exception = exception1;
                         throw new Exception(exception.Message);
                     }
-                    XmlNodeList list = document.SelectNodes("*/timeSegments/timeSegment");
-                    bool flag2 = true;
-                    foreach (XmlNode node in list)
+                    XmlNodeList timeSegments = methodDoc.SelectNodes("*/timeSegments/timeSegment");
+                    bool keepChecking = true;
+                    foreach (XmlNode timeSegment in timeSegments)
                     {
-                        if (!flag2)
+                        if (!keepChecking)
                         {
                             break;
                         }
-                        XmlNode node2 = node.SelectSingleNode("scanSegments");
-                        XmlNodeList list2 = node2.SelectNodes("scanSegment");
-                        char ch = '=';
-                        foreach (XmlNode node3 in list2)
+                        XmlNode scanSegmentsNode = timeSegment.SelectSingleNode("scanSegments");
+                        XmlNodeList scanSegments = scanSegmentsNode.SelectNodes("scanSegment");
+                        char settingSeparator = '=';
+                        foreach (XmlNode scanSegment in scanSegments)
                         {
-                            if (!flag2)
+                            if (!keepChecking)
                             {
                                 break;
                             }
-                            XmlNode node4 = node3.SelectSingleNode("scanElements");
-                            XmlNodeList list3 = node4.SelectNodes("scanElement");
-                            XmlNode node5 = node3.SelectSingleNode("scheduledSetting");
-                            string str5 = node5.InnerText;
+                            XmlNode scanElementsNode = scanSegment.SelectSingleNode("scanElements");
+                            XmlNodeList scanElements = scanElementsNode.SelectNodes("scanElement");
+                            XmlNode scheduledSettingNode = scanSegment.SelectSingleNode("scheduledSetting");
+                            string scheduledSetting = scheduledSettingNode.InnerText;
                             // Settings have the form "name=value". Ones without '=' are skipped,
                             // and a value that is not a whole number throws FormatException.
-                            string[] strArray = str5.Split(new char[] { ch });
-                            if (strArray.Length > 1)
+                            string[] settingParts = scheduledSetting.Split(new char[] { settingSeparator });
+                            if (settingParts.Length > 1)
                             {
-                                double num = int.Parse(strArray[1]);
-                                if (num < scheduler.CycleTime)
+                                double settingValue = int.Parse(settingParts[1]);
+                                if (settingValue < scheduler.CycleTime)
                                 {
                                     // Example: a cycle time of 487.3 converts to 487 and is
                                     // written as 490.
-                                    num = this.getRoundedUpNumber(Convert.ToInt32(scheduler.CycleTime), 10);
-                                    str5 = strArray[0] + "=" + num.ToString();
-                                    node5.InnerText = str5;
-                                    flag = true;
+                                    settingValue = this.getRoundedUpNumber(Convert.ToInt32(scheduler.CycleTime), 10);
+                                    scheduledSetting = settingParts[0] + "=" + settingValue.ToString();
+                                    scheduledSettingNode.InnerText = scheduledSetting;
+                                    settingRaised = true;
                                 }
                                 else
                                 {
                                     // The first value at or above the cycle time stops the scan of
                                     // this method's remaining segments.
-                                    flag2 = false;
+                                    keepChecking = false;
                                 }
                             }
                         }
                     }
                     // Saved only once some setting has been raised.
-                    if (flag)
+                    if (settingRaised)
                     {
-                        document.Save(filename);
+                        methodDoc.Save(filename);
                     }
                 }
             }
@@ -895,11 +895,11 @@ namespace EvriLin
         private void UpdateParametersInSampleInfoRW(string sStudyFolderName)
         {
             string sProjectPath = sStudyFolderName;
-            string str2 = "Skyline";
-            string str3 = Path.GetFileName(sProjectPath);
-            string str4 = Path.GetDirectoryName(sProjectPath);
+            string studyType = "Skyline";
+            string studyName = Path.GetFileName(sProjectPath);
+            string studyPath = Path.GetDirectoryName(sProjectPath);
             string sContents = string.Empty;
-            string str6 = string.Empty;
+            string studyCreatorPath = string.Empty;
 
             if (this.pStudyInfoRW == null)
             {
@@ -909,10 +909,10 @@ namespace EvriLin
             }
             this.pStudyInfoRW.GetStudyXML(ref sContents);
             this.pStudyInfoRW.SetStudyInfoField("StudyID", "{" + Guid.NewGuid().ToString() + "}");
-            this.pStudyInfoRW.SetStudyInfoField("StudyName", str3);
-            this.pStudyInfoRW.SetStudyInfoField("StudyPath", str4);
-            this.pStudyInfoRW.SetStudyInfoField("StudyType", str2);
-            this.pStudyInfoRW.SetStudyInfoField("StudyCreatorPath", str6);
+            this.pStudyInfoRW.SetStudyInfoField("StudyName", studyName);
+            this.pStudyInfoRW.SetStudyInfoField("StudyPath", studyPath);
+            this.pStudyInfoRW.SetStudyInfoField("StudyType", studyType);
+            this.pStudyInfoRW.SetStudyInfoField("StudyCreatorPath", studyCreatorPath);
             this.pStudyInfoRW.SaveStudy(sStudyFolderName);
         }
 
@@ -939,26 +939,26 @@ namespace EvriLin
         /// </summary>
         public void UpdateStudyManagerWKInformation(List<string> wkList)
         {
-            int num = 0;
-            double num2 = 0.0;
+            int totalSamples = 0;
+            double totalRunTime = 0.0;
             string sContents = string.Empty;
             if (wkList.Count >= 1)
             {
-                foreach (string str2 in wkList)
+                foreach (string worklistFile in wkList)
                 {
                     // Without an engine no worklist is counted, so both totals are written as
                     // zero.
                     if (this.engExecutor != null)
                     {
-                        int num3 = this.engExecutor.GetWorklistSamplecount(str2);
-                        num += num3;
+                        int sampleCount = this.engExecutor.GetWorklistSamplecount(worklistFile);
+                        totalSamples += sampleCount;
                         // A worklist whose run time cannot be estimated still adds its sample
                         // count, just no run time.
                         try
                         {
                             Agilent.MassSpectrometry.LCMSAcquisition.SampleRunTimeEstimator.IAgtSampleRuntimeEstimator estimator = new Agilent.MassSpectrometry.LCMSAcquisition.SampleRunTimeEstimator.SampleRunTimeEstimator();
-                            double num5 = estimator.GetEstSampleRuntimeFromWorklist(str2);
-                            num2 += num5;
+                            double runTime = estimator.GetEstSampleRuntimeFromWorklist(worklistFile);
+                            totalRunTime += runTime;
                         }
                         catch (Exception)
                         {
@@ -968,8 +968,8 @@ namespace EvriLin
                 if (this.pStudyInfoRW != null)
                 {
                     this.pStudyInfoRW.GetStudyXML(ref sContents);
-                    this.pStudyInfoRW.SetStudyInfoField("SampleCount", num.ToString());
-                    this.pStudyInfoRW.SetStudyInfoField("EstimatedRunTime", num2.ToString());
+                    this.pStudyInfoRW.SetStudyInfoField("SampleCount", totalSamples.ToString());
+                    this.pStudyInfoRW.SetStudyInfoField("EstimatedRunTime", totalRunTime.ToString());
                     // Saved to the path given to the constructor, not to
                     // currentParams.projectPath.
                     this.pStudyInfoRW.SaveStudy(this.m_StudyPath);
