@@ -218,9 +218,8 @@ namespace EvriLin
                             {
                                 isValid = true;
                             }
-                            catch (Exception exception2)
+                            catch (Exception ex)
                             {
-                                Exception ex = exception2;
                                 throw new Exception("Validate Sample Position error on: " + SamplePosition + " " + ex.Message);
                             }
                         }
@@ -231,10 +230,9 @@ namespace EvriLin
                     }
                 }
             }
-            catch (Exception exception3)
+            catch (Exception exception)
             {
-                Exception exception4 = exception3;
-                MessageBox.Show(exception4.Message);
+                MessageBox.Show(exception.Message);
             }
             return isValid;
         }
@@ -252,13 +250,11 @@ namespace EvriLin
                 // save a new study in this folder.
                 this.pStudyInfoRW = null;
                 string sProjectPath = sStudyFolderName;
-                string str2 = string.Empty;
                 string path = Path.Combine(sProjectPath, "system\\methods");
                 this.UpdateParametersInSampleInfoRW(sStudyFolderName);
             }
-            catch (Exception exception1)
+            catch (Exception exception)
             {
-                Exception exception = exception1;
                 succeeded = false;
                 throw new Exception("CreateStudyFolders: " + exception.Message);
             }
@@ -303,9 +299,8 @@ namespace EvriLin
                 path = Path.Combine(path, sWkName);
                 succeeded = this.engExecutor.BuildWorklistFromWKInfoList(wkSampleList, path, this.currentParams.projectPath, this.currentParams.sampleNamePrefix);
             }
-            catch (Exception exception1)
+            catch (Exception exception)
             {
-                Exception exception = exception1;
                 succeeded = false;
                 throw new Exception("CreateWorklistFromSampleInfoList: " + exception.Message);
             }
@@ -361,9 +356,8 @@ namespace EvriLin
                     }
                 }
             }
-            catch (Exception exception3)
+            catch (Exception exception)
             {
-                Exception exception = exception3;
                 succeeded = false;
                 throw new Exception("CreateWorklist1: " + exception.Message);
             }
@@ -472,9 +466,8 @@ namespace EvriLin
                 rootElement.AppendChild(actionItemElement);
                 automationDoc.Save(path);
             }
-            catch (Exception exception1)
+            catch (Exception exception)
             {
-                Exception exception = exception1;
                 MessageBox.Show("CreateSkylineAutomationInfo: " + exception.Message);
             }
         }
@@ -495,9 +488,8 @@ namespace EvriLin
                 // Runs after the export and works on the *.m folders found in methodDir.
                 this.UpdateMethodCycleTime(this.currentParams.methodType);
             }
-            catch (Exception exception1)
+            catch (Exception exception)
             {
-                Exception exception = exception1;
                 throw new Exception("ExportSkylineMethod1: " + exception.Message);
             }
             return succeeded;
@@ -530,9 +522,8 @@ namespace EvriLin
                     succeeded = skyplineRunner.PerformSkylineOperation(sInput);
                 }
             }
-            catch (Exception exception1)
+            catch (Exception exception)
             {
-                Exception exception = exception1;
                 throw new Exception("ExportMethods: " + exception.Message);
             }
             return succeeded;
@@ -544,7 +535,6 @@ namespace EvriLin
         /// </summary>
         private string BuildSkylineCommands(string operation)
         {
-            string str;
             string commandLine = string.Empty;
             string methodDir = this.currentParams.methodDir;
             try
@@ -574,16 +564,11 @@ namespace EvriLin
                     commandLine = this.importResultcmdLine;
                 }
             }
-            catch (Exception exception1)
+            catch (Exception exception)
             {
-                Exception exception = exception1;
                 throw new Exception("BuildSkylineCommands: " + exception.Message);
             }
-            finally
-            {
-                str = commandLine;
-            }
-            return str;
+            return commandLine;
         }
 
         /// <summary>
@@ -593,8 +578,6 @@ namespace EvriLin
         /// </summary>
         private string GetNormalizeParameters(string sInput)
         {
-            string str;
-            string str2 = string.Empty;
             try
             {
                 char[] trimChars = new char[] { '"' };
@@ -609,15 +592,11 @@ namespace EvriLin
                     }
                 }
             }
-            catch (Exception exception1)
+            catch (Exception exception)
             {
-                throw new Exception(exception1.Message);
+                throw new Exception(exception.Message);
             }
-            finally
-            {
-                str = sInput;
-            }
-            return str;
+            return sInput;
         }
 
         /// <summary>
@@ -670,9 +649,8 @@ namespace EvriLin
             {
                 methodDoc.Load(filename);
             }
-            catch (Exception exception1)
+            catch (Exception exception)
             {
-                Exception exception = exception1;
                 throw new Exception(exception.Message);
             }
             // Every scan element shares its scan segment's time window, polarity and scheduled
@@ -743,11 +721,8 @@ namespace EvriLin
         /// </summary>
         private int getRoundedUpNumber(int num, int resulation)
         {
-            int num2 = 0;
-            int num3 = resulation;
-            int num4 = num;
-            int remainder = num4 % num3;
-            return ((num4 - remainder) + num3);
+            int remainder = num % resulation;
+            return ((num - remainder) + resulation);
         }
 
         /// <summary>
@@ -796,9 +771,8 @@ namespace EvriLin
                     {
                         methodDoc.Load(filename);
                     }
-                    catch (Exception exception1)
+                    catch (Exception exception)
                     {
-                        Exception exception = exception1;
                         throw new Exception(exception.Message);
                     }
                     XmlNodeList timeSegments = methodDoc.SelectNodes("*/timeSegments/timeSegment");
@@ -866,8 +840,6 @@ namespace EvriLin
             try
             {
                 path = Path.Combine(path, "system");
-                string str2 = string.Empty;
-                string str3 = string.Empty;
                 if (this.pStudyInfoRW == null)
                 {
                     // A new study is saved into the folder before anything is added to it.
@@ -880,9 +852,8 @@ namespace EvriLin
                 this.pStudyInfoRW.AddStudyOperation(action, Path.Combine(path, inputFile), 0.0, -1.0);
                 this.pStudyInfoRW.SaveStudy(sStudyFolderName);
             }
-            catch (Exception exception1)
+            catch (Exception exception)
             {
-                Exception exception = exception1;
                 throw new Exception("UpdateOperationInSampleInfoRW: " + exception.Message);
             }
         }
