@@ -480,7 +480,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     // The tolerance is the float 0.1f, which widens to about 0.1000000015 as a
                     // double. For example, a formula mass of 180.06 against a nominal 180 gives a
                     // difference of 0.06 and passes, while 180.16 fails.
-                    if (massDifference > 0.1f)
+                    if (massDifference > Globals.MAX_MASS_DIFFERENCE_TOBEALLOWED)
                         return false;
                 }
 

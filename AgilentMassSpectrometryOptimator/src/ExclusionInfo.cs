@@ -337,7 +337,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                         string massListValues = value.ToString();
                         // An input longer than 250 characters is rejected before the spaces are
                         // removed, so the spaces count toward the limit.
-                        if (string.IsNullOrEmpty(massListValues.Trim()) || (massListValues.Length > 250))
+                        if (string.IsNullOrEmpty(massListValues.Trim()) || (massListValues.Length > Globals.MAX_STRING_LENGTH))
                             return false;
                         massListValues = massListValues.Replace(" ", "");
                         // Each comma-separated item is either a single unsigned value or a range

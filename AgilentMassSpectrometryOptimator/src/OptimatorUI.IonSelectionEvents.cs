@@ -315,7 +315,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
             // During ItemCheck, CheckedItems still shows the state before the change. So a count
             // of 4 blocks a fifth adduct, and setting NewValue back to CurrentValue cancels the
             // click.
-            if (e.NewValue == CheckState.Checked && chklstPositiveIons.CheckedItems.Count >= 4.0)
+            if (e.NewValue == CheckState.Checked && chklstPositiveIons.CheckedItems.Count >= Globals.MAX_SELECTED_ADDUCT_IONS)
             {
                 e.NewValue = e.CurrentValue;
                 MessageBox.Show(Resource.MSG_ADDUCT_POS_MAX, Resource.MSG_TITLE_OPTIMATOR, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -335,7 +335,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     }
                 }
 
-                if (foundPositiveRow && e.NewValue == CheckState.Unchecked && chklstPositiveIons.CheckedItems.Count <= 1.0)
+                if (foundPositiveRow && e.NewValue == CheckState.Unchecked && chklstPositiveIons.CheckedItems.Count <= Globals.MIN_SELECTED_ADDUCT_IONS)
                 {
                     // positive rows exist - at least 1 positive adduct must be present
                     e.NewValue = e.CurrentValue;
@@ -367,7 +367,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
             {
                 return;
             }
-            if (e.NewValue == CheckState.Checked && chklstNegativeIons.CheckedItems.Count >= 4.0)
+            if (e.NewValue == CheckState.Checked && chklstNegativeIons.CheckedItems.Count >= Globals.MAX_SELECTED_ADDUCT_IONS)
             {
                 e.NewValue = e.CurrentValue;
                 MessageBox.Show(Resource.MSG_ADDUCT_NEG_MAX, Resource.MSG_TITLE_OPTIMATOR, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -387,7 +387,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 
                 // Unchecking the last negative adduct is refused only while a "Negative" row
                 // exists in the multiple-method grid.
-                if (foundNegativeRow && e.NewValue == CheckState.Unchecked && chklstNegativeIons.CheckedItems.Count <= 1.0)
+                if (foundNegativeRow && e.NewValue == CheckState.Unchecked && chklstNegativeIons.CheckedItems.Count <= Globals.MIN_SELECTED_ADDUCT_IONS)
                 {
                     // negative rows exist - at least 1 negative adduct must be present
                     e.NewValue = e.CurrentValue;

@@ -29,7 +29,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 m_splashScreen = new SplashScreen();
                 m_splashScreen.FontColor = Globals.DEF_FONT_COLOR;
                 m_splashScreen.FontFamily = "Arial";
-                m_splashScreen.FontSize = 12;
+                m_splashScreen.FontSize = Globals.DEF_FONT_SIZE;
                 m_splashScreen.FontStyle = FontStyle.Bold;
                 // A missing splash file is traced but not fatal; the splash is still shown, just
                 // without Init.
@@ -88,7 +88,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
 
                     m_splashScreen.FontColor = Globals.DEF_FONT_COLOR;
                     m_splashScreen.FontFamily = "Arial";
-                    m_splashScreen.FontSize = 12;
+                    m_splashScreen.FontSize = Globals.DEF_FONT_SIZE;
                     m_splashScreen.FontStyle = FontStyle.Bold;
                     // Unlike LoadSplashScreen, a missing file here is not traced.
                     if (File.Exists(splashFile))
