@@ -366,10 +366,10 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                             {
                                 // Checked adds the value to every cell that lacks it. Unchecked
                                 // removes it from every cell. Values are compared ignoring case.
-                                if (mapListBySelectedCells[t].Exists(delegate (string str)
-                                { return string.Equals(str, kvpair.Key, StringComparison.OrdinalIgnoreCase); }) == false)
+                                List<string> cellValues = mapListBySelectedCells[t];
+                                if (SharedGlobals.IsListContainsValue(ref cellValues, kvpair.Key, true) == false)
                                 {
-                                    mapListBySelectedCells[t].Add(kvpair.Key);
+                                    cellValues.Add(kvpair.Key);
                                 }
                             }
                         }
