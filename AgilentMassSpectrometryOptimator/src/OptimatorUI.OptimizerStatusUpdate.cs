@@ -524,6 +524,17 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 for (int iRowIndex = 1; iRowIndex < lengthOfMaxRampProductions; iRowIndex++)
                 {
                     ceRampPrecIons = strCERampInfo[iRowIndex, 0];
+                    // The product ion's precursor is the one of its own result row.
+                    float ceRampPrecursor = 0f;
+                    foreach (DataRowView resultRow in dataView)
+                    {
+                        if (Single.TryParse(resultRow[OPTCMPINFO_PRODUCTION].ToString(), out fPrecursorIon) &&
+                            Math.Abs((decimal)fPrecursorIon - (decimal)ceRampPrecIons) < Globals.ION_DIFFERENCE)
+                        {
+                            Single.TryParse(resultRow[OPTCMPINFO_PRECURSORION].ToString(), out ceRampPrecursor);
+                            break;
+                        }
+                    }
 
                     for (int iColIndex = 1; iColIndex < lengthOfMinRampProductions; iColIndex++)
                     {
@@ -533,11 +544,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                         collisionEnergyViewRow = collisionEnergyView.AddNew();
                         collisionEnergyViewRow[OPTCMPINFO_COMPOUNDID] = optimizedCompoundID;
                         collisionEnergyViewRow[OPTCMPINFO_METHODID] = optimizedCompoundMethoID;
-                        // fragRampPrecIons still holds whatever the last iteration of the
-                        // fragmentor loop left in it, so every CE ramp row gets that single
-                        // precursor value. If the fragmentor matrix had no data rows, the value
-                        // stays 0.
-                        collisionEnergyViewRow[OPTCMPINFO_PRECURSORION] = fragRampPrecIons;
+                        collisionEnergyViewRow[OPTCMPINFO_PRECURSORION] = ceRampPrecursor;
                         collisionEnergyViewRow[OPTCMPINFO_PRODUCTION] = ceRampPrecIons;
                         collisionEnergyViewRow[OPTCMPINFO_CE] = ceRampCE;
                         collisionEnergyViewRow[OPTCMPINFO_ABUNDANCE] = ceRampAbundance;
