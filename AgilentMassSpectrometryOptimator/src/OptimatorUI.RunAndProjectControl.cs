@@ -90,7 +90,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 }
 
                 // The status is set to running before Optimize is called. If Optimize throws, the
-                // catch blocks do not reset this status.
+                // catch blocks set it back to idle.
                 OptimatorStatus = OPTIMATOR_STATUS_TYPE.OPTIMIZATION_STARTED;
 
                 m_optimizer.Optimize();
@@ -104,6 +104,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 TraceMe.TraceException(OPTIMATORTRACELEVELS.UITRACE, sFuncName, (Exception)oEx);
                 MessageBox.Show(Optimator.OptimatorUI.Properties.Resource.MSG_OTPZN_FAIL + Environment.NewLine + oEx.Message, 
                     Optimator.OptimatorUI.Properties.Resource.MSG_TITLE_OPTIMATOR, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                OptimatorStatus = OPTIMATOR_STATUS_TYPE.OPTIMATORPROC_IDLE;
                 m_bDonotCalculateCycleTime = false;
                 return false;
             }
@@ -112,6 +113,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 TraceMe.TraceException(OPTIMATORTRACELEVELS.UITRACE, sFuncName, oEx);
                 MessageBox.Show(Optimator.OptimatorUI.Properties.Resource.MSG_OTPZN_FAIL + Environment.NewLine + oEx.Message, 
                     Optimator.OptimatorUI.Properties.Resource.MSG_TITLE_OPTIMATOR, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                OptimatorStatus = OPTIMATOR_STATUS_TYPE.OPTIMATORPROC_IDLE;
                 m_bDonotCalculateCycleTime = false;
                 return false;
             }
