@@ -384,20 +384,25 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                     }
 
                     // Cell-change and after-update handling is held off while the values are
-                    // written programmatically. It is turned back on after the loop.
+                    // written programmatically. It is turned back on after the loop, even when a
+                    // write fails.
                     m_bRaiseEvent_ultraGridAfterCellUpdate = false;
                     m_bBlockEvent_ultraGrid_CellChange = true;
-
-                    for (int n = listCells.Count - 1; n >= 0; n--)
+                    try
                     {
-                        // Each row is committed right after its cell is set, so every cell is
-                        // saved separately.
-                        listCells[n].SetValue(SharedGlobals.GetCharSeparatedString(mapListBySelectedCells[n], ';', true), false);
-                        listCells[n].Row.Update();
+                        for (int n = listCells.Count - 1; n >= 0; n--)
+                        {
+                            // Each row is committed right after its cell is set, so every cell is
+                            // saved separately.
+                            listCells[n].SetValue(SharedGlobals.GetCharSeparatedString(mapListBySelectedCells[n], ';', true), false);
+                            listCells[n].Row.Update();
+                        }
                     }
-
-                    m_bRaiseEvent_ultraGridAfterCellUpdate = true;
-                    m_bBlockEvent_ultraGrid_CellChange = false;
+                    finally
+                    {
+                        m_bRaiseEvent_ultraGridAfterCellUpdate = true;
+                        m_bBlockEvent_ultraGrid_CellChange = false;
+                    }
                 }
             }
             catch (Exception)
