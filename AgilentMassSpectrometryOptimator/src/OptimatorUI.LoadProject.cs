@@ -453,6 +453,8 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 }
                 string minLowMass = m_projectInfo.GetValue("MinLowMass").ToString();
                 string minLowMassInPercentage = m_projectInfo.GetValue("MinLowMassInPercentage").ToString();
+                // Read before the radios below are set, because their handler writes it.
+                string minLowMassCutOffChecked = m_projectInfo.GetValue("MinLowMassCutOffChecked").ToString();
                 txtLowMass.Text = minLowMass;
                 txtLowMassInPercentage.Text = minLowMassInPercentage;
                 // A value in the percentage box selects the percentage radio here, but
@@ -543,7 +545,7 @@ namespace Agilent.MassSpectrometry.Optimator.OptimatorUI
                 // Selection is applied after the grid rows and RowIDs exist, since it works on the
                 // grid.
                 SetSelectedCompoundsFromGrid(m_projectInfo.GetValue("SelectedCompoundList").ToString());
-                if (string.Compare((Globals.RDO_MINMASS_INPERCENTAGE).ToString(), m_projectInfo.GetValue("MinLowMassCutOffChecked").ToString()) == 0)
+                if (string.Compare((Globals.RDO_MINMASS_INPERCENTAGE).ToString(), minLowMassCutOffChecked) == 0)
                 {
                     rdoLowMassInPercentage.Checked = true;
                 }

@@ -148,6 +148,12 @@ namespace Optimator.Tests
                 Assert.Equal("55.5", Field<TextBox>(form, "txtProductIonMZVals").Text);
                 Assert.True(Field<RadioButton>(form, "rdoLowMassInPercentage").Checked);
                 Assert.Equal("12", Field<TextBox>(form, "txtLowMassInPercentage").Text);
+                // Back to the m/z cut-off, the percentage still in its box: the m/z cut-off comes back.
+                Field<RadioButton>(form, "rdoLowMass").Checked = true;
+                h.AnswerDialogs(form, d => false, () => FormHarness.Click(form, "SAVE_PROJECT"));
+                h.AnswerDialogs(form, d => FormHarness.ClickButton(d, "No"), () => form.Close());
+                form = FormHarness.StartForm();
+                Assert.True(Field<RadioButton>(form, "rdoLowMass").Checked);
 
                 // Its copy Q may not delete the neutral loss that project P uses.
                 SaveAs(h, form, "Q");
