@@ -125,8 +125,8 @@ namespace Optimator.Tests
         }
 
         /// <summary>
-        /// A neutral loss, the product exclusion m/z and the low-mass cut-off in percent come back;
-        /// a neutral loss another project uses cannot be removed.
+        /// A neutral loss, the product exclusion m/z and the low-mass cut-off in percent come back,
+        /// and so does the m/z cut-off chosen again; a neutral loss another project uses cannot be removed.
         /// </summary>
         [Fact]
         public void ProductIonTabValuesAreSaved()
